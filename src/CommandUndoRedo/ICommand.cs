@@ -1,0 +1,9 @@
+namespace CommandUndoRedo {
+    /// <summary>
+    /// Undo step: UnExecute must reverse Execute exactly.
+    /// </summary>
+    public interface ICommand {
+        void Execute();
+        void UnExecute();
+    }
+}
