@@ -43,7 +43,7 @@ namespace FENVALIX.CameraController
                 Vector2 touchPosition = Vector2.zero;
                 // Only Moved phases count; other phases leave the delta at zero, which stays below
                 // the threshold.
-                if (Input.touches[0].phase == MiriTor.Moved)
+                if (Input.touches[0].phase == TouchPhase.Moved)
                 {
                     touchPosition = Input.touches[0].deltaPosition;
                 }

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine.Networking;
-using UnityEngine.Networking.PlayerConnection;
 
 
 namespace FENVALIX.Common

@@ -86,6 +86,15 @@ namespace FENVALIX.Common
         }
 
         /// <summary>
+        /// Paths are under persistentDataPath; a leading '/' or '\' only separates ("/cache/a" is
+        /// persistentDataPath/cache/a).
+        /// </summary>
+        static string ToDiskPath(string path)
+        {
+            return path.StartsWith(Application.persistentDataPath) ? path : Path.Combine(Application.persistentDataPath, path.TrimStart('/', '\\'));
+        }
+
+        /// <summary>
         /// Save data to file at the requested path with a background thread
         /// </summary>
         /// <param name="path"></param>
@@ -95,8 +104,7 @@ namespace FENVALIX.Common
         /// <param name="onProgress"></param>
         public static void SaveToDisk(string path, byte[] data, Action onDone, Action<Exception> onError = null, Action<int> onProgress = null)
         {
-            // Relative paths are placed under persistentDataPath; rooted paths are used as given.
-            string filePath = Path.IsPathRooted(path) ? path : Path.Combine(Application.persistentDataPath, path);
+            string filePath = ToDiskPath(path);
             // The worker gets a single argument, so path and bytes travel as a list in this order.
             List<object> list = new List<object>() { filePath, data };
 
@@ -225,7 +233,7 @@ namespace FENVALIX.Common
 
         public static void LoadFromDisk(string path, Action<byte[]> onDone, Action<Exception> onError = null, Action<int> onProgress = null)
         {
-            string filePath = Path.IsPathRooted(path) ? path : Path.Combine(Application.persistentDataPath, path);
+            string filePath = ToDiskPath(path);
 
             // A missing file is reported at once on the calling thread and no task is started.
             if (!File.Exists(filePath))
@@ -323,19 +331,12 @@ namespace FENVALIX.Common
 
         public static void DeleteDirectory(string path)
         {
-            // Throws on an empty string. A leading slash is added so that concatenation with
-            // persistentDataPath yields a separator.
-            if(path[0] != '\\' && path[0] != '/')
-            {
-                path = '\\' + path;
-            }
-
-            path = Application.persistentDataPath + path;
+            path = ToDiskPath(path);
 
             if (!Directory.Exists(path))
                 return;
 
-            QJThreadHelper.StartTask(BackgroundDeleteDirectory, path);
+            QJThreadHelper.StartTask(BackgroundDeleteDirectory, path, null);
         }
 
         private static void BackgroundDeleteDirectory(object sender, DoWorkEventArgs eventArg)

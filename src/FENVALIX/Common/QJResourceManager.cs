@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.Networking;
-using FENVALIX.Utility;
 
 namespace FENVALIX.Common
 {
@@ -513,7 +512,7 @@ namespace FENVALIX.Common
             byte[] data = null;
             if (SerializeObject<T>(asset, out data))
             {
-                FENVALIX.Utility.FileUtility.SaveToDisk(path, data);
+                FileUtility.SaveToDisk(path, data, null);
             }
         }
 

@@ -1,4 +1,3 @@
-using MikroframeworkModel.QC.BaseModel;
 using System.Collections.Generic;
 using FENVALIX.CameraController;
 using System;

@@ -113,7 +113,7 @@ namespace FENVALIX.ExhibitionHall
             request.httpMethods = HTTPMethods.Get;
             // When type is ALL, the type field is left out entirely, so the server applies no type
             // filter.
-            if (type !=  BaoElementType.ALL) {
+            if (type !=  BaoElementType.None) {
                 // The enum's integer value is sent, so the enum numbers must match the server's
                 // type codes.
                 request.AddData("type", (int)type);

@@ -2,7 +2,6 @@ using System;
 using RALNOZA.Manager.Net;
 using BestHTTP;
 using BestHTTP.Forms;
-using ExhibitionHallVO;
 using Newtonsoft.Json;
 using UnityEngine;
 

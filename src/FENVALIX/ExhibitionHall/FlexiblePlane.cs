@@ -200,7 +200,7 @@ namespace FENVALIX.ExhibitionHall
 
 		public void Selected()
 		{
-			if (SlotManager.Mode == EditorMode.Edit)
+			if (SlotManager.Mode == ExhibitionMode.Editor)
 			{
 				foreach (Transform child in childs)
 				{

@@ -1,7 +1,6 @@
 using UnityEngine;
 using FENVALIX.Common;
 using TMPro;
-using FENVALIX.ExhibitionHall.UniversalCheck;
 using UnityEngine.Rendering;
 
 namespace FENVALIX.ExhibitionHall

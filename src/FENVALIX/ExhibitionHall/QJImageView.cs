@@ -214,7 +214,7 @@ namespace FENVALIX.ExhibitionHall
             {
                 // The pink highlight only appears in edit mode; other modes stay white even when
                 // selected.
-                if (SlotManager.Mode == SlotMode.Edit)
+                if (SlotManager.Mode == ExhibitionMode.Editor)
                 {
                     sprite.color = new Color(1, 0.5f, 0.5f);
                 }

@@ -1,4 +1,3 @@
-using AchievementPart;
 using BestHTTP;
 using RALNOZA.Manager.Net;
 

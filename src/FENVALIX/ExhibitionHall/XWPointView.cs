@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
-using QJFramework;
 using UnityEngine;
 
 namespace FENVALIX.ExhibitionHall

@@ -1,5 +1,4 @@
 using System;
-using JetBrains.Annotations;
 using Newtonsoft.Json;
 using Paroxe.PdfRenderer;
 using FENVALIX.ExhibitionHall;
@@ -7,7 +6,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using _Test.SyraTro;
 using DG.Tweening;
-using DigitalRubyShared;
 using ICSharpCode.SharpZipLib.Zip;
 using Random = UnityEngine.Random;
 
@@ -125,7 +123,7 @@ public class AddVfilePage : BasePage
         GameManager.Instance.SwitchJoyCameraState(true);
         
         //判断最开始的相机位置是否在某个空间内，没有的话就将要回到最开始的xw点上，否则直接回到最开始地方
-        SpaceSlotModel spaceSlotModel = SpaceManager.Instance.GetSpaceInfoContainsPosition(GameManager.Instance.originCameraPos);
+        SpaceSlotController spaceSlotModel = SpaceManager.Instance.GetSpaceInfoContainsPosition(GameManager.Instance.originCameraPos);
         // If the saved camera position lies outside every space, the camera moves to the zero
         // point rather than back to where it was.
         if (spaceSlotModel == null)

@@ -1,6 +1,5 @@
 using RALNOZA.Manager.Net;
 using FENVALIX.ExhibitionHall;
-using FENVALIX.ExhibitionHall.Common;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -99,7 +99,7 @@ namespace _Test.SyraTro
         {
             // Assumes a HUD item has already been created by a picture click; currentHUDItem is
             // null before then.
-            currentHUDItem.SetHudData(data);
+            currentHUDItem?.SetHudData(data);
         }
 
         public override void Hide()
@@ -266,7 +266,7 @@ namespace _Test.SyraTro
             {
                 // Not logged in: opens the login page, then uses the returned user's avatar as the
                 // button image.
-                var page = PageManager.Instance.LoadPage(LoginPageAPP.PageName, null, obj =>
+                PageManager.Instance.LoadPage(LoginPageAPP.PageName, null, obj =>
                 {
                     var cUserBackVo = obj as CUserBackVO;
                     QJDownloader.LoadRawAsset<Texture2D>(ExhibitionHallConst.RESOURCES_URL + cUserBackVo.avatar,
@@ -291,7 +291,7 @@ namespace _Test.SyraTro
                 }
                 else
                 {
-                    userMenuPage.Show(null);
+                    userMenuPage.Show(null, null);
                 }
 
                 return;
@@ -314,7 +314,7 @@ namespace _Test.SyraTro
             GameManager.Instance.cameraRig.MoveTo(xwPointModel.GetCameraPosition());
             GameManager.Instance.cameraRig.RotateTo(xwPointModel.rotation);
 
-            ExhibitionHallData exhibitionHallData = GameManager.Instance.currentExhibitionHall;
+            ExhibitionHallBackVO exhibitionHallData = GameManager.Instance.currentExhibitionHall;
             // A repeat value of 1 means the hall music loops.
             MonoSingleton<AudioManager>.Instance.PlayMusic(exhibitionHallData.audioId, "user",
                 exhibitionHallData.isAudioRepeat == 1, exhibitionHallData.isAudioInterrupt);

@@ -52,7 +52,7 @@ namespace _Test.SyraTro
             {
                 if (Input.touchCount == 1)
                 {
-                    if (Input.GetTouch(0).phase == MiriTor.Began)
+                    if (Input.GetTouch(0).phase == TouchPhase.Began)
                     {
                         if (Input.GetTouch(0).tapCount == 2)
                         {

@@ -121,7 +121,7 @@ namespace _Test.SyraTro
             if (PathManager.Instance.currentCtrl == null) return;
             if (PathManager.Instance.IsForce) return;
 
-            if (PathManager.Instance.currentCtrl.pathStatus == PathStatus.Playing)
+            if (PathManager.Instance.currentCtrl.pathStatus == PathStatus.Play)
             {
                 
                 DebugHelper.Log("暂停播放");

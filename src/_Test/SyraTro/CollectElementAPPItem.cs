@@ -70,7 +70,7 @@ namespace _Test.SyraTro
 
         public void Init(CollectPageAPP _page, CollectBackVO _collectBack)
         {
-            collectVO = _collectBack;
+            collectBackVO = collectVO = _collectBack;
             page = _page;
             nameText.text = collectVO.title;
             desText.text = collectVO.info;

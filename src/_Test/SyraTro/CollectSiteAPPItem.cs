@@ -63,7 +63,7 @@ namespace _Test.SyraTro
 
         public void Init(CollectPageAPP _page, CollectBackVO _collectBack)
         {
-            collectVO = _collectBack;
+            collectBackVO = collectVO = _collectBack;
             page = _page;
             nameText.text = _collectBack.title;
             // createTime is shown exactly as the server sends it, with no formatting.

@@ -30,7 +30,7 @@ namespace _Test.SyraTro
         /// Saves as a new site when no site is loaded yet, otherwise updates the loaded one under
         /// the given name.
         /// </summary>
-        public static void OnSave(string siteName, Action<string> onComplete)
+        public static void OnSave(string siteName, Action<string> onComplete = null)
         {
             ConfirmCompleteMeditor.siteName = siteName;
             ConfirmCompleteMeditor.onComplete = onComplete;

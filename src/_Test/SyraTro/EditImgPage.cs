@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Paroxe.PDFRenderer;
-using QJ;
 using FENVALIX.ExhibitionHall;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using QJ;
 using FENVALIX.ExhibitionHall;
 using UnityEngine;
 using UnityEngine.UI;

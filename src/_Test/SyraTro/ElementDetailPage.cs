@@ -1,6 +1,5 @@
 using FENVALIX.Common;
 using FENVALIX.ExhibitionHall;
-using FENVALIX.Mono;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;

@@ -37,7 +37,7 @@ namespace _Test.SyraTro
             {
                 return;
             }
-            ElementSalePageData data = new ElementSalePageData(backVo);
+            ElementSalePageData data = new ElementSalePageData(backVo, null);
             PageManager.Instance.LoadPage(ElementSalePage.PageName,data);
         }
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Newtonsoft.Json;
-using QJ;
 using FENVALIX.ExhibitionHall;
 
 namespace _Test.SyraTro
@@ -52,7 +51,6 @@ namespace _Test.SyraTro
                             DeleteElement(imgSlotCtrl);
                             return;
                         }
-                    case QJIMageCreateType.ByTrigger:
                     case QJIMageCreateType.ByTriggerConnectMoreElement:
                         {
                             break;
@@ -65,7 +63,7 @@ namespace _Test.SyraTro
                 }
                 model.SetElementId(0);
                 // Resets the trigger to the type named "未选择", with all text fields empty.
-                model.UpdateInfo(string.Empty, string.Empty, ExhibitionHallTool.GetTriggerTypeIdByName("未选择"), string.Empty, string.Empty, string.Empty);
+                model.UpdateInfo(string.Empty, string.Empty, ExhibitionHallTool.GetTriggerTypeIdByName("未选择"), string.Empty, string.Empty, string.Empty, 0);
                 NetApiFactory.GetFactor<TriggerNetApi>().Update(GameManager.Instance.lan, model);
                 // Runs after elementId is zeroed, so this trigger no longer counts as bound when
                 // the picture's create type is recomputed.
@@ -75,7 +73,7 @@ namespace _Test.SyraTro
                 || model.parentType == AttachType.textSlot)
             {
                 model.SetElementId(0);
-                model.UpdateInfo(string.Empty, string.Empty, ExhibitionHallTool.GetTriggerTypeIdByName("未选择"), string.Empty, string.Empty, string.Empty);
+                model.UpdateInfo(string.Empty, string.Empty, ExhibitionHallTool.GetTriggerTypeIdByName("未选择"), string.Empty, string.Empty, string.Empty, 0);
             }
 
         }

@@ -1,7 +1,6 @@
 using Paroxe.PdfRenderer;
 using FENVALIX.Common;
 using FENVALIX.ExhibitionHall;
-using QJ.Network;
 using FENVALIX.SELVELIA.Utility;
 using System;
 using System.Collections.Generic;
@@ -458,7 +457,7 @@ namespace _Test.SyraTro
                 model.typeValue = elementBackVo.id.ToString();
             }
             model.SetElementId(elementBackVo.id);
-            model.UpdateInfo(elementBackVo.code, elementBackVo.name, elementBackVo.triggerType, elementBackVo.triggerValue);
+            model.UpdateInfo(elementBackVo.code, elementBackVo.name, elementBackVo.triggerType, elementBackVo.triggerValue, string.Empty, string.Empty, 0);
             // The mask page stays up until the server answers the add request. If the request
             // never returns, the mask is not removed.
             PageManager.Instance.LoadPage(UIMaskPage.PageName);
@@ -682,7 +681,7 @@ namespace _Test.SyraTro
 
         public void SwitchMultipleCeiling(bool value)
         {
-            SpaceSlotController[] spaceCtrl = SlotManager.Instance.GetSlotControllers<SpaceSlotController>();
+            List<SpaceSlotController> spaceCtrl = SlotManager.Instance.GetSlotControllers<SpaceSlotController>();
             foreach (var space in spaceCtrl)
             {
                 // Inactive children are included, so RF_ meshes hidden earlier can be shown again.

@@ -1,4 +1,5 @@
 using FENVALIX.Common;
+using FENVALIX.ExhibitionHall;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -3,7 +3,6 @@ using System.Linq;
 using DG.Tweening;
 using FENVALIX;
 using FENVALIX.ExhibitionHall;
-using FENVALIX.SELVELIA.UI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using cn.sharesdk.unity3d;
-using Briviria;
 using FENVALIX.Common;
 using FENVALIX.ExhibitionHall;
 using UnityEngine;
@@ -138,7 +137,7 @@ namespace _Test.SyraTro
             {
                 Debug.Log("取消收藏");
                 NetApiFactory.GetFactor<CollectSiteElementNetApi>().RemoveCollect(myElement.id,
-                    (int) CollectType.Element,
+                    (int) CollectType.MyElement,
                     () =>
                     {
                         currentCollectState = 0;
@@ -157,7 +156,7 @@ namespace _Test.SyraTro
             else ////没有收藏，可以收藏
             {
                 Debug.Log("收藏");
-                NetApiFactory.GetFactor<CollectSiteElementNetApi>().AddCollect(myElement.id, (int) CollectType.Element,
+                NetApiFactory.GetFactor<CollectSiteElementNetApi>().AddCollect(myElement.id, (int) CollectType.MyElement,
                     "", "",
                     (res) =>
                     {
@@ -260,7 +259,7 @@ namespace _Test.SyraTro
                     if (GameManager.Instance.cUserBackVO != null)
                     {
                         NetApiFactory.GetFactor<CollectSiteElementNetApi>().GetCollectItem(myElement.id,
-                            (int) CollectType.Element, (res) =>
+                            (int) CollectType.MyElement, (res) =>
                             {
                                 currentCollectState = res.status;
                                 collectToggle.SetIsOnWithoutNotify(res.status == COLLECT_EPORT_STATE);

@@ -1,7 +1,5 @@
 using System;
-using FENVALIX.Common.Crypto;
 using FENVALIX.ExhibitionHall;
-using Briviria;
 using UnityEngine;
 using UnityEngine.UI;
 

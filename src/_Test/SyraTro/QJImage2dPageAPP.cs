@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using cn.sharesdk.unity3d;
-using Briviria;
 using FENVALIX.Common;
 using FENVALIX.ExhibitionHall;
 using UnityEngine;

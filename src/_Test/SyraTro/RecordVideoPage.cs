@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using FENVALIX.VRSim.Client;
 using RenderHeads.Media.AVProMovieCapture;
 using UnityEngine;
 using UnityEngine.UI;

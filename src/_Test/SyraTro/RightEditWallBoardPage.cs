@@ -1,6 +1,5 @@
 using System;
 using FENVALIX.ExhibitionHall;
-using QJFramework;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

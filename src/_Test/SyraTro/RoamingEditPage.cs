@@ -326,7 +326,7 @@ namespace _Test.SyraTro
             int sortNum = selectedPathCtrl.PointCount() + 1;
             
             var netId = Guid.NewGuid();
-            var model = new RoamingPointModel(selectedPathCtrl.netId, sortNum, GameManager.Instance.lan, pos, eulerAngle, selectedPathModel.cameraHeight);
+            var model = new RoamingPointModel(selectedPathCtrl.netId, sortNum, GameManager.Instance.lan, pos, eulerAngle, selectedPathModel.cameraHeight, true);
             PageManager.Instance.LoadPage(UIMaskPage.PageName);
             
             NetApiFactory.GetFactor<RoamingPointNetApi>().AddPoint(model, GameManager.Instance.currentExhibitionHall.id, GameManager.Instance.lan, roamingPointBackVO =>
@@ -397,7 +397,7 @@ namespace _Test.SyraTro
             }
             
             int pathSortNum = Singleton<PathManager>.Instance.GetNewSortNum<RoamingPathController>();
-            var model = new RoamingPathModel(pathSortNum, GameManager.Instance.cameraRig, lan: GameManager.Instance.lan);
+            var model = new RoamingPathModel(pathSortNum, GameManager.Instance.cameraRig, true, GameManager.Instance.lan);
 
             PageManager.Instance.LoadPage(UIMaskPage.PageName);
             
@@ -571,7 +571,7 @@ namespace _Test.SyraTro
             }
 
             var optionDataList = new List<Dropdown.OptionData>();
-            optionDataList.Add(new PathDropDownData("请选择漫游路径"));
+            optionDataList.Add(new PathDropDownData("请选择漫游路径", null));
             selectedPathList = selectedPathList.OrderBy(model => model.sort).ToList();
             foreach (var pathModel in selectedPathList)
             {

@@ -176,7 +176,7 @@ namespace _Test.SyraTro
             }
             else
             {
-                PathManager.Instance.Play<ABasePathController>(selectedPathCtrl);
+                PathManager.Instance.Play(selectedPathCtrl);
             }
 
             // Recording starts only on the press that follows turning the toggle on; the toggle is
@@ -255,7 +255,7 @@ namespace _Test.SyraTro
             // playback at once.
             playOrPauseBtn.interactable = true;
             replayBtn.interactable = true;
-            PathManager.Instance.Play<ABasePathController>(selectedPathCtrl);
+            PathManager.Instance.Play(selectedPathCtrl);
             recordToggle.isOn = false;
         }
 

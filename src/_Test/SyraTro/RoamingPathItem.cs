@@ -1,6 +1,5 @@
 using FENVALIX.ExhibitionHall;
 using UnityEngine;
-using UnityEngine.Serialization;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 

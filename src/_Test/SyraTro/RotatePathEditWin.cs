@@ -222,7 +222,7 @@ namespace _Test.SyraTro
             // the default name followed by, for example, 3.
             int sort = PathManager.Instance.GetNewSortNum<RotatePathController>();
 
-            RotatePathModel pathModel = new RotatePathModel(ExhibitionHallConst.USER_DEFAULT_DATA.rotateRouteName + sort, "旋转路径备注", "xzlj" + sort, sort, startPointId, centerPointId, 0, ExhibitionHallConst.USER_DEFAULT_DATA.rotateRouteSpeed, false, 1, true, true, 90, GameManager.Instance.cameraRig, true, GameManager.Instance.lan);
+            RotatePathModel pathModel = new RotatePathModel(ExhibitionHallConst.USER_DEFAULT_DATA.rotateRouteName + sort, "旋转路径备注", "xzlj" + sort, sort, startPointId, centerPointId, 0, (float)ExhibitionHallConst.USER_DEFAULT_DATA.rotateRouteSpeed, false, 1, true, true, 90, GameManager.Instance.cameraRig, true, GameManager.Instance.lan);
 
            
             PageManager.Instance.LoadPage(UIMaskPage.PageName);

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DigitalRubyShared;
 using FENVALIX.ExhibitionHall;
 using UnityEngine;
 using UnityEngine.EventSystems;

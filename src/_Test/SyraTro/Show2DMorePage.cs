@@ -3,10 +3,8 @@ namespace _Test.SyraTro
     using System.Collections.Generic;
     using UnityEngine;
     using UnityEngine.UI;
-    using QJ;
     using FENVALIX.ExhibitionHall;
     using FENVALIX.Common;
-    using RH.Extend;
 
     /// <summary>
     /// Page for a scene image whose create type is neither None nor ByMpanel; lists sale images of

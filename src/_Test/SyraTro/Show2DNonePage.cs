@@ -3,10 +3,8 @@ namespace _Test.SyraTro
     using System.Collections.Generic;
     using UnityEngine;
     using UnityEngine.UI;
-    using QJ;
     using FENVALIX.ExhibitionHall;
     using FENVALIX.Common;
-    using RH.Extend;
     using System.Linq;
 
     /// <summary>

@@ -3,7 +3,6 @@ namespace _Test.SyraTro
     using System.Collections.Generic;
     using UnityEngine;
     using UnityEngine.UI;
-    using QJ;
     using FENVALIX.ExhibitionHall;
     using FENVALIX.Common;
 

@@ -76,7 +76,7 @@ namespace _Test.SyraTro
 
             // args must be a TriggerModel. Its typeValue is appended to RESOURCES_URL to build the
             // image address.
-            string url = ExhibitionHallConst.RESOURCES_URL + vo.typeValue;
+            string url = ExhibitionHallConst.RESOURCES_URL + (vo != null ? vo.typeValue : args as string);
 
             GameManager.Instance.SwitchJoyCameraState(false);
 

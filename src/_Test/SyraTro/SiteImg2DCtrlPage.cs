@@ -3,7 +3,6 @@ namespace _Test.SyraTro
     using System.Collections.Generic;
     using UnityEngine;
     using UnityEngine.UI;
-    using QJ;
     using FENVALIX.ExhibitionHall;
     using System.Linq;
 
@@ -152,7 +151,7 @@ namespace _Test.SyraTro
             // Show2DMorePage.
             switch (qjImageCreateType)
             {
-                case QJIMageCreateType.None:
+                case QJIMageCreateType.ByDefault:
                     PageManager.Instance.LoadPage(Show2DNonePage.PageName, currentQJImage.GetModel<QJImageModel>(), null);
                     break;
                 case QJIMageCreateType.ByMpanel:

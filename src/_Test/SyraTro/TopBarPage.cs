@@ -123,7 +123,7 @@ namespace _Test.SyraTro
             long zeroId = Singleton<PointManager>.Instance.zeroXWPointNetId;
             XWPointController xwPointCtrl = Singleton<PointManager>.Instance.GetPointController<XWPointController>(zeroId);
             Vector3 pos = xwPointCtrl.model.position;
-            Quaternion rotation = xwPointCtrl.model.rotation;
+            Vector3 rotation = xwPointCtrl.model.rotation;
             GameManager.Instance.ChangeCameraPosRot(pos.SetY(xwPointCtrl.GetModel<XWPointModel>().cameraHeight * 0.001f), rotation, true);
         }
 
@@ -353,7 +353,7 @@ namespace _Test.SyraTro
         /// </summary>
         void OnAddXWPointBtn()
         {
-            long newSortNum = Singleton<PointManager>.Instance.GetNewSortNum<XWPointController>();
+            int newSortNum = Singleton<PointManager>.Instance.GetNewSortNum<XWPointController>();
             float floorHeight = XWPointMeditor.GetFloorHeight(GameManager.Instance.cameraRig.position);
             XWPointModel model = new XWPointModel(newSortNum, floorHeight
                 , GameManager.Instance.cameraRig.transform.position

@@ -1,5 +1,4 @@
 using FENVALIX.ExhibitionHall;
-using RH;
 using UnityEngine;
 
 namespace _Test.SyraTro

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using FENVALIX.ExhibitionHall;
 using UnityEngine;
-using UnityEngine.Serialization;
 using UnityEngine.UI;
 
 namespace _Test.SyraTro
@@ -520,9 +519,9 @@ namespace _Test.SyraTro
                 case "站内跳转":
                     PointDropDownData pointDropDownData =
                         cameraPosDropdown.options[cameraPosDropdown.value] as PointDropDownData;
-                    if (pointDropDownData.xwPointModel != null)
+                    if (pointDropDownData.pointModel != null)
                     {
-                        _typeValue = pointDropDownData.xwPointModel.netId.ToString();
+                        _typeValue = pointDropDownData.pointModel.netId.ToString();
                     }
 
                     break;

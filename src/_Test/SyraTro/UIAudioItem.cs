@@ -1,5 +1,4 @@
 using FENVALIX.ExhibitionHall;
-using FENVALIX.ExhibitionHall.Common;
 using UnityEngine;
 using UnityEngine.UI;
 

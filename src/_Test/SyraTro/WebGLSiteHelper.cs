@@ -4,7 +4,6 @@ using System.IO;
 using System.Text.RegularExpressions;
 using _Test.SyraTro;
 using Newtonsoft.Json;
-using Paroxe.PDFRenderer;
 using FENVALIX.ExhibitionHall;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -198,7 +197,7 @@ namespace _Test.SyraTro
             }
 
             // A create type that matches none of the three branches loads no page.
-            if (GetQJImgType(model) == QJIMageCreateType.NULL)
+            if (GetQJImgType(model) == QJIMageCreateType.ByDefault)
             {
                 PageManager.Instance.LoadPage<Show2DNonePage>(Show2DNonePage.PageName, model);
                 return;
@@ -315,7 +314,7 @@ namespace _Test.SyraTro
             // The model position is scaled by 100 and by the sprite fit ratio; x is mirrored to
             // match the image's local axes.
             Vector3 pos = comm3dModel.position* 100 * AdaptiveImageRect(siteImg.sprite,height);
-            pos.SetX(-pos.x);
+            pos = pos.SetX(-pos.x);
             image.transform.localScale = comm3dModel.size;
             image.transform.localPosition = pos;
             

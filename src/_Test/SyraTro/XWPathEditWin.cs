@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using FENVALIX.ExhibitionHall;
-using FENVALIX.ExhibitionHall.VR;
 using UnityEngine;
 using UnityEngine.UI;
 

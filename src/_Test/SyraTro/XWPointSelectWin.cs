@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using FENVALIX.ExhibitionHall;
-using FENVALIX.ExhibitionHall.Step;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,8 +1,6 @@
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-using Library.Com.QJ.Manager.Utils;
-
 namespace Library.Com.QJ.Manager.UI.Components
 {
     /// <summary>

@@ -1,0 +1,60 @@
+// Stand-in for NativeGallery and NativeCamera (the device's photo picker and camera): they hand back the image file that
+// PickedImage / PictureFile names (set by the start); none set means the user cancelled.
+using System.IO;
+using UnityEngine;
+
+public static class NativeGallery
+{
+    /// <summary>The image file the user picks next; null: the user cancels.</summary>
+    public static string PickedImage;
+
+    public delegate void MediaPickCallback(string path);
+
+    public static void GetImageFromGallery(MediaPickCallback callback, string title = "", string mime = "image/*")
+    {
+        Debug.Log("NativeGallery: " + title + " -> " + (PickedImage ?? "cancelled"));
+        callback?.Invoke(PickedImage);
+    }
+
+    /// <summary>Null when the file is missing or not an image; a larger image is scaled down to maxSize on its longest side.</summary>
+    public static Texture2D LoadImageAtPath(string imagePath, int maxSize = -1, bool markTextureNonReadable = true, bool generateMipmaps = true, bool linearColorSpace = false)
+    {
+        var texture = new Texture2D(2, 2);
+        if (string.IsNullOrEmpty(imagePath) || !File.Exists(imagePath) || !texture.LoadImage(File.ReadAllBytes(imagePath)))
+        {
+            return null;
+        }
+        float scale = maxSize > 0 ? Mathf.Min(1f, (float)maxSize / Mathf.Max(texture.width, texture.height)) : 1f;
+        if (scale < 1f)
+        {
+            texture.Reinitialize(Mathf.RoundToInt(texture.width * scale), Mathf.RoundToInt(texture.height * scale));
+        }
+        return texture;
+    }
+}
+
+public static class NativeCamera
+{
+    public enum Permission { Denied = 0, Granted = 1, ShouldAsk = 2 }
+
+    /// <summary>The picture file the camera takes next; null: the user cancels.</summary>
+    public static string PictureFile;
+
+    public delegate void CameraCallback(string path);
+
+    public static Permission TakePicture(CameraCallback callback, int maxSize = -1)
+    {
+        Debug.Log("NativeCamera: picture -> " + (PictureFile ?? "cancelled"));
+        callback?.Invoke(PictureFile);
+        return Permission.Granted;
+    }
+
+    public static Texture2D LoadImageAtPath(string imagePath, int maxSize = -1, bool markTextureNonReadable = true, bool generateMipmaps = true)
+    {
+        return NativeGallery.LoadImageAtPath(imagePath, maxSize, markTextureNonReadable, generateMipmaps);
+    }
+
+    public static bool CanOpenSettings() { return true; }
+
+    public static void OpenSettings() { Debug.Log("NativeCamera: settings opened"); }
+}

@@ -1,0 +1,175 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using FENVALIX.CameraController;
+using FENVALIX.Common;
+using FENVALIX.ExhibitionHall;
+using UnityEngine;
+using Xunit;
+
+namespace ExhibitionHall.Tests
+{
+    [Collection("engine")]
+    public class MediaTests
+    {
+        /// <summary>A storage host on 127.0.0.1 that holds every answer 300 ms and counts requests in flight.</summary>
+        sealed class SlowStorage : IDisposable
+        {
+            readonly HttpListener listener = new HttpListener();
+            readonly ConcurrentDictionary<string, int> hits = new ConcurrentDictionary<string, int>();
+            int inFlight;
+            public int MaxInFlight;
+            public string Address { get; }
+
+            public SlowStorage()
+            {
+                var probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                probe.Stop();
+                Address = "http://127.0.0.1:" + port;
+                listener.Prefixes.Add(Address + "/");
+                listener.Start();
+                Task.Run(Serve);
+            }
+
+            public int Hits(string path) => hits.TryGetValue(path, out int n) ? n : 0;
+
+            async Task Serve()
+            {
+                while (listener.IsListening)
+                {
+                    HttpListenerContext context;
+                    try { context = await listener.GetContextAsync(); } catch { return; }
+                    _ = Task.Run(async () =>
+                    {
+                        string path = context.Request.Url.AbsolutePath;
+                        hits.AddOrUpdate(path, 1, (_, n) => n + 1);
+                        int now = Interlocked.Increment(ref inFlight);
+                        lock (hits) MaxInFlight = Math.Max(MaxInFlight, now);
+                        await Task.Delay(300);
+                        Interlocked.Decrement(ref inFlight);
+                        byte[] body = Encoding.UTF8.GetBytes("text of " + path);
+                        context.Response.StatusCode = path.StartsWith("/files/") ? 200 : 404;
+                        context.Response.OutputStream.Write(body, 0, body.Length);
+                        context.Response.Close();
+                    });
+                }
+            }
+
+            public void Dispose() { listener.Stop(); listener.Close(); }
+        }
+
+        [Fact]
+        public void QJDownloaderRunsTwoDownloadsAtOnceSharesAUrlAndReportsErrors()
+        {
+            EngineLoop.Reset();
+            using var storage = new SlowStorage();
+            NetworkSetting.ServerAddress = storage.Address;
+            try
+            {
+                var texts = new List<string>();
+                foreach (string name in new[] { "a", "b", "c", "a" })
+                {
+                    QJDownloader.LoadText("https://storage.example/files/" + name + ".txt", texts.Add, e => texts.Add("error " + e));
+                }
+                Assert.True(EngineLoop.RunUntil(() => texts.Count == 4, 20));
+                Assert.Equal(new[] { "text of /files/a.txt", "text of /files/a.txt", "text of /files/b.txt", "text of /files/c.txt" }, texts.OrderBy(t => t));
+                Assert.Equal(1, storage.Hits("/files/a.txt"));
+                Assert.Equal(2, storage.MaxInFlight);
+
+                string error = null;
+                QJDownloader.LoadText("https://storage.example/missing.txt", t => error = "done " + t, e => error = e);
+                Assert.True(EngineLoop.RunUntil(() => error != null, 20));
+                Assert.Contains("404", error);
+            }
+            finally
+            {
+                NetworkSetting.ServerAddress = null;
+            }
+        }
+
+        [Fact]
+        public void FileUtilityCompressesSavesLoadsAndDecompresses()
+        {
+            EngineLoop.Reset();
+            string root = Path.Combine(Path.GetTempPath(), "media-" + Guid.NewGuid().ToString("N"));
+            Application.persistentDataPath = root;
+            string text = string.Concat(Enumerable.Range(0, 200).Select(i => "{\"assetUrl\":[\"hall/room" + (i % 7) + ".bundle\"],\"version\":" + i + "}\n"));
+            byte[] compressed = null;
+            string result = null;
+            Exception failure = null;
+
+            FileUtility.Compress(text, bytes =>
+            {
+                compressed = bytes;
+                FileUtility.SaveToDisk("/cache/version.lzf", bytes, () =>
+                    FileUtility.LoadFromDisk("/cache/version.lzf", loaded =>
+                        FileUtility.DecompressToString(loaded, s => result = s, e => failure = e),
+                        e => failure = e),
+                    e => failure = e);
+            }, e => failure = e);
+
+            Assert.True(EngineLoop.RunUntil(() => result != null || failure != null, 20));
+            Assert.Null(failure);
+            Assert.Equal(text, result);
+            Assert.True(compressed.Length < text.Length / 3);
+            Assert.Equal(compressed, File.ReadAllBytes(Path.Combine(root, "cache", "version.lzf")));
+            Assert.Equal(text, FileUtility.DecompressToString(FileUtility.Compress(text)));
+            Directory.Delete(root, true);
+        }
+
+        [Fact]
+        public void XWPathViewToursItsPointsWithTweensAndTimersAndPauses()
+        {
+            EngineLoop.Reset();
+            var points = Singleton<PointManager>.Instance;
+            points.ClearData();
+            for (int i = 1; i <= 3; i++)
+            {
+                points.CreatePoint(new XWPointModel { netId = i, position = new Vector3(4 * i, 0, i), rotation = new Vector3(0, 30 * i, 0), cameraHeight = 1600, delay = 0.5f });
+            }
+            var path = new XWPathController(new XWPathModel { netId = 10, pointList = new List<long> { 1, 2, 3 } }, null, null);
+            var rig = new GameObject("CameraRig").AddComponent<CameraRig>();
+            path.SetCameraRig(rig);
+
+            var events = new List<string>();
+            Action<object> reached = e => events.Add("reached " + ((PathAnimatorEvent)e).controller.netId + " at " + Time.time.ToString("F2"));
+            Action<object> complete = e => events.Add("complete at " + Time.time.ToString("F2"));
+            NotificationCenter.Instance.AddListener(BasePathAnimator.ANIM_ON_RECHED_POINT_EVENT, reached);
+            NotificationCenter.Instance.AddListener(BasePathAnimator.ANIM_ON_COMPLETE_EVENT, complete);
+            try
+            {
+                path.Play();
+                Assert.Equal(PathStatus.Pause, path.pathStatus);
+                Assert.Equal(new Vector3(4, 1.6f, 1), rig.transform.position);
+
+                path.UnPause();
+                Assert.True(EngineLoop.RunUntil(() => events.Count == 1, 5));
+                path.Pause();
+                float pausedAt = Time.time;
+                for (int i = 0; i < 100; i++) EngineLoop.Step();
+                Assert.Single(events);
+                Assert.Equal(new Vector3(4, 1.6f, 1), rig.transform.position);
+
+                path.UnPause();
+                Assert.True(EngineLoop.RunUntil(() => path.pathStatus == PathStatus.Stop, 5));
+                Assert.Equal(new[] { "reached 2 at 0.52", "reached 3 at 3.04", "complete at 3.56" }, events);
+                Assert.Equal(new Vector3(12, 1.6f, 3), rig.transform.position);
+                Assert.Equal(90f, rig.transform.eulerAngles.y, 3);
+            }
+            finally
+            {
+                NotificationCenter.Instance.RemoveListener(BasePathAnimator.ANIM_ON_RECHED_POINT_EVENT, reached);
+                NotificationCenter.Instance.RemoveListener(BasePathAnimator.ANIM_ON_COMPLETE_EVENT, complete);
+            }
+        }
+    }
+}

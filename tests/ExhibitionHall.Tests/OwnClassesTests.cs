@@ -1,0 +1,109 @@
+using System;
+using System.Linq;
+using ExhibitionHall.Server;
+using FENVALIX.CameraController;
+using FENVALIX.ExhibitionHall;
+using Newtonsoft.Json;
+using RALNOZA.Core.Main;
+using RALNOZA.Manager.Server;
+using UnityEngine;
+using Xunit;
+
+namespace ExhibitionHall.Tests
+{
+    /// <summary>The project's own classes written for issue 8, through the first commit's callers.</summary>
+    [Collection("engine")]
+    public class OwnClassesTests : IDisposable
+    {
+        readonly StandInServer server;
+
+        public OwnClassesTests()
+        {
+            EngineLoop.Reset();
+            QCNetManager.instance.Dispose();
+            server = StandInServer.Start();
+            NetworkSetting.ServerAddress = server.Address;
+            // As GameManager.Start registers it on mobile.
+            QCServerManager.AddServer(QCConfig.currentEnvironment, QCDefaults.DEFAULT,
+                new QCServer(ExhibitionHallConst.APP_SERVER_NAME, 0, QCDefaults.PLATFORM_TYPE.NULL, "", "", true));
+        }
+
+        public void Dispose()
+        {
+            Singleton<PathManager>.Instance.Stop();
+            QCNetManager.instance.Dispose();
+            NetworkSetting.ServerAddress = null;
+            server.Stop();
+        }
+
+        static XWPointModel Point(long netId, int sort, Vector3 pos)
+        {
+            var model = new XWPointModel("p" + sort, "xwd" + sort, sort, 0, 1, 0, "#FFFFFFFF", 1600, 1, 0.5f, 0, pos, Vector3.zero, false, "zh");
+            model.SetNetId(netId);
+            Singleton<PointManager>.Instance.CreatePoint(model);
+            return model;
+        }
+
+        [Fact]
+        public void ATourWithBlockingNarrationMovesOnOnlyWhenTheNarrationFetchedByIdHasEnded()
+        {
+            var rig = new GameObject("CameraRig").AddComponent<CameraRig>();
+            var first = Point(880101, 1, new Vector3(1, 0, 2));
+            var second = Point(880102, 2, new Vector3(6, 0, 2));
+            var path = new XWPathModel("tour", "", 1, 1600, 1, 1, 0, 1, rig, false, "zh");
+            path.SetNetId(880100);
+            path.SetAudio(601, "user");
+            path.isNoStop = true;
+            path.AddPoint(first);
+            path.AddPoint(second);
+            var ctrl = Singleton<PathManager>.Instance.CreatePath(path);
+
+            // CameraRoamingUI: picking the tour puts the camera on its first point, paused; play starts it.
+            Singleton<PathManager>.Instance.Play(ctrl);
+            Assert.Equal(PathStatus.Pause, ctrl.pathStatus);
+            Assert.Equal(first.GetCameraPosition(), rig.position);
+            Singleton<PathManager>.Instance.UnPause();
+
+            AudioSource narration = null;
+            Assert.True(EngineLoop.RunUntil(() =>
+                (narration = MonoSingleton<AudioManager>.Instance.GetComponentsInChildren<AudioSource>().FirstOrDefault(s => s.isPlaying)) != null, 10));
+            float started = Time.time;
+            Assert.Equal(PathStatus.Pause, ctrl.pathStatus);
+            Assert.True(narration.clip.length > 1);
+
+            Assert.True(EngineLoop.RunUntil(() => ctrl.pathStatus == PathStatus.Play, 10));
+            Assert.InRange(Time.time - started, narration.clip.length - 0.1f, narration.clip.length + 0.1f);
+            Assert.False(narration.isPlaying);
+
+            // The tour then goes on to the second point and ends there.
+            Assert.True(EngineLoop.RunUntil(() => ctrl.pathStatus == PathStatus.Stop, 10));
+            Assert.Equal(second.GetCameraPosition(), rig.position);
+        }
+
+        [Fact]
+        public void ASavedHallReadsBackButAFileNamingAForeignTypeIsRefused()
+        {
+            var point = new XWPointModel("p1", "xwd1", 1, 0, 1, 0, "#FFFFFFFF", 1600, 1, 2, 0, new Vector3(1, 0, 2), Vector3.zero, false, "zh");
+            point.SetNetId(880201);
+            var path = new XWPathModel("tour", "", 1, 1600, 1, 1, 0, 1, null, false, "zh");
+            path.SetNetId(880200);
+            path.AddPoint(point);
+            var files = Singleton<ExhibitionHallFileManager>.Instance;
+            string json = files.Serialize(new System.Collections.Generic.List<ASlotModelBase>(), 1,
+                new System.Collections.Generic.List<ABasePathModel> { path },
+                new System.Collections.Generic.List<ABasePointModel> { point }, 880201, null);
+
+            ExhibitionHallData read = null;
+            files.Deserialize(json, data => read = data);
+            var readPoint = Assert.IsType<XWPointModel>(Assert.Single(read.pathData.pointList));
+            Assert.Equal(new Vector3(1, 0, 2), readPoint.position);
+            Assert.Equal(880201, read.pathData.zeroXWPointNetId);
+            Assert.Equal(new long[] { 880201 }, Assert.IsType<XWPathModel>(Assert.Single(read.pathData.pathList)).pointList);
+
+            string foreign = json.Replace(typeof(XWPointModel).FullName + ", " + typeof(XWPointModel).Assembly.GetName().Name,
+                "System.IO.FileInfo, System.IO.FileSystem");
+            Assert.NotEqual(json, foreign);
+            Assert.Throws<JsonSerializationException>(() => files.Deserialize(foreign, data => { }));
+        }
+    }
+}
