@@ -15,23 +15,32 @@ namespace ExhibitionHall.Tests
         public void FileUtilityKeepsItsFilesUnderPersistentDataPath()
         {
             EngineLoop.Reset();
+            string before = Application.persistentDataPath;
             string root = Path.Combine(Path.GetTempPath(), "library-" + Guid.NewGuid().ToString("N"));
             Application.persistentDataPath = root;
-            byte[] data = Encoding.UTF8.GetBytes("{\"version\":3}");
-            bool saved = false;
-            byte[] loaded = null;
+            try
+            {
+                byte[] data = Encoding.UTF8.GetBytes("{\"version\":3}");
+                bool saved = false;
+                byte[] loaded = null;
 
-            // The cache and version paths of QJResourceManager and VersionController start with '/'.
-            FileUtility.SaveToDisk("/cache/site/b.json", data, () => saved = true);
-            Assert.True(EngineLoop.RunUntil(() => saved, 5));
-            Assert.True(File.Exists(Path.Combine(root, "cache", "site", "b.json")));
+                // The cache and version paths of QJResourceManager and VersionController start with '/'.
+                FileUtility.SaveToDisk("/cache/site/b.json", data, () => saved = true);
+                Assert.True(EngineLoop.RunUntil(() => saved, 5));
+                Assert.True(File.Exists(Path.Combine(root, "cache", "site", "b.json")));
 
-            FileUtility.LoadFromDisk("/cache/site/b.json", bytes => loaded = bytes);
-            Assert.True(EngineLoop.RunUntil(() => loaded != null, 5));
-            Assert.Equal(data, loaded);
+                FileUtility.LoadFromDisk("/cache/site/b.json", bytes => loaded = bytes);
+                Assert.True(EngineLoop.RunUntil(() => loaded != null, 5));
+                Assert.Equal(data, loaded);
 
-            FileUtility.DeleteDirectory("/cache");
-            Assert.True(EngineLoop.RunUntil(() => !Directory.Exists(Path.Combine(root, "cache")), 5));
+                FileUtility.DeleteDirectory("/cache");
+                Assert.True(EngineLoop.RunUntil(() => !Directory.Exists(Path.Combine(root, "cache")), 5));
+            }
+            finally
+            {
+                Application.persistentDataPath = before;
+                Directory.Delete(root, true);
+            }
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -11,6 +12,7 @@ using System.Threading.Tasks;
 using FENVALIX.CameraController;
 using FENVALIX.Common;
 using FENVALIX.ExhibitionHall;
+using _Test.SyraTro;
 using UnityEngine;
 using Xunit;
 
@@ -23,13 +25,15 @@ namespace ExhibitionHall.Tests
         sealed class SlowStorage : IDisposable
         {
             readonly HttpListener listener = new HttpListener();
+            readonly Func<string, byte[]> files;
             readonly ConcurrentDictionary<string, int> hits = new ConcurrentDictionary<string, int>();
             int inFlight;
             public int MaxInFlight;
             public string Address { get; }
 
-            public SlowStorage()
+            public SlowStorage(Func<string, byte[]> files)
             {
+                this.files = files;
                 var probe = new TcpListener(IPAddress.Loopback, 0);
                 probe.Start();
                 int port = ((IPEndPoint)probe.LocalEndpoint).Port;
@@ -56,8 +60,8 @@ namespace ExhibitionHall.Tests
                         lock (hits) MaxInFlight = Math.Max(MaxInFlight, now);
                         await Task.Delay(300);
                         Interlocked.Decrement(ref inFlight);
-                        byte[] body = Encoding.UTF8.GetBytes("text of " + path);
-                        context.Response.StatusCode = path.StartsWith("/files/") ? 200 : 404;
+                        byte[] body = files(path) ?? new byte[0];
+                        context.Response.StatusCode = body.Length > 0 ? 200 : 404;
                         context.Response.OutputStream.Write(body, 0, body.Length);
                         context.Response.Close();
                     });
@@ -71,7 +75,7 @@ namespace ExhibitionHall.Tests
         public void QJDownloaderRunsTwoDownloadsAtOnceSharesAUrlAndReportsErrors()
         {
             EngineLoop.Reset();
-            using var storage = new SlowStorage();
+            using var storage = new SlowStorage(path => path.StartsWith("/files/") ? Encoding.UTF8.GetBytes("text of " + path) : null);
             NetworkSetting.ServerAddress = storage.Address;
             try
             {
@@ -92,6 +96,46 @@ namespace ExhibitionHall.Tests
             }
             finally
             {
+                NetworkSetting.ServerAddress = null;
+            }
+        }
+
+        [Fact]
+        public void ExcelManagerReadsTheHallsCaptionSheetFromAnXlsx()
+        {
+            EngineLoop.Reset();
+            // A workbook with one sheet: a header row and one caption row (columns from E on are joined).
+            var xlsx = new MemoryStream();
+            using (var zip = new ZipArchive(xlsx, ZipArchiveMode.Create, true))
+            {
+                void Part(string name, string xml) { using var w = new StreamWriter(zip.CreateEntry(name).Open()); w.Write("<?xml version=\"1.0\" encoding=\"UTF-8\"?>" + xml); }
+                string rel = "http://schemas.openxmlformats.org/officeDocument/2006/relationships";
+                Part("[Content_Types].xml", "<Types xmlns=\"http://schemas.openxmlformats.org/package/2006/content-types\"><Default Extension=\"rels\" ContentType=\"application/vnd.openxmlformats-package.relationships+xml\"/><Default Extension=\"xml\" ContentType=\"application/xml\"/></Types>");
+                Part("_rels/.rels", "<Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"r1\" Type=\"" + rel + "/officeDocument\" Target=\"xl/workbook.xml\"/></Relationships>");
+                Part("xl/workbook.xml", "<workbook xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\" xmlns:r=\"" + rel + "\"><sheets><sheet name=\"captions\" sheetId=\"1\" r:id=\"r1\"/></sheets></workbook>");
+                Part("xl/_rels/workbook.xml.rels", "<Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"r1\" Type=\"" + rel + "/worksheet\" Target=\"worksheets/sheet1.xml\"/></Relationships>");
+                string Row(int r, params string[] cells) => "<row r=\"" + r + "\">" + string.Concat(cells.Select((c, i) => "<c r=\"" + (char)('A' + i) + r + "\"" + (double.TryParse(c, out _) ? "><v>" + c + "</v>" : " t=\"inlineStr\"><is><t>" + c + "</t></is>") + "</c>")) + "</row>";
+                Part("xl/worksheets/sheet1.xml", "<worksheet xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\"><sheetData>"
+                    + Row(1, "id", "a", "b", "c", "名称", "价格") + Row(2, "E7", "", "", "", "青花瓷", "1200") + "</sheetData></worksheet>");
+            }
+            using var storage = new SlowStorage(path => path.EndsWith("/captions.xlsx") ? xlsx.ToArray() : null);
+            NetworkSetting.ServerAddress = storage.Address;
+            try
+            {
+                var holder = new GameObject("GameManager");
+                holder.SetActive(false);
+                GameManager.Instance = holder.AddComponent<GameManager>();
+                GameManager.Instance.currentExhibitionHall = new ExhibitionHallBackVO { elementExcel = "hall/captions.xlsx" };
+                var excel = new GameObject("ExcelManager").AddComponent<ExcelManager>();
+
+                excel.GetAPPExcelData();
+                Assert.True(EngineLoop.RunUntil(() => excel.elementExcelDic.Count > 0, 20));
+                Assert.Equal("名称:`青花瓷`价格:`1200`", excel.elementExcelDic["E7"]);
+                Assert.Equal("名称:`名称`价格:`价格`", excel.elementExcelDic["id"]);
+            }
+            finally
+            {
+                GameManager.Instance = null;
                 NetworkSetting.ServerAddress = null;
             }
         }

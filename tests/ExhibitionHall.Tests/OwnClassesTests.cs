@@ -31,6 +31,8 @@ namespace ExhibitionHall.Tests
         public void Dispose()
         {
             Singleton<PathManager>.Instance.Stop();
+            Singleton<PathManager>.Instance.DeletePath(880100);
+            foreach (long id in new long[] { 880101, 880102 }) Singleton<PointManager>.Instance.DeletePoint(id);
             QCNetManager.instance.Dispose();
             NetworkSetting.ServerAddress = null;
             server.Stop();

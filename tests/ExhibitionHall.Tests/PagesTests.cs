@@ -80,6 +80,8 @@ namespace ExhibitionHall.Tests
             finally
             {
                 server.Stop();
+                ExhibitionHallNetHelper.authorization = null;
+                GameManager.Instance = null;
             }
         }
 

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace ExhibitionHall.Tests
 {
-    [Collection("static state")]
+    [Collection("engine")]
     public class ServerRegistryTests
     {
         [Fact]

@@ -84,7 +84,7 @@ namespace _Test.SyraTro
         }
         private void OnRefresh()
         {
-            // Refresh and paging always reload the user's own clips, whatever list is shown.
+            // Refresh and paging reload the list that is shown.
             Init();
         }
 
@@ -133,7 +133,10 @@ namespace _Test.SyraTro
 
         private void Init()
         {
-            OnDisplayMyAudio(true);
+            if (commAudioToggle.isOn)
+                OnDisplayCommAudio(true);
+            else
+                OnDisplayMyAudio(true);
         }
 
         public void OnSelect(UIAudioItem _uiAudioItem)
@@ -222,8 +225,8 @@ namespace _Test.SyraTro
             this.gameObject.SetActive(true);
             Init();
             // The id is read after Init has sent its request, which works because the reply comes
-            // later; args must parse as a long or this throws.
-            currentAudioId = long.Parse(args.ToString()); //参数是当前选中的音频id
+            // later; args that are not a number (null, "") leave no clip selected.
+            long.TryParse(args?.ToString(), out currentAudioId); //参数是当前选中的音频id
             languageText.text = ExhibitionHallConst.USER_DEFAULT_DATA.lng;
             onConfirmAction = action;
         }

@@ -187,7 +187,7 @@ namespace _Test.SyraTro
             // Sized to the current QR image so the encoded pixels match its width and height.
             texture = new Texture2D(qrcodeImg.texture.width, qrcodeImg.texture.height);
 
-            if (!string.IsNullOrEmpty(url) && url.StartsWith("http://"))
+            if (!string.IsNullOrEmpty(url) && url.StartsWith("http"))
             {
                 Color32[] textureData = Singleton<ExhibitionHallHelper>.Instance.EncodeQR(url, texture.width, texture.height);
                 texture.SetPixels32(textureData);

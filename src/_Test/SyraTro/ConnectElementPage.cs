@@ -243,8 +243,8 @@ namespace _Test.SyraTro
             }
             else
             {
-                // This check compares references, unlike the id match in HasSelected.
-                if (!selectList.Contains(connectEl))
+                // Matched by id, as in HasSelected.
+                if (!HasSelected(connectEl))
                 {
                     selectList.Add(connectEl);
                 }
@@ -252,10 +252,7 @@ namespace _Test.SyraTro
         }
         private void RemoveSelectVo(ElementBackVO connectEl)
         {
-            if (selectList.Contains(connectEl))
-            {
-                selectList.Remove(connectEl);
-            }
+            selectList.RemoveAll(vo => vo.id == connectEl.id);
         }
 
         /// <summary>

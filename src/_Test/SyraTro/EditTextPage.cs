@@ -199,7 +199,7 @@ namespace _Test.SyraTro
 
         private void OnBgColorBtnClick()
         {
-            PageManager.Instance.LoadPage(ColorSelectPage.PageName, inputField.textComponent.color,
+            PageManager.Instance.LoadPage(ColorSelectPage.PageName, inputField.gameObject.GetComponent<Image>().color,
                 obj => { inputField.gameObject.GetComponent<Image>().color = (Color) obj; });
         }
 

@@ -148,7 +148,7 @@ namespace _Test.SyraTro
                     {
                         disableSort =0,
                         selectedObjSort = mpanle.GetModel().sort,
-                        curSortList = MPanelManager.Instance.GetAllPanelSortIdInSpace(sort),
+                        curSortList = MPanelManager.Instance.GetAllPanelSortIdInSpace(spaceId),
                         spaceId = mpanle.GetModel().spaceId,
                         clearSortIdAction = MPanelManager.Instance.ClearSortId
                     };

@@ -76,9 +76,8 @@ namespace _Test.SyraTro
                     arg.selectedObjSort = mpanle.GetModel().sort;
                     arg.spaceId = mpanle.GetModel().spaceId;
                     arg.clearSortIdAction = MPanelManager.Instance.ClearSortId;
-                    // Candidate sort ids are fetched using the selected panel's own sort value as
-                    // the argument.
-                    arg.curSortList = MPanelManager.Instance.GetAllPanelSortIdInSpace(sort);
+                    // Candidate sort ids are those of the boards in the selected panel's space.
+                    arg.curSortList = MPanelManager.Instance.GetAllPanelSortIdInSpace(arg.spaceId);
                     PageManager.Instance.LoadPage(SetSortPage.PageName,arg,selectedId =>
                     {
                         // The chosen value comes back boxed and is cast to int; the panel id is

@@ -122,7 +122,7 @@ namespace _Test.SyraTro
             if (obj == null)
                 return;
             // Size events from other slots are ignored.
-            if ((obj as ImageSlotModel).id == imgSlot.id)
+            if ((obj as ImageSlotModel)?.id == imgSlot.id)
             {
                 slotWidthText.text = imgSlot.model.size.x.ToString("f0");
                 slotHeightText.text = imgSlot.model.size.y.ToString("f0");

@@ -747,7 +747,7 @@ namespace _Test.SyraTro
                 {
                     addVideoBtn.gameObject.SetActive(true);
                     playAudioBtn.gameObject.SetActive(false);
-                    audioNameText.text = "请选择视频文件";
+                    videoNameText.text = "请选择视频文件";
                     break;
                 }
                 case "开启体验路径":

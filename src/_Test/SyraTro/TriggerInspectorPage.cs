@@ -117,7 +117,7 @@ namespace _Test.SyraTro
                 return;
             }
 
-            if ((obj as TriggerModel).id == slotCtrl.id)
+            if ((obj as TriggerModel)?.id == slotCtrl.id)
             {
                 slotWidthText.text = slotCtrl.model.size.x.ToString("f0");
                 slotHeightText.text = slotCtrl.model.size.y.ToString("f0");

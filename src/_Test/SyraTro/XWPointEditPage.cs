@@ -367,10 +367,10 @@ namespace _Test.SyraTro
                 xwPointBackVO =>
                 {
                     PageManager.Instance.UnLoadPage(UIMaskPage.PageName);
-                    Singleton<PointManager>.Instance.UpdateData(xwPointBackVO);
                     // The point is created locally only after the server accepts it, and it
                     // becomes the current selection.
                     selectedPointCtrl = Singleton<PointManager>.Instance.CreatePoint(model) as XWPointController;
+                    Singleton<PointManager>.Instance.UpdateData(xwPointBackVO);
                     selectedPointModel = model;
 
                     // The list is refetched so that later scale updates include the new point.

@@ -22,14 +22,15 @@ namespace UnityEngine
         public bool allowHDR { get; set; }
         public bool allowMSAA { get; set; }
 
-        /// <summary>The enabled camera tagged MainCamera (the first one found), as in Unity.</summary>
+        /// <summary>The enabled camera tagged MainCamera; of several, the one drawn last (highest depth, first found on a tie).</summary>
         public static Camera main
         {
             get
             {
+                Camera main = null;
                 foreach (var go in EngineLoop.SceneObjects())
-                    if (go.CompareTag("MainCamera") && go.activeInHierarchy && go.GetComponent<Camera>() is Camera c && c.enabled) return c;
-                return null;
+                    if (go.CompareTag("MainCamera") && go.activeInHierarchy && go.GetComponent<Camera>() is Camera c && c.enabled && (main == null || c.depth > main.depth)) main = c;
+                return main;
             }
         }
         public static Camera current => main;

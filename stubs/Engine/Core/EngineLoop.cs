@@ -86,6 +86,10 @@ namespace UnityEngine
             foreach (var b in list)
                 if (!b.started && b.isActiveAndEnabled) { b.started = true; Lifecycle.CallStart(b); }
             foreach (var b in list)
+                if (b.started && b.isActiveAndEnabled) Lifecycle.Call(b, "FixedUpdate"); // fixedDeltaTime == deltaTime: one fixed step a frame
+            Contacts.Triggers();
+            Contacts.Mouse();
+            foreach (var b in list)
                 if (b.started && b.isActiveAndEnabled) Lifecycle.Call(b, "Update");
             foreach (var b in list)
                 if (!Object.IsNull(b) && b.invokes.Count > 0) Lifecycle.RunInvokes(b);
@@ -133,7 +137,7 @@ namespace UnityEngine
             objects.Clear(); Roots.Clear(); behaviours.Clear(); coroutines.Clear(); destroys.Clear();
             while (posted.TryDequeue(out _)) { }
             Time.m_Time = 0; Time.m_UnscaledTime = 0; Time.frameCount = 0; Time.timeScale = 1;
-            PlayerPrefs.Clear(); Input.Clear(); Application.ResetState(); Resources.ClearCache();
+            PlayerPrefs.Clear(); Input.Clear(); Contacts.Reset(); Application.ResetState(); Resources.ClearCache();
             if (OnReset != null) foreach (Action a in OnReset.GetInvocationList()) Safe(a);
         }
 

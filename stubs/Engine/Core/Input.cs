@@ -65,12 +65,12 @@ namespace UnityEngine
         public static void FeedMousePosition(Vector2 position) { Hook(); mousePosition = new Vector3(position.x, position.y, 0); }
         public static void FeedScroll(Vector2 delta) { Hook(); mouseScrollDelta = delta; }
         /// <summary>Sets one finger; its deltaPosition is taken from its last position. Ended/Canceled touches go after the frame.</summary>
-        public static void FeedTouch(int fingerId, Vector2 position, TouchPhase phase)
+        public static void FeedTouch(int fingerId, Vector2 position, TouchPhase phase, int tapCount = 1)
         {
             Hook();
             int i = touchList.FindIndex(t => t.fingerId == fingerId);
             Vector2 last = i >= 0 ? touchList[i].position : position;
-            var touch = new Touch { fingerId = fingerId, position = position, rawPosition = position, deltaPosition = position - last, deltaTime = Time.deltaTime, tapCount = 1, phase = phase, pressure = 1 };
+            var touch = new Touch { fingerId = fingerId, position = position, rawPosition = position, deltaPosition = position - last, deltaTime = Time.deltaTime, tapCount = tapCount, phase = phase, pressure = 1 };
             if (i >= 0) touchList[i] = touch; else touchList.Add(touch);
         }
 

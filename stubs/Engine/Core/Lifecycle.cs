@@ -56,9 +56,9 @@ namespace UnityEngine
         {
             foreach (var call in b.invokes.ToArray())
             {
-                if (call.due > Time.time + 1e-4f || Object.IsNull(b)) continue;
+                // calls wait while the object is inactive
+                if (call.due > Time.time + 1e-4f || Object.IsNull(b) || !b.gameObject.activeInHierarchy) continue;
                 if (call.repeat > 0) call.due += call.repeat; else b.invokes.Remove(call);
-                if (!b.gameObject.activeInHierarchy && call.repeat > 0) continue;
                 InvokeMessage(b, call.method, null);
             }
         }

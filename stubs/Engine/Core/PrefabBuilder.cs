@@ -118,6 +118,7 @@ namespace UnityEngine
         public static GameObject FromClass(Type type, string name = null)
         {
             var root = new GameObject(name ?? type.Name, true);
+            root.EnsureRectTransform(); // pages and items are UI objects; a RectTransform is still a Transform for 3D code
             var c = root.AddComponent(type);
             Wire(c, new List<Component> { c }, 0);
             return root;
@@ -156,6 +157,7 @@ namespace UnityEngine
                     {
                         var child = new GameObject(f.Name, true);
                         child.transform.SetParentRaw(comp.transform);
+                        if (ft.Assembly != typeof(Object).Assembly || ft == typeof(GameObject) || ft == typeof(Transform)) child.EnsureRectTransform();
                         if (ft == typeof(GameObject)) value = child;
                         else
                         {

@@ -132,7 +132,6 @@ namespace UnityEngine
     }
 
     public class MeshRenderer : Renderer { }
-    public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh { get; set; } }
 
     public enum SpriteDrawMode { Simple, Sliced, Tiled }
 

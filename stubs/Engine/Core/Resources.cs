@@ -31,14 +31,6 @@ namespace UnityEngine
             return Directory.GetFiles(dir).Select(f => Path.GetFileNameWithoutExtension(f)).Distinct()
                 .Select(n => Load(path.TrimEnd('/') + "/" + n, type)).Where(o => o != null).ToArray();
         }
-        public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
-        public static ResourceRequest LoadAsync(string path, Type type)
-        {
-            var r = new ResourceRequest { asset = Load(path, type) };
-            r.Complete();
-            return r;
-        }
         public static AsyncOperation UnloadUnusedAssets()
         {
             foreach (var k in cache.Where(p => !(p.Value is GameObject) && !(p.Value is Component)).Select(p => p.Key).ToList()) cache.Remove(k);
@@ -47,10 +39,5 @@ namespace UnityEngine
             return op;
         }
         public static void UnloadAsset(Object assetToUnload) { }
-    }
-
-    public class ResourceRequest : AsyncOperation
-    {
-        public Object asset { get; internal set; }
     }
 }

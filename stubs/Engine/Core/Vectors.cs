@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's vector types (Vector2, Vector2Int, Vector3, Vector4) with real math. Json.NET writes them as their fields ({"x":..,"y":..,"z":..}), as the Unity converters do.
+// Stand-in for UnityEngine's vector types (Vector2, Vector3, Vector4) with real math. Json.NET writes them as their fields ({"x":..,"y":..,"z":..}), as the Unity converters do.
 using System;
 using Newtonsoft.Json;
 
@@ -48,24 +48,6 @@ namespace UnityEngine
         public override int GetHashCode() => HashCode.Combine(x, y);
         public override string ToString() => string.Format("({0:F2}, {1:F2})", x, y);
         public string ToString(string f) => "(" + x.ToString(f) + ", " + y.ToString(f) + ")";
-    }
-
-    [Serializable, JsonObject(MemberSerialization.Fields)]
-    public struct Vector2Int : IEquatable<Vector2Int>
-    {
-        public int x, y;
-        public Vector2Int(int x, int y) { this.x = x; this.y = y; }
-        public static Vector2Int zero => new Vector2Int(0, 0);
-        public static Vector2Int one => new Vector2Int(1, 1);
-        public static Vector2Int operator +(Vector2Int a, Vector2Int b) => new Vector2Int(a.x + b.x, a.y + b.y);
-        public static Vector2Int operator -(Vector2Int a, Vector2Int b) => new Vector2Int(a.x - b.x, a.y - b.y);
-        public static bool operator ==(Vector2Int a, Vector2Int b) => a.x == b.x && a.y == b.y;
-        public static bool operator !=(Vector2Int a, Vector2Int b) => !(a == b);
-        public static implicit operator Vector2(Vector2Int v) => new Vector2(v.x, v.y);
-        public bool Equals(Vector2Int o) => this == o;
-        public override bool Equals(object o) => o is Vector2Int v && Equals(v);
-        public override int GetHashCode() => HashCode.Combine(x, y);
-        public override string ToString() => "(" + x + ", " + y + ")";
     }
 
     [Serializable, JsonObject(MemberSerialization.Fields)]

@@ -37,11 +37,7 @@ namespace UnityEngine
         }
     }
 
-    public class AudioListener : Behaviour
-    {
-        public static float volume = 1;
-        public static bool pause;
-    }
+    public class AudioListener : Behaviour { }
 
     public class AudioSource : Behaviour
     {
@@ -57,7 +53,7 @@ namespace UnityEngine
         public bool loop;
         public bool playOnAwake = true;
         public float volume = 1;
-        public float time;
+        float time;
         bool paused;
 
         public bool isPlaying => playing.Contains(this) && !paused;

@@ -26,7 +26,6 @@ namespace DG.Tweening
 
         public void Play() { playing = true; }
         public void Pause() { playing = false; }
-        public bool IsPlaying() => active && playing;
 
         public void Kill(bool complete = false)
         {

@@ -8,7 +8,7 @@ using ExcelDataReader;
 
 namespace FlexFramework.Excel
 {
-    public class WorkBook : IEnumerable<Table>
+    public class WorkBook
     {
         readonly List<Table> sheets = new List<Table>();
 
@@ -23,7 +23,7 @@ namespace FlexFramework.Excel
             {
                 do
                 {
-                    var table = new Table(reader.Name);
+                    var table = new Table();
                     while (reader.Read())
                     {
                         var row = new Row();
@@ -40,35 +40,26 @@ namespace FlexFramework.Excel
 
         public int Count => sheets.Count;
         public Table this[int index] => sheets[index];
-        public IEnumerator<Table> GetEnumerator() => sheets.GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public class Table : IEnumerable<Row>
     {
         internal readonly List<Row> rows = new List<Row>();
-        public string Name { get; }
-        public Table(string name) { Name = name; }
-        public int Count => rows.Count;
-        public Row this[int index] => rows[index];
         public IEnumerator<Row> GetEnumerator() => rows.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public class Row : IEnumerable<Cell>
+    public class Row
     {
         internal readonly List<Cell> cells = new List<Cell>();
         public int Count => cells.Count;
         public Cell this[int index] => cells[index];
-        public IEnumerator<Cell> GetEnumerator() => cells.GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public class Cell
     {
-        public object Value { get; }
-        public Cell(object value) { Value = value; }
-        public string Text => Value == null ? "" : System.Convert.ToString(Value, CultureInfo.InvariantCulture);
-        public override string ToString() => Text;
+        readonly object value;
+        public Cell(object value) { this.value = value; }
+        public override string ToString() => value == null ? "" : System.Convert.ToString(value, CultureInfo.InvariantCulture);
     }
 }

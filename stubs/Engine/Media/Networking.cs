@@ -15,8 +15,7 @@ namespace UnityEngine.Networking
     {
         static readonly HttpClient client = new HttpClient { Timeout = Timeout.InfiniteTimeSpan };
 
-        public string url { get; set; }
-        public string method { get; set; }
+        readonly string url, method;
         public DownloadHandler downloadHandler { get; set; }
         public bool isDone { get; private set; }
         public float downloadProgress { get; private set; }
@@ -31,7 +30,7 @@ namespace UnityEngine.Networking
         CancellationTokenSource cancel;
         UnityWebRequestAsyncOperation operation;
 
-        public UnityWebRequest(string url, string method)
+        internal UnityWebRequest(string url, string method)
         {
             this.url = url;
             this.method = method;

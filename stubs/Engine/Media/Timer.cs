@@ -13,14 +13,11 @@ public class Timer
         EngineLoop.OnReset += CancelAllRegisteredTimers;
     }
 
-    public float duration { get; private set; }
-    public bool isLooped;
-    public bool isCompleted { get; private set; }
-    public bool usesRealTime { get; private set; }
-    public bool isPaused { get; private set; }
-    public bool isCancelled { get; private set; }
     public bool isDone => isCompleted || isCancelled || isOwnerDestroyed;
 
+    readonly float duration;
+    readonly bool isLooped, usesRealTime;
+    bool isCompleted, isPaused, isCancelled;
     readonly Action onComplete;
     readonly Action<float> onUpdate;
     readonly MonoBehaviour owner;
@@ -62,8 +59,6 @@ public class Timer
     public void Cancel() { isCancelled = true; }
     public void Pause() { if (!isDone) isPaused = true; }
     public void Resume() { isPaused = false; }
-    public float GetTimeElapsed() => elapsed;
-    public float GetTimeRemaining() => duration - elapsed;
 
     static void UpdateAllTimers()
     {

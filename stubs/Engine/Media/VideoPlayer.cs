@@ -16,16 +16,14 @@ namespace UnityEngine.Video
         public event ErrorEventHandler errorReceived;
 
         public bool playOnAwake = true;
-        public bool isLooping;
         public RenderTexture targetTexture;
         public bool isPrepared { get; private set; }
         public bool isPlaying { get; private set; }
         public uint width { get; private set; }
         public uint height { get; private set; }
-        public double length { get; private set; }
-        public double time { get; set; }
 
         static readonly List<VideoPlayer> players = new List<VideoPlayer>();
+        double time, length;
         string m_Url;
         UnityWebRequest request;
         bool playWhenPrepared, wasActive;
@@ -106,8 +104,8 @@ namespace UnityEngine.Video
             if (!isPlaying || !active) return;
             time += Time.deltaTime;
             if (time < length) return;
-            time = isLooping ? time - length : length;
-            isPlaying = isLooping;
+            time = length;
+            isPlaying = false;
             loopPointReached?.Invoke(this);
         }
 

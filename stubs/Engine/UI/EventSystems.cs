@@ -48,8 +48,6 @@ namespace UnityEngine.EventSystems
         public Vector2 pressPosition;
         public Vector2 scrollDelta;
         public InputButton button;
-        public int clickCount;
-        public GameObject pointerEnter;
         public GameObject pointerPress;
         public GameObject pointerClick;
         public GameObject pointerDrag;
@@ -62,11 +60,8 @@ namespace UnityEngine.EventSystems
     public struct RaycastResult
     {
         public GameObject gameObject;
-        public float distance;
-        public int depth;
         public Vector3 worldPosition;
         public Vector3 worldNormal;
-        public Vector2 screenPosition;
     }
 
     public class EventSystem : UIBehaviour
@@ -116,12 +111,12 @@ namespace UnityEngine.EventSystems
     public enum EventTriggerType
     {
         PointerEnter = 0, PointerExit = 1, PointerDown = 2, PointerUp = 3, PointerClick = 4, Drag = 5,
-        Scroll = 7, Select = 9, Deselect = 10, BeginDrag = 13, EndDrag = 14, Submit = 15
+        Scroll = 7, Select = 9, Deselect = 10, BeginDrag = 13, EndDrag = 14
     }
 
     /// <summary>Calls the entries whose eventID matches each event the object receives.</summary>
     public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler,
-        IPointerClickHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler, ISelectHandler, IDeselectHandler, ISubmitHandler
+        IPointerClickHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler, ISelectHandler, IDeselectHandler
     {
         public class TriggerEvent : UnityEvent<BaseEventData> { }
 
@@ -156,6 +151,5 @@ namespace UnityEngine.EventSystems
         public virtual void OnScroll(PointerEventData eventData) { Execute(EventTriggerType.Scroll, eventData); }
         public virtual void OnSelect(BaseEventData eventData) { Execute(EventTriggerType.Select, eventData); }
         public virtual void OnDeselect(BaseEventData eventData) { Execute(EventTriggerType.Deselect, eventData); }
-        public virtual void OnSubmit(BaseEventData eventData) { Execute(EventTriggerType.Submit, eventData); }
     }
 }

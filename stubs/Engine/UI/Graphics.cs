@@ -8,6 +8,7 @@ namespace UnityEngine
     [Flags]
     public enum AdditionalCanvasShaderChannels { None = 0, TexCoord1 = 1, TexCoord2 = 2, TexCoord3 = 4, Normal = 8, Tangent = 16 }
 
+    [RequireComponent(typeof(RectTransform))]
     public class Canvas : Behaviour
     {
         public AdditionalCanvasShaderChannels additionalShaderChannels;
@@ -15,7 +16,6 @@ namespace UnityEngine
 
     public class CanvasGroup : Behaviour
     {
-        public float alpha = 1;
         public bool interactable = true;
         public bool blocksRaycasts = true;
         public bool ignoreParentGroups;
@@ -45,7 +45,6 @@ namespace UnityEngine.UI
         public bool raycastTarget = true;
         public virtual Color color { get { return m_Color; } set { m_Color = value; } }
         public RectTransform rectTransform { get { return transform as RectTransform; } }
-        public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
     }
 
     public abstract class MaskableGraphic : Graphic { }
@@ -80,7 +79,6 @@ namespace UnityEngine.UI
     public class LayoutElement : UIBehaviour
     {
         public bool ignoreLayout;
-        public float minHeight = -1;
     }
 
     /// <summary>Hits the graphics of its canvas under a screen point, topmost (last drawn) first.</summary>
@@ -95,11 +93,7 @@ namespace UnityEngine.UI
                 if (!g.raycastTarget || !g.isActiveAndEnabled || g.rectTransform == null) continue;
                 if (!CanvasGroup.Allows(g.transform, true)) continue;
                 if (!RectTransformUtility.RectangleContainsScreenPoint(g.rectTransform, eventData.position, null)) continue;
-                resultAppendList.Add(new RaycastResult
-                {
-                    gameObject = g.gameObject, depth = i, screenPosition = eventData.position,
-                    worldPosition = g.transform.position, worldNormal = g.transform.rotation * Vector3.back
-                });
+                resultAppendList.Add(new RaycastResult { gameObject = g.gameObject, worldPosition = g.transform.position, worldNormal = g.transform.rotation * Vector3.back });
             }
         }
     }

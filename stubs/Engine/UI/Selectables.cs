@@ -41,7 +41,7 @@ namespace UnityEngine.UI
         public virtual void OnDeselect(BaseEventData eventData) { }
     }
 
-    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Button : Selectable, IPointerClickHandler
     {
         public class ButtonClickedEvent : UnityEvent { }
 
@@ -58,11 +58,9 @@ namespace UnityEngine.UI
         {
             if (eventData.button == PointerEventData.InputButton.Left) Press();
         }
-
-        public virtual void OnSubmit(BaseEventData eventData) { Press(); }
     }
 
-    public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Toggle : Selectable, IPointerClickHandler
     {
         public class ToggleEvent : UnityEvent<bool> { }
 
@@ -110,8 +108,6 @@ namespace UnityEngine.UI
         {
             if (eventData.button == PointerEventData.InputButton.Left) InternalToggle();
         }
-
-        public virtual void OnSubmit(BaseEventData eventData) { InternalToggle(); }
     }
 
     public class ToggleGroup : UIBehaviour
@@ -134,8 +130,6 @@ namespace UnityEngine.UI
 
         public bool AnyTogglesOn() { return Toggles().Any(t => t.isOn); }
 
-        public IEnumerable<Toggle> ActiveToggles() { return Toggles().Where(t => t.isOn); }
-
         public void SetAllTogglesOff(bool sendCallback = true)
         {
             bool old = m_AllowSwitchOff;
@@ -155,28 +149,20 @@ namespace UnityEngine.UI
 
         [SerializeField] float m_MinValue;
         [SerializeField] float m_MaxValue = 1;
-        [SerializeField] bool m_WholeNumbers;
-        [SerializeField] protected float m_Value;
+        [SerializeField] float m_Value;
         public SliderEvent onValueChanged = new SliderEvent();
 
         /// <summary>Changing a bound clamps the value again (firing onValueChanged if it moves), as the engine does.</summary>
         public float minValue { get { return m_MinValue; } set { if (m_MinValue == value) return; m_MinValue = value; Set(m_Value); } }
         public float maxValue { get { return m_MaxValue; } set { if (m_MaxValue == value) return; m_MaxValue = value; Set(m_Value); } }
-        public bool wholeNumbers { get { return m_WholeNumbers; } set { if (m_WholeNumbers == value) return; m_WholeNumbers = value; Set(m_Value); } }
 
-        public virtual float value { get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; } set { Set(value); } }
+        public float value { get { return m_Value; } set { Set(value); } }
 
-        public virtual void SetValueWithoutNotify(float input) { Set(input, false); }
-
-        float ClampValue(float input)
-        {
-            float v = Mathf.Clamp(input, minValue, maxValue);
-            return m_WholeNumbers ? Mathf.Round(v) : v;
-        }
+        public void SetValueWithoutNotify(float input) { Set(input, false); }
 
         protected virtual void Set(float input, bool sendCallback = true)
         {
-            float newValue = ClampValue(input);
+            float newValue = Mathf.Clamp(input, m_MinValue, m_MaxValue);
             if (m_Value == newValue) return;
             m_Value = newValue;
             if (sendCallback) onValueChanged.Invoke(newValue);
@@ -207,23 +193,10 @@ namespace UnityEngine.UI
 
     public class Scrollbar : Selectable
     {
-        public class ScrollEvent : UnityEvent<float> { }
-
         [SerializeField] float m_Value;
         [SerializeField] float m_Size = 0.2f;
-        public ScrollEvent onValueChanged = new ScrollEvent();
 
-        public float value
-        {
-            get { return m_Value; }
-            set
-            {
-                float v = Mathf.Clamp01(value);
-                if (m_Value == v) return;
-                m_Value = v;
-                onValueChanged.Invoke(v);
-            }
-        }
+        public float value { get { return m_Value; } set { m_Value = Mathf.Clamp01(value); } }
 
         public float size { get { return m_Size; } set { m_Size = Mathf.Clamp01(value); } }
     }
@@ -233,14 +206,12 @@ namespace UnityEngine.UI
         public class ScrollRectEvent : UnityEvent<Vector2> { }
 
         public RectTransform content;
-        public RectTransform viewport;
         public bool horizontal = true;
         public bool vertical = true;
-        public float scrollSensitivity = 1;
         public Scrollbar verticalScrollbar;
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
 
-        RectTransform viewRect { get { return viewport != null ? viewport : transform as RectTransform; } }
+        RectTransform viewRect { get { return transform as RectTransform; } }
 
         /// <summary>Where the content lies in its scroll range on each axis (0..1), from the content's and the view's rects.</summary>
         public Vector2 normalizedPosition
@@ -282,15 +253,11 @@ namespace UnityEngine.UI
         public virtual void OnScroll(PointerEventData data)
         {
             if (!IsActive()) return;
-            var d = data.scrollDelta;
-            d.y *= -1;
-            if (vertical && !horizontal && Mathf.Abs(d.x) > Mathf.Abs(d.y)) d.y = d.x;
-            if (horizontal && !vertical && Mathf.Abs(d.y) > Mathf.Abs(d.x)) d.x = d.y;
-            Move(d * scrollSensitivity);
+            Move(new Vector2(data.scrollDelta.x, -data.scrollDelta.y));
         }
     }
 
-    public class InputField : Selectable, ISubmitHandler
+    public class InputField : Selectable
     {
         public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
         public class OnChangeEvent : UnityEvent<string> { }
@@ -314,22 +281,18 @@ namespace UnityEngine.UI
             if (sendCallback) onValueChanged.Invoke(m_Text);
         }
 
-        public void ActivateInputField() { if (IsActive() && IsInteractable()) isFocused = true; }
+        /// <summary>Selecting the field starts an edit; losing the selection ends it and onEndEdit gets the text.</summary>
+        public override void OnSelect(BaseEventData eventData) { isFocused = IsActive() && IsInteractable(); }
 
-        /// <summary>Ends the edit: onEndEdit gets the text, as when the field loses focus.</summary>
-        public void DeactivateInputField()
+        public override void OnDeselect(BaseEventData eventData)
         {
             if (!isFocused) return;
             isFocused = false;
             onEndEdit.Invoke(m_Text);
         }
-
-        public override void OnSelect(BaseEventData eventData) { ActivateInputField(); }
-        public override void OnDeselect(BaseEventData eventData) { DeactivateInputField(); }
-        public virtual void OnSubmit(BaseEventData eventData) { ActivateInputField(); }
     }
 
-    public class Dropdown : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Dropdown : Selectable, IPointerClickHandler
     {
         public class OptionData
         {
@@ -360,18 +323,17 @@ namespace UnityEngine.UI
             if (sendCallback) onValueChanged.Invoke(m_Value);
         }
 
-        public void RefreshShownValue()
+        void RefreshShownValue()
         {
             var data = m_Options.Count > 0 ? m_Options[Mathf.Clamp(m_Value, 0, m_Options.Count - 1)] : null;
             if (captionText != null) captionText.text = data?.text ?? "";
         }
 
         public void AddOptions(List<OptionData> options) { m_Options.AddRange(options); RefreshShownValue(); }
-        public void AddOptions(List<string> options) { foreach (var s in options) m_Options.Add(new OptionData(s)); RefreshShownValue(); }
 
         public void ClearOptions() { m_Options.Clear(); m_Value = 0; RefreshShownValue(); }
 
+        /// <summary>The engine opens the option list here; options are chosen by setting value.</summary>
         public virtual void OnPointerClick(PointerEventData eventData) { }
-        public virtual void OnSubmit(BaseEventData eventData) { }
     }
 }

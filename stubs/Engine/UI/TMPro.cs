@@ -38,7 +38,7 @@ namespace TMPro
     public class TextMeshPro : TMP_Text { }
     public class TextMeshProUGUI : TMP_Text { }
 
-    public class TMP_InputField : Selectable, ISubmitHandler
+    public class TMP_InputField : Selectable
     {
         public class OnChangeEvent : UnityEvent<string> { }
         public class SubmitEvent : UnityEvent<string> { }
@@ -73,18 +73,14 @@ namespace TMPro
             }
         }
 
-        public void ActivateInputField() { if (IsActive() && IsInteractable()) isFocused = true; }
+        public override void OnSelect(BaseEventData eventData) { isFocused = IsActive() && IsInteractable(); }
 
-        public void DeactivateInputField()
+        public override void OnDeselect(BaseEventData eventData)
         {
             if (!isFocused) return;
             isFocused = false;
             onEndEdit.Invoke(m_Text);
         }
-
-        public override void OnSelect(BaseEventData eventData) { ActivateInputField(); }
-        public override void OnDeselect(BaseEventData eventData) { DeactivateInputField(); }
-        public virtual void OnSubmit(BaseEventData eventData) { ActivateInputField(); }
     }
 
     public class TMP_Dropdown : Selectable, IPointerClickHandler, ISubmitHandler

@@ -7,8 +7,8 @@ namespace UnityEngine.EventSystems
 {
     public static class UserInput
     {
-        /// <summary>Id of the pointer the events carry: -1 the left mouse button (a touch would be its finger id).</summary>
-        public static int pointerId = -1;
+        /// <summary>Id of the pointer the events carry: 0 is the first finger, as on the phone the program runs on; -1 is the left mouse button (the Windows editor).</summary>
+        public static int pointerId = 0;
 
         static PointerEventData s_Pressed;
         static GameObject s_Hovered;
@@ -88,10 +88,9 @@ namespace UnityEngine.EventSystems
                     e.position = cam.WorldToScreenPoint(hit.worldPosition);
                     var ray = cam.ScreenPointToRay(e.position);
                     hit.worldNormal = -ray.direction;
-                    if (Physics.Raycast(ray, out var rh) && rh.collider == col) { hit.worldPosition = rh.point; hit.worldNormal = rh.normal; hit.distance = rh.distance; }
+                    if (Physics.Raycast(ray, out var rh) && rh.collider == col) { hit.worldPosition = rh.point; hit.worldNormal = rh.normal; }
                 }
             }
-            hit.screenPosition = e.position;
             e.pointerCurrentRaycast = hit;
             Input.FeedMousePosition(e.position);
             return e;
@@ -124,7 +123,6 @@ namespace UnityEngine.EventSystems
             for (var t = s_Hovered == null ? null : s_Hovered.transform; t != null && t != common; t = t.parent)
                 Send<IPointerExitHandler>(t.gameObject, h => h.OnPointerExit(e));
             s_Hovered = target;
-            e.pointerEnter = target;
             for (var t = target == null ? null : target.transform; t != null && t != common; t = t.parent)
                 Send<IPointerEnterHandler>(t.gameObject, h => h.OnPointerEnter(e));
         }
@@ -143,7 +141,6 @@ namespace UnityEngine.EventSystems
             e.pointerClick = Handler<IPointerClickHandler>(target);
             e.pointerPress = pressed ?? e.pointerClick;
             e.pointerDrag = Handler<IDragHandler>(target);
-            e.clickCount = 1;
             return e.pointerPress != null || e.pointerDrag != null;
         }
 
@@ -182,7 +179,6 @@ namespace UnityEngine.EventSystems
             {
                 e.delta = delta;
                 e.position += delta;
-                e.pointerCurrentRaycast.screenPosition = e.position;
                 Input.FeedMousePosition(e.position);
                 int threshold = System.pixelDragThreshold;
                 if ((e.position - e.pressPosition).sqrMagnitude >= threshold * threshold)
