@@ -8,7 +8,7 @@ namespace ExhibitionHall.Player
 {
     public static class FirstScene
     {
-        /// <summary>Builds the scene; with a class given (--scene), one GameObject carrying it stands in for the GameManager object.</summary>
+        /// <summary>Builds the scene; with a class given (--scene), the object carrying it stands in for the GameManager object.</summary>
         public static GameObject Build(Type sceneClass = null)
         {
             var camera = new GameObject("Main Camera") { tag = "MainCamera" };
@@ -29,12 +29,15 @@ namespace ExhibitionHall.Player
             var eventSystem = new GameObject("EventSystem");
             eventSystem.AddComponent<EventSystem>();
 
-            var main = new GameObject(sceneClass == null ? "GameManager" : sceneClass.Name);
             if (sceneClass != null)
             {
-                main.AddComponent(sceneClass);
-                return main;
+                // The scene object is built as a prefab is: src/Resources/<Class>.json, else the class with its fields wired.
+                var prefab = Resources.Load<GameObject>(sceneClass.Name) ?? PrefabBuilder.FromClass(sceneClass);
+                var scene = UnityEngine.Object.Instantiate(prefab);
+                scene.name = sceneClass.Name;
+                return scene;
             }
+            var main = new GameObject("GameManager");
             main.AddComponent<_Test.SyraTro.GameManager>();
             main.AddComponent<_Test.SyraTro.ExcelManager>();
             main.AddComponent<_Test.SyraTro.SelectObjectManager>();

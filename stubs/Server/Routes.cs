@@ -495,7 +495,12 @@ namespace ExhibitionHall.Server
             public JToken VfileInfo(Call c)
             {
                 var row = s.Find("vfileData", "dataId", c.S("dataId")) ?? throw new ApiError(404, c.Api + ": 数据不存在 (" + c.S("dataId") + ")");
-                var details = ((JObject)row["attrs"]).Properties().Select(p => new JObject { ["name"] = p.Name, ["value"] = p.Value }).ToList();
+                // An attribute is named as its search condition names it (schema "cz" -> "材质").
+                var details = ((JObject)row["attrs"]).Properties().Select(p => new JObject
+                {
+                    ["name"] = s.Rows("searchCondition").FirstOrDefault(cond => cond["options"].Any(o => (string)o["schemaCode"] == p.Name))?["biaoshi"] ?? p.Name,
+                    ["value"] = p.Value,
+                }).ToList();
                 return Page(new Call(c.Api, null), details);
             }
 

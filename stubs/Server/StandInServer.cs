@@ -22,6 +22,8 @@ namespace ExhibitionHall.Server
         public string Address { get; private set; }
         public int Port { get; private set; }
         public Store Store { get; private set; }
+        /// <summary>When set, told each request and its answer ("GET api/.. -> 0", "GET file .. -> 404").</summary>
+        public Action<string> Log;
 
         private HttpListener listener;
         private Dictionary<string, Func<Call, JToken>> routes;
@@ -54,6 +56,7 @@ namespace ExhibitionHall.Server
         public static void Main(string[] args)
         {
             var server = Start(args.Length > 0 ? int.Parse(args[0]) : 0);
+            server.Log = Console.WriteLine;
             Console.WriteLine("stand-in server: " + server.Address + " (phone " + server.Store.Phone + ", password " + server.Store.Password + "); Ctrl-C stops it");
             var done = new ManualResetEvent(false);
             Console.CancelKeyPress += (s, e) => { e.Cancel = true; done.Set(); };
@@ -98,6 +101,7 @@ namespace ExhibitionHall.Server
             try
             {
                 string path = Uri.UnescapeDataString(ctx.Request.Url.AbsolutePath).Trim('/');
+                if (DemoRoutes.TryServe(ctx, Store)) return; // the Demo classes' own servers, answered plainly
                 bool underApi = path.StartsWith("api/");
                 string api = path.StartsWith("api/open/") ? path.Substring(9) : underApi ? path.Substring(4) : path;
                 if (underApi || routes.ContainsKey(api))
@@ -115,6 +119,7 @@ namespace ExhibitionHall.Server
                     {
                         reply = new JObject { ["code"] = e.Code, ["msg"] = e.Message, ["message"] = e.Message, ["data"] = JValue.CreateNull() };
                     }
+                    Log?.Invoke(ctx.Request.HttpMethod + " " + api + " -> " + reply["code"] + (reply["code"].ToString() == "0" ? "" : " " + reply["msg"]));
                     Write(ctx, 200, "application/json;charset=utf-8", Encoding.UTF8.GetBytes(reply.ToString(Formatting.None)));
                 }
                 else if ((ctx.Request.HttpMethod == "GET" || ctx.Request.HttpMethod == "HEAD") && Store.TryGetFile(path, out byte[] bytes))
@@ -123,6 +128,7 @@ namespace ExhibitionHall.Server
                 }
                 else
                 {
+                    Log?.Invoke(ctx.Request.HttpMethod + " file " + path + " -> 404");
                     Write(ctx, 404, "text/plain", Encoding.UTF8.GetBytes("no file " + path));
                 }
             }

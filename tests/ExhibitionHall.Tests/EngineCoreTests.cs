@@ -113,6 +113,36 @@ namespace ExhibitionHall.Tests
         }
 
         [Fact]
+        public void MoveAbilityDragsItsSlotOverTheFloorUnderTheMouse()
+        {
+            EngineLoop.Reset();
+            SlotManager.Mode = ExhibitionMode.Editor;
+            var cam = new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+            cam.transform.position = new Vector3(0, 10, 0);
+            cam.transform.rotation = Quaternion.Euler(90, 0, 0); // looking straight down
+            new GameObject("FL_Floor").AddComponent<BoxCollider>().size = new Vector3(40, 0.1f, 40);
+            var slot = new GameObject("FL_Slot").transform;
+            var handle = new GameObject("Handle");
+            handle.transform.SetParent(slot);
+            handle.AddComponent<BoxCollider>();
+            var move = handle.AddComponent<MoveAbility>();
+            move.parent = slot;
+            Vector3 reported = Vector3.zero;
+            move.OnMoveAction = p => reported = p;
+
+            // press on the handle, drag to the floor point (3, 0.05, 2): the slot keeps its grip offset over the floor
+            Input.FeedMousePosition(cam.WorldToScreenPoint(handle.transform.position));
+            Input.FeedMouseButton(0, true);
+            EngineLoop.Step();
+            Input.FeedMousePosition(cam.WorldToScreenPoint(new Vector3(3, 0.05f, 2)));
+            EngineLoop.Step();
+            Input.FeedMouseButton(0, false);
+            EngineLoop.Step();
+            Near(new Vector3(3, 0, 2), slot.position);
+            Near(new Vector3(3, 0, 2), reported);
+        }
+
+        [Fact]
         public void GetCodeTimerCountsDownOneNumberASecond()
         {
             EngineLoop.Reset();

@@ -3,7 +3,10 @@ using System.IO;
 using System.Text;
 using FENVALIX.Common;
 using FENVALIX.Common.Localization;
+using FENVALIX.MobileCameraController;
+using Library.Com.QJ.Manager.CameraDpad;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 namespace ExhibitionHall.Tests
@@ -11,6 +14,48 @@ namespace ExhibitionHall.Tests
     [Collection("engine")]
     public class LibraryTests
     {
+        [Fact]
+        public void HoldingADpadButtonMovesTheCameraUntilItIsReleased()
+        {
+            EngineLoop.Reset();
+            new GameObject("Canvas_Mobile").AddComponent<RectTransform>();
+            var controller = MobileCameraController.GetInstance();
+            var dpad = new CameraControlDpadController(controller);
+            // Entering the in-room view glides the rig to the anchor first.
+            for (int i = 0; i < 40; i++) EngineLoop.Step();
+            Transform rig = controller.cameraRig.transform;
+            Vector3 start = rig.position;
+
+            Hold(dpad.m_view.transform.Find("btnMoveForward").gameObject, 10);
+            Near(start + new Vector3(0, 0, 0.5f), rig.position);
+            for (int i = 0; i < 10; i++) EngineLoop.Step();
+            Near(start + new Vector3(0, 0, 0.5f), rig.position);
+
+            Hold(dpad.m_view.transform.Find("btnMoveLeft").gameObject, 4);
+            Near(start + new Vector3(-0.2f, 0, 0.5f), rig.position);
+
+            // A tap presses and releases in one frame: the pad never sees the button held.
+            Assert.True(UserInput.Click(dpad.m_view.transform.Find("btnMoveBackward").gameObject));
+            EngineLoop.Step();
+            Near(start + new Vector3(-0.2f, 0, 0.5f), rig.position);
+        }
+
+        static void Near(Vector3 expected, Vector3 actual)
+        {
+            Assert.True(Vector3.Distance(expected, actual) < 1e-4f, "expected " + expected + ", was " + actual);
+        }
+
+        /// <summary>A finger down on the button for the given frames, then up.</summary>
+        static void Hold(GameObject button, int frames)
+        {
+            Input.FeedMouseButton(0, true);
+            Assert.True(UserInput.Down(button));
+            for (int i = 0; i < frames; i++) EngineLoop.Step();
+            UserInput.Up(button);
+            Input.FeedMouseButton(0, false);
+            EngineLoop.Step();
+        }
+
         [Fact]
         public void FileUtilityKeepsItsFilesUnderPersistentDataPath()
         {

@@ -47,32 +47,28 @@ namespace ExhibitionHall.Tests
         }
 
         [Fact]
-        public void LoginNeedsTheAgreementAndShowPasswordSwitchesTheField()
+        public void LoginChecksTheAgreementThenTheTypedNameAndShowPasswordSwitchesTheField()
         {
             Scene();
             var login = PageManager.Instance.LoadPage<LoginPageAPP>(LoginPageAPP.PageName);
+            login.loginTol.SetIsOnWithoutNotify(true); // the page opens on the login tab
             EngineLoop.Step();
 
             UserInput.Click(login.enterBtn.gameObject);
             var tip = PageManager.Instance.GetPage<TipPage>(TipPage.PageName);
-            Assert.True(tip.gameObject.activeSelf);
-            EngineLoop.RunUntil(() => tip.GetComponentInChildren<SystemTipItem>() != null, 5);
+            Assert.True(EngineLoop.RunUntil(() => tip.GetComponentInChildren<SystemTipItem>() != null, 5));
             Assert.Equal("请阅读隐私条款和遐念协议", tip.GetComponentInChildren<SystemTipItem>().msgText.text);
 
             UserInput.Click(login.agreeMentToggle.gameObject);
-            Assert.True(login.agreeMentToggle.isOn);
+            Assert.True(UserInput.Type(login.userNameInput.gameObject, "abc"));
+            UserInput.Click(login.enterBtn.gameObject);
+            Assert.Equal("手机号码或邮箱输入有误", login.errorText.text);
 
-            // With the login tab off, the show-password toggle works on the code field and focuses it.
             UserInput.Click(login.showPwdType.gameObject);
-            Assert.Equal(InputField.ContentType.Standard, login.codeInput.contentType);
-            Assert.Same(login.codeInput.gameObject, EventSystem.current.currentSelectedGameObject);
-            Assert.True(login.codeInput.isFocused);
+            Assert.Equal(InputField.ContentType.Standard, login.psdTypeInput.contentType);
+            Assert.Same(login.psdTypeInput.gameObject, EventSystem.current.currentSelectedGameObject);
             UserInput.Click(login.showPwdType.gameObject);
-            Assert.Equal(InputField.ContentType.Password, login.codeInput.contentType);
-
-            Assert.True(UserInput.Type(login.userNameInput.gameObject, "13800000000"));
-            Assert.Equal("13800000000", login.userNameInput.text);
-            Assert.Null(EventSystem.current.currentSelectedGameObject);
+            Assert.Equal(InputField.ContentType.Password, login.psdTypeInput.contentType);
         }
 
         [Fact]
@@ -123,9 +119,14 @@ namespace ExhibitionHall.Tests
                 });
                 EngineLoop.Step();
 
+                bool answered = false;
+                QCNetManager.instance.ResponseCodeError += (req, res, json) => answered = true;
                 UserInput.Click(page.toggles[1].gameObject);
                 Assert.Equal(new[] { Color.black, Color.white, Color.black },
                     System.Array.ConvertAll(page.toggles, t => t.GetComponentInChildren<Text>().color));
+                // The tab asks for its list behind the mask; the list itself is the collect page's job.
+                var mask = PageManager.Instance.GetPage<UIMaskPage>(UIMaskPage.PageName);
+                Assert.True(EngineLoop.RunUntil(() => answered || !mask.gameObject.activeSelf, 5));
             }
             finally
             {

@@ -458,6 +458,8 @@ public class AddVfilePage : BasePage
 
     private void SetSceneColliderEnable(bool isEnable)
     {
+        // 卡槽、图片、文本、触发器、视频的碰撞体，关闭后只拾取空间
+        SlotManager.Instance.SwitchBoxCollider<ASlotControllerBase>(isEnable);
     }
 
     /// <summary>

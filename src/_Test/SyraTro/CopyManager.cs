@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using FENVALIX.ExhibitionHall;
+using Newtonsoft.Json;
 
 namespace _Test.SyraTro
 {
@@ -18,24 +19,42 @@ namespace _Test.SyraTro
 
         private List<TriggerModel> commodityModelList = new List<TriggerModel>();
 
+        /// <summary>
+        /// 复制卡槽，连同其上的图片和图片上的触发器
+        /// </summary>
         public void CopyImgSlot(ImageSlotModel model)
         {
+            AddItem(model);
+            foreach (QJImageSlotController ctrl in SlotManager.Instance.GetSlotControllersByParentId<QJImageSlotController>(model.id))
+            {
+                CopyQJImage(ctrl.GetModel<QJImageModel>());
+            }
         }
 
         public void CopyQJImage(QJImageModel model)
         {
+            AddItem(model);
+            foreach (TriggerSlotController ctrl in SlotManager.Instance.GetSlotControllersByParentId<TriggerSlotController>(model.id))
+            {
+                CopyCommodity(ctrl.GetModel<TriggerModel>());
+            }
         }
 
         public void CopyCommodity(TriggerModel model)
         {
+            AddItem(model);
         }
 
         public void AddItem(object obj)
         {
+            copyDatas.Add(new CopyData { type = obj.GetType(), data = JsonConvert.SerializeObject(obj) });
+            SplitCopyCacheList();
         }
 
         public void ClearData()
         {
+            copyDatas.Clear();
+            SplitCopyCacheList();
         }
 
         /// <summary>
@@ -48,67 +67,146 @@ namespace _Test.SyraTro
             public string data;
         }
 
+        /// <summary>
+        /// 把复制的卡槽以新id贴到子部件上，其图片和触发器随之贴上
+        /// </summary>
         public void PasteImageSlot(SubPartModel selectModel)
         {
+            foreach (ImageSlotModel originModel in imgSlotModelList)
+            {
+                ImageSlotModel model = JsonConvert.DeserializeObject<ImageSlotModel>(JsonConvert.SerializeObject(originModel));
+                model.id = ExhibitionHallTool.NewId();
+                // 名铭板上的卡槽挂在名铭板下，与添加卡槽时相同
+                MPanelView panelView = selectModel.gameObject.GetComponent<MPanelView>();
+                model.parentId = panelView == null ? selectModel.id : panelView.controller.id;
+                model.parentType = panelView != null ? AttachType.mpanel : selectModel.gameObject.name.StartsWith(ExhibitionHallConst.FL_) ? AttachType.floor : AttachType.wall;
+                model.spaceId = selectModel.spaceId;
+                SlotManager.Instance.CreateSlotByModel(model);
+                PasteQJImage(originModel, model.id);
+            }
         }
 
+        /// <summary>
+        /// 把复制的图片贴到目标卡槽
+        /// </summary>
         public void PasteQJImage(ImageSlotModel targetImgSlotModel)
         {
+            foreach (QJImageModel originModel in qjImgSlotModelList)
+            {
+                PasteQJImage(originModel, targetImgSlotModel);
+            }
         }
 
+        /// <summary>
+        /// 图片高出其原卡槽的层数
+        /// </summary>
         private int GetOriginLayer(QJImageModel model)
         {
-            return 1;
+            ASlotModelBase slot = imgSlotModelList.Find(s => s.id == model.parentId) ?? SlotManager.Instance.GetSlotController(model.parentId)?.model;
+            return slot == null ? 0 : model.layer - slot.layer;
         }
 
         public void PasteQJImage(ImageSlotModel originModel, long newImgSlotGuid)
         {
+            ImageSlotModel target = SlotManager.Instance.GetSlotController<ImageSlotController>(newImgSlotGuid).GetModel<ImageSlotModel>();
+            foreach (QJImageModel qjImg in GetQJImageList(originModel.id))
+            {
+                PasteQJImage(qjImg, target);
+            }
+        }
+
+        /// <summary>
+        /// 图片在服务端新增，得到新id后建到目标卡槽下，再贴其触发器
+        /// </summary>
+        private void PasteQJImage(QJImageModel originModel, ImageSlotModel target)
+        {
+            QJImageModel model = JsonConvert.DeserializeObject<QJImageModel>(JsonConvert.SerializeObject(originModel));
+            model.id = 0;
+            model.ClearNetId();
+            model.parentId = target.id;
+            model.spaceId = target.spaceId;
+            model.layer = target.layer + GetOriginLayer(originModel);
+            model.sortNum = SlotManager.Instance.GetNewSiteImgSortNum();
+            model.grandParentAttachType = target.parentType;
+            model.grandParentId = target.parentType == AttachType.mpanel ? target.parentId : 0;
+            NetApiFactory.GetFactor<SiteImgNetApi>().Add(GameManager.Instance.currentExhibitionHall.id, model, (SiteImageBackVO backVo) =>
+            {
+                SlotManager.Instance.CreateSlotByModel(model);
+                SlotManager.Instance.UpdateData(backVo);
+                PasteCommodity(originModel, model.id);
+            });
         }
 
         private List<QJImageModel> GetQJImageList(long parentId)
         {
-            return null;
+            return qjImgSlotModelList.FindAll(model => model.parentId == parentId);
         }
 
+        /// <summary>
+        /// 原图片上的触发器在服务端新增后建到新图片下
+        /// </summary>
         public void PasteCommodity(QJImageModel originModel, long parentGuid)
         {
+            QJImageModel parent = SlotManager.Instance.GetSlotController(parentGuid).GetModel<QJImageModel>();
+            foreach (TriggerModel originTrigger in GetCommodity(originModel.id))
+            {
+                TriggerModel model = JsonConvert.DeserializeObject<TriggerModel>(JsonConvert.SerializeObject(originTrigger));
+                model.parentId = parentGuid;
+                model.spaceId = parent.spaceId;
+                model.layer = parent.layer + originTrigger.layer - originModel.layer;
+                model.sort = SlotManager.Instance.GetNewSortNum<TriggerSlotController>();
+                NetApiFactory.GetFactor<TriggerNetApi>().Add(model, (CommodityBackVO backVo) =>
+                {
+                    SlotManager.Instance.CreateSlotByModel(model);
+                    SlotManager.Instance.UpdateData(backVo);
+                });
+            }
         }
 
         private List<TriggerModel> GetCommodity(long parentId)
         {
-            return null;
+            return commodityModelList.FindAll(model => model.parentId == parentId);
         }
 
+        /// <summary>
+        /// 按类型还原复制的数据
+        /// </summary>
         private void SplitCopyCacheList()
         {
+            imgSlotModelList.Clear();
+            qjImgSlotModelList.Clear();
+            commodityModelList.Clear();
+            foreach (object item in GetItems())
+            {
+                if (item is ImageSlotModel) imgSlotModelList.Add((ImageSlotModel)item);
+                if (item is QJImageModel) qjImgSlotModelList.Add((QJImageModel)item);
+                if (item is TriggerModel) commodityModelList.Add((TriggerModel)item);
+            }
         }
 
         public List<object> GetItems()
         {
-            return null;
+            return copyDatas.ConvertAll(item => JsonConvert.DeserializeObject(item.data, item.type));
         }
 
-        /// <summary>
-        /// Each of these success checks returns a fixed result regardless of what has been copied.
-        /// </summary>
         public bool CopySuccess()
         {
-            return false;
+            return copyDatas.Count > 0;
         }
 
         public bool CopyQJImageModelSuccess()
         {
-            return true;
+            return qjImgSlotModelList.Count > 0;
         }
 
         public bool CopyImageSlotModelSuccess()
         {
-            return true;
+            return imgSlotModelList.Count > 0;
         }
 
         public bool CopyCommodityModelSuccess()
         {
-            return false;
+            return commodityModelList.Count > 0;
         }
     }
 }

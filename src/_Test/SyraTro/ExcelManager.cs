@@ -49,6 +49,43 @@ public class ExcelManager : MonoBehaviour
     }
   public void GetExcelDataByName(string workSheet, string sheetName, string picName, System.Action<string> action)
     {
+        // 桌面端：下载景站记录中名为workSheet的表，取首列为picName的一行
+        System.Reflection.FieldInfo field = typeof(ExhibitionHallBackVO).GetField(workSheet.Trim());
+        StartCoroutine(SendUrl(field == null ? null : field.GetValue(GameManager.Instance.currentExhibitionHall) as string, picName, action));
+    }
+    /// <summary>
+    /// 表头行与该行各自以|连接，中间以`分隔，交给回调
+    /// </summary>
+    IEnumerator SendUrl(string _url, string picName, System.Action<string> action)
+    {
+        string str = "";
+        if (!string.IsNullOrEmpty(_url))
+        {
+            using (UnityWebRequest www = UnityWebRequest.Get(ExhibitionHallConst.RESOURCES_URL + _url))
+            {
+                yield return www.SendWebRequest();
+                if (www.error == null && www.responseCode == 200)
+                {
+                    List<Row> list = new List<Row>(new WorkBook(www.downloadHandler.data)[0]);
+                    Row row = list.Find(r => r.Count > 0 && r[0].ToString() == picName);
+                    if (row != null)
+                    {
+                        str = JoinRow(list[0]) + "`" + JoinRow(row);
+                    }
+                }
+            }
+        }
+        getDataCallBack = action;
+        OnReceiveExcelData(str);
+    }
+    string JoinRow(Row row)
+    {
+        string[] cells = new string[row.Count];
+        for (int j = 0; j < row.Count; j++)
+        {
+            cells[j] = row[j].ToString();
+        }
+        return string.Join("|", cells);
     }
 
 

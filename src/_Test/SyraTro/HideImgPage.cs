@@ -81,7 +81,7 @@ namespace _Test.SyraTro
             });
             // The Excel text is requested alongside the image details rather than after them,
             // keyed by the image id.
-            ExcelManager.Instance.GetExcelDataByName("imageLinkElementExcel",GameManager.Instance.lan,imgId.ToString(), FormatLinkImgExcelData);
+            ExcelManager.Instance.GetExcelDataByName("hiddenImageExcel",GameManager.Instance.lan,imgId.ToString(), FormatLinkImgExcelData);
         }
 
         public void FormatLinkImgExcelData(string data)

@@ -200,6 +200,10 @@ namespace _Test.SyraTro
 
         private void OnPasteSlotBtnClicked()
         {
+            if (subPartView != null)
+            {
+                ExhibitionHallHelper.Instance.copyMgr.PasteImageSlot(subPartView.model);
+            }
             Hide();
         }
 

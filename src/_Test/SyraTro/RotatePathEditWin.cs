@@ -447,10 +447,20 @@ namespace _Test.SyraTro
 
         private void OnSaveDataBtnClicked()
         {
+            if (selectedRotatePathModel == null)
+            {
+                return;
+            }
+
+            NetApiFactory.GetFactor<RotatePathNetApi>().Update(selectedRotatePathModel, GameManager.Instance.currentExhibitionHall.id, () =>
+            {
+                PageManager.Instance.LoadPage(TipPage.PageName, "保存成功");
+            });
         }
 
         private void OnRepeatToggleClicked(UnityEngine.EventSystems.BaseEventData data)
         {
+            selectedRotatePathCtrl?.SetRepeat(repeatToggle.isOn);
         }
 
         private void OnDirectionToggle(UnityEngine.EventSystems.BaseEventData data)
@@ -460,10 +470,13 @@ namespace _Test.SyraTro
 
         private void OnFaceCenterToggle(UnityEngine.EventSystems.BaseEventData data)
         {
+            selectedRotatePathCtrl?.SetFaceCenter(faceCenter.isOn);
         }
 
         private void OnExperienceModelToggleClicked(UnityEngine.EventSystems.BaseEventData data)
         {
+            // 1 自由，2 强制
+            selectedRotatePathCtrl?.SetExperienceModel(experienceModeToggle_free.isOn ? 1 : 2);
         }
 
         private void OnAudioEndStart(UnityEngine.EventSystems.BaseEventData data)

@@ -71,8 +71,24 @@ namespace UnityEngine
         /// <summary>Runs the action on the main thread at the start of the next Step; safe from any thread.</summary>
         public static void Post(Action action) { if (action != null) posted.Enqueue(action); }
 
+        /// <summary>The main thread's context, as Unity's: an await or BackgroundWorker callback started in a frame continues through Post.</summary>
+        sealed class MainThreadContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state) => EngineLoop.Post(() => d(state));
+            public override SynchronizationContext CreateCopy() => this;
+        }
+        static readonly MainThreadContext mainContext = new MainThreadContext();
+
         /// <summary>Runs one frame.</summary>
         public static void Step()
+        {
+            var outer = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(mainContext);
+            try { Frame(); }
+            finally { SynchronizationContext.SetSynchronizationContext(outer); }
+        }
+
+        static void Frame()
         {
             if (!initialized) { initialized = true; RunInitializers(); }
             Time.frameCount++;

@@ -59,7 +59,10 @@ namespace UnityEngine
                 // calls wait while the object is inactive
                 if (call.due > Time.time + 1e-4f || Object.IsNull(b) || !b.gameObject.activeInHierarchy) continue;
                 if (call.repeat > 0) call.due += call.repeat; else b.invokes.Remove(call);
-                InvokeMessage(b, call.method, null);
+                var m = FindMethod(b.GetType(), call.method, 0);
+                if (m == null) { Debug.LogError("Trying to Invoke method: " + b.GetType().Name + "." + call.method + " couldn't be called."); continue; }
+                try { m.Invoke(b, null); }
+                catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
             }
         }
 

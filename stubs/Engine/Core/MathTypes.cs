@@ -208,7 +208,7 @@ namespace UnityEngine
         public override string ToString() => string.Format("(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
     }
 
-    [Serializable, JsonObject(MemberSerialization.Fields)]
+    [Serializable] // Json.NET reads and writes its properties (center, extents, size, min, max), as for Unity's Bounds
     public struct Bounds : IEquatable<Bounds>
     {
         Vector3 m_Center, m_Extents;

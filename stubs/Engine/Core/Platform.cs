@@ -42,7 +42,8 @@ namespace UnityEngine
             return field;
         }
         public static string persistentDataPath { get => Dir(ref persistent, "persistent"); set { persistent = value; PlayerPrefs.Unload(); } }
-        public static string dataPath { get => Dir(ref data, "data"); set => data = value; }
+        /// <summary>The project's Assets folder, as in the editor: the one holding Resources (src/).</summary>
+        public static string dataPath { get => data ?? Path.GetDirectoryName(EngineLoop.ResourcesPath); set => data = value; }
         public static string streamingAssetsPath { get => streaming ?? Path.Combine(dataPath, "StreamingAssets"); set => streaming = value; }
         public static string temporaryCachePath => Dir(ref persistent, "persistent") + "/cache";
 

@@ -19,8 +19,8 @@ namespace UnityEngine
         // ---- Resources.Load ----
         internal static Object LoadResource(string path, Type type)
         {
-            string file = Path.Combine(EngineLoop.ResourcesPath, path);
-            if (type == typeof(TextAsset))
+            string file = ResolvePath(EngineLoop.ResourcesPath, path);
+            if (type == typeof(TextAsset) || type == typeof(Object) && !File.Exists(file + ".json") && FindClass(path, type) == null)
             {
                 foreach (var ext in new[] { ".txt", ".json", ".csv", ".bytes", ".xml" })
                     if (File.Exists(file + ext)) return new TextAsset(File.ReadAllBytes(file + ext)) { name = Path.GetFileName(path) };
@@ -37,6 +37,14 @@ namespace UnityEngine
                         return Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
                     }
                 return null;
+            }
+            if (typeof(ScriptableObject).IsAssignableFrom(type)) // an asset: <path>.json holds its serialized fields
+            {
+                if (!File.Exists(file + ".json")) return null;
+                var asset = ScriptableObject.CreateInstance(type);
+                asset.name = Path.GetFileName(path);
+                foreach (var p in JObject.Parse(File.ReadAllText(file + ".json")).Properties()) Assign(asset, p.Name, p.Value, null);
+                return asset;
             }
             bool wantsObject = type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
             if (!wantsObject)
@@ -62,6 +70,22 @@ namespace UnityEngine
             return root.GetComponent(type);
         }
 
+        /// <summary>Resources paths are case-insensitive in Unity: each folder and the file name (without extension) match ignoring case when the exact one is missing.</summary>
+        static string ResolvePath(string dir, string path)
+        {
+            string[] parts = path.Split('/');
+            for (int i = 0; i < parts.Length; i++)
+            {
+                string exact = Path.Combine(dir, parts[i]);
+                bool last = i == parts.Length - 1;
+                if (!Directory.Exists(dir) || (last ? Directory.GetFiles(dir, parts[i] + ".*").Length > 0 : Directory.Exists(exact))) { dir = exact; continue; }
+                var match = (last ? Directory.GetFiles(dir).Select(Path.GetFileNameWithoutExtension) : Directory.GetDirectories(dir).Select(Path.GetFileName))
+                    .FirstOrDefault(n => string.Equals(n, parts[i], StringComparison.OrdinalIgnoreCase));
+                dir = Path.Combine(dir, match ?? parts[i]);
+            }
+            return dir;
+        }
+
         static void Index()
         {
             if (behaviourTypes != null) return;
@@ -84,7 +108,18 @@ namespace UnityEngine
             }
         }
 
+        static readonly Dictionary<Type, string> staticNames = new Dictionary<Type, string>();
         static string StaticName(Type t)
+        {
+            if (!staticNames.TryGetValue(t, out var n))
+            {
+                try { n = ReadStaticName(t); } catch { n = null; }
+                staticNames[t] = n;
+            }
+            return n;
+        }
+
+        static string ReadStaticName(Type t)
         {
             foreach (var n in new[] { "PageName", "PrefabName" })
             {
@@ -104,7 +139,7 @@ namespace UnityEngine
             var fits = behaviourTypes.Where(t => wanted == typeof(Object) || wanted == typeof(GameObject) || wanted.IsAssignableFrom(t)).ToList();
             foreach (var cmp in new[] { StringComparison.Ordinal, StringComparison.OrdinalIgnoreCase })
             {
-                var byName = fits.Where(t => { try { return string.Equals(StaticName(t), path, cmp); } catch { return false; } }).ToList();
+                var byName = fits.Where(t => string.Equals(StaticName(t), path, cmp)).ToList();
                 if (byName.Count == 1) return byName[0];
                 if (byName.Count > 1) return byName.FirstOrDefault(t => string.Equals(t.Name, last, cmp)) ?? byName[0];
                 var byClass = fits.Where(t => string.Equals(t.Name, last, cmp)).ToList();
@@ -236,7 +271,7 @@ namespace UnityEngine
             return l.FirstOrDefault(t => typeof(Component).IsAssignableFrom(t));
         }
 
-        static void Assign(Component c, string member, JToken value, GameObject root)
+        static void Assign(Object c, string member, JToken value, GameObject root)
         {
             for (Type t = c.GetType(); t != null && t != typeof(object); t = t.BaseType)
             {
@@ -282,6 +317,7 @@ namespace UnityEngine
                 if (t == null) { Debug.LogWarning("Prefab description: no object at " + path); return null; }
                 return type == typeof(GameObject) ? t.gameObject : (object)t.gameObject.GetComponent(type);
             }
+            if (typeof(Object).IsAssignableFrom(type) && v.Type == JTokenType.String) return Resources.Load((string)v, type); // an asset by its Resources path
             return v.ToObject(type);
         }
     }

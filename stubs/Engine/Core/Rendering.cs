@@ -89,7 +89,7 @@ namespace UnityEngine
     {
         internal bool m_Enabled = true;
         Material[] m_Materials = new Material[0];
-        bool instanced;
+        [NonSerialized] bool instanced; // a clone does not own its original's material instances
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
         public bool isVisible => m_Enabled && gameObject.activeInHierarchy;
         public int sortingOrder { get; set; }

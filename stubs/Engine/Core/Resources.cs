@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.Resources: prefabs built as DESIGN.md "Prefabs" says (see PrefabBuilder), text assets from src/Resources.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 
 namespace UnityEngine
@@ -16,20 +15,19 @@ namespace UnityEngine
         public static Object Load(string path, Type systemTypeInstance)
         {
             if (string.IsNullOrEmpty(path)) return null;
-            var key = (path, systemTypeInstance);
-            if (cache.TryGetValue(key, out var cached) && cached) return cached;
-            Object result = PrefabBuilder.LoadResource(path, systemTypeInstance);
-            if (result != null) cache[key] = result;
-            return result;
-        }
-        public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
-        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
-        public static Object[] LoadAll(string path, Type type)
-        {
-            string dir = Path.Combine(EngineLoop.ResourcesPath, path);
-            if (!Directory.Exists(dir)) return new Object[0];
-            return Directory.GetFiles(dir).Select(f => Path.GetFileNameWithoutExtension(f)).Distinct()
-                .Select(n => Load(path.TrimEnd('/') + "/" + n, type)).Where(o => o != null).ToArray();
+            bool prefab = systemTypeInstance == typeof(GameObject) || typeof(Component).IsAssignableFrom(systemTypeInstance);
+            var key = (path, prefab ? typeof(GameObject) : systemTypeInstance);
+            if (!cache.TryGetValue(key, out var asset) || !asset)
+            {
+                if (systemTypeInstance == typeof(Object) && cache.TryGetValue((path, typeof(GameObject)), out asset) && asset) return asset;
+                asset = PrefabBuilder.LoadResource(path, systemTypeInstance);
+                if (asset is Component c) asset = c.gameObject;
+                if (asset == null) return null;
+                cache[asset is GameObject ? (path, typeof(GameObject)) : key] = asset;
+            }
+            // one prefab per path, as in Unity: Load<SomeScript> gives that script on it
+            if (asset is GameObject go && typeof(Component).IsAssignableFrom(systemTypeInstance)) return go.GetComponent(systemTypeInstance);
+            return asset;
         }
         public static AsyncOperation UnloadUnusedAssets()
         {
@@ -38,6 +36,5 @@ namespace UnityEngine
             op.Complete();
             return op;
         }
-        public static void UnloadAsset(Object assetToUnload) { }
     }
 }

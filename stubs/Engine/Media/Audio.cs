@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum AudioType { UNKNOWN = 0, MPEG = 13, OGGVORBIS = 14, WAV = 20 }
+    public enum AudioType { UNKNOWN = 0, MPEG = 13, WAV = 20 }
 
     public sealed class AudioClip : Object
     {
@@ -63,6 +63,7 @@ namespace UnityEngine
             time = 0;
             paused = false;
             if (clip == null) return;
+            if (!isActiveAndEnabled) { Debug.LogWarning("Can not play a disabled audio source"); return; }
             if (!playing.Contains(this)) playing.Add(this);
         }
 
@@ -80,8 +81,9 @@ namespace UnityEngine
         {
             foreach (var source in playing.ToArray())
             {
-                if (source == null || source.clip == null) { playing.Remove(source); continue; }
-                if (source.paused || !source.isActiveAndEnabled) continue;
+                // A source that is destroyed, loses its clip or is disabled stops.
+                if (source == null || source.clip == null || !source.isActiveAndEnabled) { source.Stop(); continue; }
+                if (source.paused) continue;
                 source.time += Time.deltaTime;
                 if (source.time < source.clip.length - 1e-4f) continue;
                 if (source.loop) source.time -= source.clip.length;

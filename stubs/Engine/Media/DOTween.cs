@@ -30,14 +30,11 @@ namespace DG.Tweening
         public void Kill(bool complete = false)
         {
             if (!active) return;
-            if (complete)
-            {
-                if (!started) Startup();
-                Apply(1);
-                active = false;
-                onComplete?.Invoke();
-            }
             active = false;
+            if (!complete) return;
+            if (!started) Startup();
+            Apply(1);
+            onComplete?.Invoke();
         }
 
         internal void Step(float deltaTime)

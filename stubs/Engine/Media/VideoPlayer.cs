@@ -38,7 +38,7 @@ namespace UnityEngine.Video
             EngineLoop.OnReset += players.Clear;
         }
 
-        public VideoPlayer() { players.Add(this); }
+        internal VideoPlayer() { players.Add(this); }
 
         public string url
         {

@@ -1,5 +1,4 @@
-// Stand-in for AVPro Movie Capture (RenderHeads.Media.AVProMovieCapture): records from a camera between StartCapture and
-// StopCapture and writes the movie file (frames counted, no pictures) to _outputFolderPath.
+// Stand-in for AVPro Movie Capture (RenderHeads.Media.AVProMovieCapture): records from a camera between StartCapture and StopCapture and writes the movie file (frames counted, no pictures).
 using System;
 using System.IO;
 using UnityEngine;

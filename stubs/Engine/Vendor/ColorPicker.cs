@@ -1,5 +1,4 @@
-// Stand-in for ColorPickerUtil's ColorPicker (the colour wheel panel): starts from currentColor; the picked colour is
-// newColor with the alpha of alphaSlider. The start may set newColor as the user's pick.
+// Stand-in for ColorPickerUtil's ColorPicker (the colour wheel panel): starts from currentColor; newColor is the pick (the start may set it) with alphaSlider's alpha.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -12,7 +11,14 @@ namespace ColorPickerUtil
 
         public Color currentColor
         {
-            set { picked = value; }
+            set
+            {
+                picked = value;
+                if (alphaSlider != null)
+                {
+                    alphaSlider.value = value.a;
+                }
+            }
         }
 
         public Color newColor

@@ -1,5 +1,4 @@
-// Stand-in for HighlightingSystem's Highlighter component (the outline/overlay glow): keeps the highlight state the code
-// sets; nothing is drawn. The enums are the project's own (src/HighlightingSystem).
+// Stand-in for HighlightingSystem's Highlighter component (the glow around objects): keeps the state the code sets, draws nothing; the enums are src's own.
 using UnityEngine;
 
 namespace HighlightingSystem

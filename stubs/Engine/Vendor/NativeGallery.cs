@@ -1,5 +1,4 @@
-// Stand-in for NativeGallery and NativeCamera (the device's photo picker and camera): they hand back the image file that
-// PickedImage / PictureFile names (set by the start); none set means the user cancelled.
+// Stand-in for NativeGallery and NativeCamera (the device's photo picker and camera): hand back the file PickedImage / PictureFile names (set by the start); none = cancelled.
 using System.IO;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
-// Stand-in for Paroxe PDF Renderer's PDFViewer: with FileSource Web, setting FileURL downloads the PDF (through the
-// network setting), opens the bytes and reports the page count read from them.
+// Stand-in for Paroxe PDF Renderer's PDFViewer: setting FileURL (FileSource Web) downloads the PDF through the network setting and reports the page count read from it.
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;

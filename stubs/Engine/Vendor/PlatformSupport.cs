@@ -1,5 +1,4 @@
-// Stand-in for the event arguments of PlatformSupport.Collections.Specialized (a back-port of INotifyCollectionChanged
-// whose interface file src holds): nothing reads them.
+// Stand-in for PlatformSupport.Collections.Specialized's NotifyCollectionChangedEventArgs (src holds the rest of that back-port); nothing reads it.
 namespace PlatformSupport.Collections.Specialized
 {
     public class NotifyCollectionChangedEventArgs : System.EventArgs

@@ -1,5 +1,4 @@
-// Stand-in for RuntimeGizmos' TransformGizmo (the move/rotate/scale handles of the editor): keeps its mode and targets;
-// no handles are drawn. TransformType is the project's own enum (src/RuntimeGizmos), held here as an Enum.
+// Stand-in for RuntimeGizmos' TransformGizmo (the editor's move/rotate/scale handles): keeps its mode and targets, draws nothing; TransformType is src's own enum.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,4 @@
-// Stand-in for UniWebView (the in-app web view): Load fetches the page over HTTP (through the network setting) and reports
-// the page load with OnPageFinished; Show and Hide only say what they did.
+// Stand-in for UniWebView (the in-app web view): Load fetches the page through the network setting and reports it with OnPageFinished; Show/Hide only say so.
 using UnityEngine;
 using UnityEngine.Networking;
 

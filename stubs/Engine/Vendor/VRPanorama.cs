@@ -1,5 +1,4 @@
-// Stand-in for VR Panorama's VRCapture (the 360 capture component on the camera): DoCapture writes a resolution x
-// resolutionH panorama image (blank pixels) under persistentDataPath and raises the project's capture-finish event.
+// Stand-in for VR Panorama's VRCapture (360 capture on the camera): DoCapture writes a resolution x resolutionH image (blank pixels) and raises the project's finish event.
 using System;
 using System.IO;
 using UnityEngine;

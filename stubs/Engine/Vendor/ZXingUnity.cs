@@ -1,5 +1,4 @@
-// Stand-in for the Unity build of ZXing.Net (zxing.unity.dll): the served ZXing.Net package does the encoding, this
-// BarcodeWriter renders its matrix as Color32 pixels (black on white, row 0 at the bottom as Unity's textures are).
+// Stand-in for the Unity build of ZXing.Net: the served ZXing.Net package encodes, this BarcodeWriter renders the matrix as Color32 pixels (row 0 at the bottom, as in Unity).
 using ZXing.Common;
 using ZXing.Rendering;
 using UnityEngine;

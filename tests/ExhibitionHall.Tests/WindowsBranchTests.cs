@@ -1,0 +1,164 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using _Test.SyraTro;
+using BestHTTP;
+using ExhibitionHall.Server;
+using FENVALIX.Common;
+using FENVALIX.ExhibitionHall;
+using Newtonsoft.Json;
+using RALNOZA.Core.Main;
+using RALNOZA.Manager.Net;
+using RALNOZA.Manager.Server;
+using UnityEngine;
+using Xunit;
+
+namespace ExhibitionHall.Tests
+{
+    /// <summary>Rules of the Windows-only editor branch (issue 14), through the first commit's own code.</summary>
+    [Collection("engine")]
+    public class WindowsBranchTests : IDisposable
+    {
+        readonly StandInServer server;
+
+        public WindowsBranchTests()
+        {
+            EngineLoop.Reset();
+            QCNetManager.instance.Dispose();
+            PageManager.Instance.PageDic.Clear();
+            server = StandInServer.Start();
+            NetworkSetting.ServerAddress = server.Address;
+            // As GameManager.Start registers the server on Windows.
+            QCServerManager.AddServer(QCConfig.currentEnvironment, QCDefaults.DEFAULT,
+                new QCServer(ExhibitionHallConst.SERVER_NAME, 0, QCDefaults.PLATFORM_TYPE.NULL, "", "", true));
+            new GameObject("Canvas");
+            var holder = new GameObject("GameManager");
+            holder.SetActive(false);
+            GameManager.Instance = holder.AddComponent<GameManager>();
+        }
+
+        public void Dispose()
+        {
+            SlotManager.Instance.ClearAll();
+            ExhibitionHallConst.COMMODITY_TYPE_LIST = null;
+            QCNetManager.instance.Dispose();
+            NetworkSetting.ServerAddress = null;
+            GameManager.Instance = null;
+            server.Stop();
+            EngineLoop.Reset();
+        }
+
+        /// <summary>MineExhibitionHallWin's load: the site record, its b-file, the spaces, then the slots, points and paths.</summary>
+        static ExhibitionHallData LoadHall(long siteId)
+        {
+            var request = new QCNetRequest { api = "privenia/v1/site/base/info", httpMethods = HTTPMethods.Get };
+            request.AddData("id", siteId);
+            request.OnRequestCompleted = (req, res, json) =>
+                GameManager.Instance.currentExhibitionHall = ExhibitionHallBackVO.Deserialize(JsonConvert.SerializeObject(res.data));
+            QCNetManager.instance.Add(request);
+            Assert.True(EngineLoop.RunUntil(() => GameManager.Instance.currentExhibitionHall != null, 10));
+
+            Singleton<ExhibitionHallFileManager>.Instance.NewData();
+            int spaces = 0;
+            bool loaded = false;
+            Action<object> onSpace = o =>
+            {
+                if (++spaces < ExhibitionHallFileManager.Instance.exhibitionHallData.GetSpaceModels().Count) return;
+                SlotManager.Instance.LoadSlotIntoScene(ExhibitionHallFileManager.Instance.exhibitionHallData.GetSlots());
+                Singleton<ExhibitionHallHelper>.Instance.LoadTfile(() => loaded = true);
+            };
+            NotificationCenter.Instance.AddListener(SpaceSlotView.ON_SPACE_LOAD_DONE, onSpace);
+            QJDownloader.LoadRawAsset<byte[]>(ExhibitionHallConst.RESOURCES_URL + GameManager.Instance.currentExhibitionHall.url,
+                bytes => Singleton<ExhibitionHallHelper>.Instance.LoadBfile(bytes), error => Assert.Fail(error), null);
+            Assert.True(EngineLoop.RunUntil(() => loaded, 20));
+            NotificationCenter.Instance.RemoveListener(SpaceSlotView.ON_SPACE_LOAD_DONE, onSpace);
+            return ExhibitionHallFileManager.Instance.exhibitionHallData;
+        }
+
+        [Fact]
+        public void ASavedHallReadsBackWithTheSameSlotsPointsAndPaths()
+        {
+            var loaded = LoadHall(1);
+            var slots = loaded.GetSlots().Select(Json).OrderBy(s => s).ToList();
+
+            // ConfirmCompleteMeditor.UploadBFile: what the scene holds now, as the managers give it.
+            string saved = Singleton<ExhibitionHallFileManager>.Instance.Serialize(
+                SlotManager.Instance.GetAllSlotModels(),
+                GameManager.Instance.lightIntensity,
+                Singleton<PathManager>.Instance.GetModels<ABasePathModel>(),
+                Singleton<PointManager>.Instance.GetModels<ABasePointModel>(),
+                Singleton<PointManager>.Instance.zeroXWPointNetId,
+                GameManager.Instance.settingData);
+
+            ExhibitionHallData read = null;
+            Singleton<ExhibitionHallFileManager>.Instance.Deserialize(saved, data => read = data);
+            Assert.Equal(slots, read.GetSlots().Select(Json).OrderBy(s => s).ToList());
+            Assert.Equal(loaded.pathData.pointList.Select(Json).OrderBy(s => s), read.pathData.pointList.Select(Json).OrderBy(s => s));
+            Assert.Equal(loaded.pathData.pathList.Select(Json), read.pathData.pathList.Select(Json));
+            Assert.Equal(loaded.pathData.zeroXWPointNetId, read.pathData.zeroXWPointNetId);
+
+            // A type outside the allowed list, even deep inside a slot, is refused before anything is built.
+            var doc = Newtonsoft.Json.Linq.JObject.Parse(saved);
+            doc["slotData"]["slotList"].First(s => s["imageVo"] is Newtonsoft.Json.Linq.JObject)["imageVo"]["$type"] = "System.IO.FileInfo, System.IO.FileSystem";
+            Assert.Throws<JsonSerializationException>(() => Singleton<ExhibitionHallFileManager>.Instance.Deserialize(doc.ToString(), data => { }));
+        }
+
+        static string Json(object model) => JsonConvert.SerializeObject(model);
+
+        [Fact]
+        public void APastedSlotGetsNewIdsUnderItsNewParent()
+        {
+            LoadHall(1);
+            // LoginPage keeps the trigger types, which adding a trigger looks up.
+            ExhibitionHallConst.COMMODITY_TYPE_LIST = null;
+            NetApiFactory.GetFactor<TriggerNetApi>().GetCommodityTypes(types => ExhibitionHallConst.COMMODITY_TYPE_LIST = types);
+            Assert.True(EngineLoop.RunUntil(() => ExhibitionHallConst.COMMODITY_TYPE_LIST != null, 10));
+            var copyMgr = Singleton<ExhibitionHallHelper>.Instance.copyMgr;
+            var slot = SlotManager.Instance.GetSlotControllers<ImageSlotController>()
+                .First(c => SlotManager.Instance.GetSlotControllersByParentId<QJImageSlotController>(c.id)
+                    .Any(q => SlotManager.Instance.GetSlotControllersByParentId<TriggerSlotController>(q.id).Count > 0));
+            var image = SlotManager.Instance.GetSlotControllersByParentId<QJImageSlotController>(slot.id).Single().GetModel<QJImageModel>();
+            int triggers = SlotManager.Instance.GetSlotControllersByParentId<TriggerSlotController>(image.id).Count;
+            var wall = SlotManager.Instance.GetSlotControllers<SubPartSlotController>().Select(c => c.GetModel<SubPartModel>())
+                .First(m => m.id != slot.model.parentId && m.spaceId == slot.model.spaceId && m.gameObject.name.StartsWith("W_"));
+
+            // RightEditSlotPage's copy, then RightEditMeshPage's paste onto a wall.
+            copyMgr.ClearData();
+            copyMgr.CopyImgSlot(slot.GetModel<ImageSlotModel>());
+            Assert.True(copyMgr.CopyImageSlotModelSuccess());
+            Assert.True(copyMgr.CopyQJImageModelSuccess());
+            copyMgr.PasteImageSlot(wall);
+
+            var pasted = Assert.Single(SlotManager.Instance.GetSlotControllersByParentId<ImageSlotController>(wall.id), c => c.model.size == slot.model.size);
+            Assert.NotEqual(slot.id, pasted.id);
+            Assert.Equal(AttachType.wall, pasted.model.parentType);
+            QJImageSlotController pastedImage = null;
+            Assert.True(EngineLoop.RunUntil(() => (pastedImage = SlotManager.Instance.GetSlotControllersByParentId<QJImageSlotController>(pasted.id).SingleOrDefault()) != null
+                && SlotManager.Instance.GetSlotControllersByParentId<TriggerSlotController>(pastedImage.id).Count == triggers, 10));
+            Assert.NotEqual(image.id, pastedImage.id);
+            Assert.Equal(image.imageVo.url, pastedImage.GetModel<QJImageModel>().imageVo.url);
+            Assert.All(SlotManager.Instance.GetSlotControllersByParentId<TriggerSlotController>(pastedImage.id),
+                t => Assert.Null(SlotManager.Instance.GetSlotControllersByParentId<TriggerSlotController>(image.id).Find(o => o.id == t.id)));
+            // The originals stay where they were.
+            Assert.Equal(triggers, SlotManager.Instance.GetSlotControllersByParentId<TriggerSlotController>(image.id).Count);
+        }
+
+        [Fact]
+        public void ADesktopElementPageShowsTheNamedSheetsEntries()
+        {
+            GameManager.Instance.currentExhibitionHall = new ExhibitionHallBackVO
+            {
+                elementExcel = "xlsx/element.xlsx", elementSaleExcel = "xlsx/elementSale.xlsx"
+            };
+            new GameObject("ExcelManager").AddComponent<ExcelManager>();
+            var page = UnityEngine.Object.Instantiate(Resources.Load<ElementSalePage>("ElementSalePage"));
+
+            // ElementSalePage.Show asks for both sheets at once; each answer lands in its own half.
+            var element = new ElementBackVO { id = 501 };
+            page.GetSaleExcelInfo(element);
+            page.GetElementExcelInfo(element);
+            Assert.True(EngineLoop.RunUntil(() => page.excelInfoText.text.Contains("作者") && page.excelInfoText.text.Contains("售价说明"), 10));
+            Assert.Equal("售价说明 : \n含装裱\n\n作者 : \n佚名\n年代 : \n明代\n", page.excelInfoText.text);
+        }
+    }
+}
