@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using ExhibitionHall.Server;
@@ -26,6 +27,7 @@ namespace ExhibitionHall.Player
         public Session(string serverAddress = null, string dataDir = null, Type sceneClass = null)
         {
             EngineLoop.Reset();
+            DropSingletons();
             if (serverAddress == null)
             {
                 Server = StandInServer.Start();
@@ -35,6 +37,23 @@ namespace ExhibitionHall.Player
             Application.persistentDataPath = dataDir ?? Path.Combine(Path.GetTempPath(), "ExhibitionHallPlayer");
             Directory.CreateDirectory(Application.persistentDataPath);
             FirstScene.Build(sceneClass);
+        }
+
+        /// <summary>A fresh start of the program in this process: the project's singletons made by an earlier session are dropped.</summary>
+        static void DropSingletons()
+        {
+            const BindingFlags statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            foreach (Type type in typeof(_Test.SyraTro.GameManager).Assembly.GetTypes())
+            {
+                if (type.ContainsGenericParameters) continue;
+                var owners = new List<Type> { type };
+                if (type.IsClass) owners.Add(typeof(FENVALIX.ExhibitionHall.Singleton<>).MakeGenericType(type));
+                if (type.BaseType != null && type.BaseType.IsGenericType && type.BaseType.GetGenericTypeDefinition() == typeof(FENVALIX.ExhibitionHall.MonoSingleton<>)) owners.Add(type.BaseType);
+                foreach (Type owner in owners)
+                    foreach (string name in new[] { "instance", "_instance", "m_instance", "Instance" })
+                        if (owner.GetField(name, statics) is FieldInfo field && !field.IsLiteral && !field.IsInitOnly && !field.FieldType.IsValueType)
+                            field.SetValue(null, null);
+            }
         }
 
         public void Dispose()

@@ -60,7 +60,7 @@ namespace FENVALIX.CameraController
             {
                 // Called by hand because UpdateStates skips reactivation when the state has not
                 // changed, so Unity's own OnEnable would not run again.
-                motor.OnEnable();
+                if (motor.isActiveAndEnabled) motor.OnEnable(); // the inactive views' motors stay off
             }
         }
 

@@ -317,6 +317,20 @@ namespace UnityEngine
                 if (t == null) { Debug.LogWarning("Prefab description: no object at " + path); return null; }
                 return type == typeof(GameObject) ? t.gameObject : (object)t.gameObject.GetComponent(type);
             }
+            if (typeof(Events.UnityEvent).IsAssignableFrom(type) && v is JArray calls) // persistent calls as the editor wires them: [{"target":"path","method":"Class.Method","arg":value}]
+            {
+                var ev = (Events.UnityEvent)Activator.CreateInstance(type);
+                foreach (JObject call in calls)
+                {
+                    string method = (string)call["method"];
+                    int dot = method.LastIndexOf('.');
+                    object target = Convert(call["target"], FindType(method.Substring(0, dot)), root);
+                    var m = target.GetType().GetMethods().First(x => x.Name == method.Substring(dot + 1) && x.GetParameters().Length == (call["arg"] == null ? 0 : 1));
+                    object[] args = m.GetParameters().Select(p => Convert(call["arg"], p.ParameterType, root)).ToArray();
+                    ev.AddListener(() => m.Invoke(target, args));
+                }
+                return ev;
+            }
             if (typeof(Object).IsAssignableFrom(type) && v.Type == JTokenType.String) return Resources.Load((string)v, type); // an asset by its Resources path
             return v.ToObject(type);
         }

@@ -1,0 +1,64 @@
+using System.IO;
+using _Test.SyraTro;
+using ExhibitionHall.Player;
+using FENVALIX.ExhibitionHall;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace ExhibitionHall.Tests
+{
+    /// <summary>The mobile launch as the Player starts it: GameManager -> authorization -> version check -> showcase hall.</summary>
+    [Collection("engine")]
+    public class LaunchTests
+    {
+        static string NewDataDir()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "eh-launch-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        static bool Shown(string page)
+        {
+            var go = Session.Find(page);
+            return go != null && go.activeInHierarchy;
+        }
+
+        [Fact]
+        public void TheLaunchOpensTheShowcaseHallAtItsZeroViewpoint()
+        {
+            using var session = new Session(dataDir: NewDataDir());
+            // WebGlStartPage.Hide takes down the start background once the camera is at the zero viewpoint.
+            Assert.True(session.WaitFor(() => Shown("MainPage_Mobile") && !Shown("Canvas_Mobile/bg"), 60), Session.Screen());
+
+            var data = ExhibitionHallFileManager.Instance.exhibitionHallData;
+            Assert.False(Shown("VersionComparePage"));
+            Assert.Equal(data.GetSpaceModels().Count, SlotManager.Instance.GetSlotControllers<SpaceSlotController>().Count);
+            Assert.NotEmpty(SlotManager.Instance.GetSlotControllers<QJImageSlotController>());
+            Assert.NotEmpty(SlotManager.Instance.GetSlotControllers<TextSlotController>());
+            Assert.NotEmpty(SlotManager.Instance.GetSlotControllers<TriggerSlotController>());
+            var zero = PointManager.Instance.GetPointModel<XWPointModel>(data.pathData.zeroXWPointNetId);
+            Assert.True(Vector3.Distance(zero.GetCameraPosition(), GameManager.Instance.cameraRig.position) < 0.01f);
+            Assert.Equal("云上展厅", GameManager.Instance.currentExhibitionHall.name);
+            Assert.Contains("全馆导览", Session.Screen());
+        }
+
+        [Fact]
+        public void ANewerForcedVersionKeepsTheUpdatePromptOpen()
+        {
+            using var session = new Session(dataDir: NewDataDir());
+            var version = (JObject)session.Server.Store.Table("appVersion")[0];
+            version["version"] = "9.0";
+            version["isForceUpdate"] = 1;
+            version["content"] = "请升级到 9.0";
+            Assert.True(session.WaitFor(() => Shown("VersionComparePage/content") && Session.Screen().Contains("请升级到 9.0"), 30));
+
+            Assert.False(Shown("VersionComparePage/closeBtn"));
+            session.Execute("click VersionComparePage/upgradeBtn");
+            Assert.Contains("https://site.example/download", Application.openedUrls);
+            session.Wait(3);
+            Assert.Null(Session.Find("WebGlStartPage"));
+        }
+    }
+}
