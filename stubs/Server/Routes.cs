@@ -100,12 +100,12 @@ namespace ExhibitionHall.Server
                 string[] parts = line.Split(' ');
                 string[] op = parts[1].Split(':');
                 string table = op.Length > 1 ? op[1] : null;
-                string arg = "id", field = "id";
-                if (op.Length > 2) { arg = op[2].Split('=')[0]; field = op[2].Split('=')[1]; }
+                string[] map = op.Length > 2 ? op[2].Split('=') : null;
+                string arg = map?[0] ?? "id", field = map?[1] ?? "id";
                 Func<Call, JToken> f;
                 switch (op[0])
                 {
-                    case "list": f = c => ops.List(c, store.Rows(table), arg == "id" ? null : new[] { arg, field }); break;
+                    case "list": f = c => ops.List(c, store.Rows(table), map); break;
                     case "mine": f = c => ops.Mine(c, table); break;
                     case "random": f = c => ops.Random(c, table); break;
                     case "get": f = c => ops.Get(c, table, arg, field); break;

@@ -106,7 +106,7 @@ namespace ExhibitionHall.Server
                 string api = path.StartsWith("api/open/") ? path.Substring(9) : underApi ? path.Substring(4) : path;
                 if (underApi || routes.ContainsKey(api))
                 {
-                    var call = new Call(api, ctx.Request, Store);
+                    var call = new Call(api, ctx.Request);
                     JObject reply;
                     try
                     {
@@ -172,7 +172,7 @@ namespace ExhibitionHall.Server
             Token = token;
         }
 
-        public Call(string api, HttpListenerRequest request, Store store)
+        public Call(string api, HttpListenerRequest request)
         {
             Api = api;
             Token = request.Headers["x-authorization"];

@@ -198,11 +198,38 @@ namespace UnityEngine
                         {
                             var c = child.AddComponent(ft);
                             value = c;
+                            DefaultParts(c);
                             if (c is MonoBehaviour) Wire(c, new List<Component>(enclosing) { c }, depth + 1);
                         }
                     }
                 }
                 if (value != null) f.SetValue(comp, value);
+            }
+        }
+
+        /// <summary>A UI control made for a blank field gets the parts the editor's UI menu gives it and that the code reads.</summary>
+        static void DefaultParts(Component control)
+        {
+            T Part<T>(string name, bool active = true) where T : Component
+            {
+                var go = new GameObject(name, true);
+                go.EnsureRectTransform();
+                go.transform.SetParentRaw(control.transform);
+                go.m_ActiveSelf = active;
+                return go.GetComponent<T>() is T part && part != null ? part : go.AddComponent<T>();
+            }
+            switch (control)
+            {
+                case UI.Button _: Part<UI.Text>("Text"); break;
+                case UI.Toggle _: Part<UI.Text>("Label"); break;
+                case UI.InputField field: field.placeholder = Part<UI.Text>("Placeholder"); Part<UI.Text>("Text"); break;
+                case UI.Dropdown dropdown: dropdown.captionText = Part<UI.Text>("Label"); dropdown.template = Part<RectTransform>("Template", false); break;
+                case TMPro.TMP_InputField tmpField:
+                    Part<TMPro.TextMeshProUGUI>("Placeholder");
+                    tmpField.textComponent = Part<TMPro.TextMeshProUGUI>("Text");
+                    tmpField.fontAsset = (TMPro.TMP_FontAsset)Placeholder(typeof(TMPro.TMP_FontAsset), "font");
+                    break;
+                case TMPro.TMP_Dropdown tmpDropdown: tmpDropdown.captionText = Part<TMPro.TextMeshProUGUI>("Label"); tmpDropdown.template = Part<RectTransform>("Template", false); break;
             }
         }
 
@@ -273,6 +300,8 @@ namespace UnityEngine
 
         static void Assign(Object c, string member, JToken value, GameObject root)
         {
+            if (value is JArray calls && c is Component owner && typeof(Events.UnityEvent).IsAssignableFrom(c.GetType().GetProperty(member)?.PropertyType))
+            { PersistentCall.Add(owner, member, calls, (v, t) => Convert(v, t, root), FindType); return; }
             for (Type t = c.GetType(); t != null && t != typeof(object); t = t.BaseType)
             {
                 const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
@@ -316,20 +345,6 @@ namespace UnityEngine
                 Transform t = path.Length == 0 ? root.transform : root.transform.Find(path);
                 if (t == null) { Debug.LogWarning("Prefab description: no object at " + path); return null; }
                 return type == typeof(GameObject) ? t.gameObject : (object)t.gameObject.GetComponent(type);
-            }
-            if (typeof(Events.UnityEvent).IsAssignableFrom(type) && v is JArray calls) // persistent calls as the editor wires them: [{"target":"path","method":"Class.Method","arg":value}]
-            {
-                var ev = (Events.UnityEvent)Activator.CreateInstance(type);
-                foreach (JObject call in calls)
-                {
-                    string method = (string)call["method"];
-                    int dot = method.LastIndexOf('.');
-                    object target = Convert(call["target"], FindType(method.Substring(0, dot)), root);
-                    var m = target.GetType().GetMethods().First(x => x.Name == method.Substring(dot + 1) && x.GetParameters().Length == (call["arg"] == null ? 0 : 1));
-                    object[] args = m.GetParameters().Select(p => Convert(call["arg"], p.ParameterType, root)).ToArray();
-                    ev.AddListener(() => m.Invoke(target, args));
-                }
-                return ev;
             }
             if (typeof(Object).IsAssignableFrom(type) && v.Type == JTokenType.String) return Resources.Load((string)v, type); // an asset by its Resources path
             return v.ToObject(type);
