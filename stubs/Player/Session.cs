@@ -58,6 +58,9 @@ namespace ExhibitionHall.Player
 
         public void Dispose()
         {
+            // Requests still in flight end now, so none calls back into a later session.
+            BestHTTP.HTTPManager.AbortAll();
+            Wait(0.1f);
             EngineLoop.Reset();
             NetworkSetting.ServerAddress = null;
             Server?.Stop();
@@ -266,10 +269,24 @@ namespace ExhibitionHall.Player
                 if (canvas == null) continue;
                 foreach (Transform page in canvas.transform)
                 {
-                    if (!page.gameObject.activeInHierarchy) continue;
+                    if (!page.gameObject.activeInHierarchy || page.GetComponent<Camera>() != null) continue;
                     sb.Append('[').Append(Name(page)).Append("]\n");
                     Describe(page, Name(page), sb);
                 }
+            }
+            var game = _Test.SyraTro.GameManager.Instance;
+            if (game != null && game.currentExhibitionHall != null)
+            {
+                // The 3D hall as the eye sees it: what stands in the scene.
+                var slots = FENVALIX.ExhibitionHall.SlotManager.Instance;
+                sb.AppendFormat("hall \"{0}\": {1} rooms, {2} pictures, {3} labels, {4} hotspots, {5} video screens, {6} viewpoints\n",
+                    game.currentExhibitionHall.name,
+                    slots.GetSlotControllers<FENVALIX.ExhibitionHall.SpaceSlotController>().Count,
+                    slots.GetSlotControllers<FENVALIX.ExhibitionHall.QJImageSlotController>().Count,
+                    slots.GetSlotControllers<FENVALIX.ExhibitionHall.TextSlotController>().Count,
+                    slots.GetSlotControllers<FENVALIX.ExhibitionHall.TriggerSlotController>().Count,
+                    slots.GetSlotControllers<FENVALIX.ExhibitionHall.VideoSlotController>().Count,
+                    FENVALIX.ExhibitionHall.PointManager.Instance.GetPointControllers<FENVALIX.ExhibitionHall.XWPointController>().Count);
             }
             var camera = Camera.main;
             if (camera != null)

@@ -48,10 +48,13 @@ namespace ExhibitionHall.Tests
         public void ANewerForcedVersionKeepsTheUpdatePromptOpen()
         {
             using var session = new Session(dataDir: NewDataDir());
-            var version = (JObject)session.Server.Store.Table("appVersion")[0];
-            version["version"] = "9.0";
-            version["isForceUpdate"] = 1;
-            version["content"] = "请升级到 9.0";
+            lock (session.Server.Store)
+            {
+                var version = (JObject)session.Server.Store.Table("appVersion")[0];
+                version["version"] = "9.0";
+                version["isForceUpdate"] = 1;
+                version["content"] = "请升级到 9.0";
+            }
             Assert.True(session.WaitFor(() => Shown("VersionComparePage/content") && Session.Screen().Contains("请升级到 9.0"), 30));
 
             Assert.False(Shown("VersionComparePage/closeBtn"));
