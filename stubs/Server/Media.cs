@@ -1,4 +1,4 @@
-// Part of the server stand-in: writes the seeded media files (PNG pictures, WAV audio, an MP4 placeholder, xlsx caption sheets).
+// Part of the server stand-in: writes the seeded media files (PNG pictures, WAV audio, MP4 headers, xlsx caption sheets).
 using System;
 using System.IO;
 using System.IO.Compression;
@@ -47,16 +47,26 @@ namespace ExhibitionHall.Server
             return ms.ToArray();
         }
 
-        /// <summary>A placeholder for a short video: an MP4 "ftyp" box and a "free" box naming it; nothing here decodes video.</summary>
+        /// <summary>A short video's file: an MP4 "ftyp" box, a "moov" header (mvhd: 10 s; trak/tkhd: 640x360) and a "free" box naming it; no frames.</summary>
         public static byte[] Mp4(string note)
         {
             var ms = new MemoryStream();
             byte[] ftyp = Encoding.ASCII.GetBytes("ftypisom\0\0\u0002\0isommp41");
             BE(ms, ftyp.Length + 4); ms.Write(ftyp);
+            var mvhd = new byte[100]; // version 0: times, timescale 1000, duration 10000, rate, volume, matrix, next track
+            Put(mvhd, 12, 1000); Put(mvhd, 16, 10000); Put(mvhd, 20, 0x10000); Put(mvhd, 96, 2);
+            var tkhd = new byte[84]; // version 0: track 1, duration, matrix, width and height in 16.16
+            Put(tkhd, 12, 1); Put(tkhd, 20, 10000); Put(tkhd, 76, 640 << 16); Put(tkhd, 80, 360 << 16);
+            BE(ms, 8 + 108 + 8 + 92); ms.Write(Encoding.ASCII.GetBytes("moov"));
+            BE(ms, 108); ms.Write(Encoding.ASCII.GetBytes("mvhd")); ms.Write(mvhd);
+            BE(ms, 8 + 92); ms.Write(Encoding.ASCII.GetBytes("trak"));
+            BE(ms, 92); ms.Write(Encoding.ASCII.GetBytes("tkhd")); ms.Write(tkhd);
             byte[] free = Encoding.UTF8.GetBytes("free" + note);
             BE(ms, free.Length + 4); ms.Write(free);
             return ms.ToArray();
         }
+
+        private static void Put(byte[] b, int at, int v) { b[at] = (byte)(v >> 24); b[at + 1] = (byte)(v >> 16); b[at + 2] = (byte)(v >> 8); b[at + 3] = (byte)v; }
 
         /// <summary>An xlsx workbook with one sheet "Sheet1" holding the rows as shared strings.</summary>
         public static byte[] Xlsx(string[][] rows)

@@ -16,7 +16,12 @@ namespace UnityEngine
         [NonSerialized] string m_Name = "";
         [NonSerialized] public HideFlags hideFlags;
 
-        public virtual string name { get => m_Name; set => m_Name = value ?? ""; }
+        /// <summary>As in Unity, reading the name of a destroyed object throws.</summary>
+        public virtual string name
+        {
+            get => destroyed ? throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.") : m_Name;
+            set => m_Name = value ?? "";
+        }
         public int GetInstanceID() => instanceId;
 
         internal static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;

@@ -311,3 +311,12 @@ namespace UnityEngine
         public UnityException(string message) : base(message) { }
     }
 }
+
+namespace UnityEngine
+{
+    /// <summary>Thrown when a destroyed object is still used, as the engine does.</summary>
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
+    }
+}

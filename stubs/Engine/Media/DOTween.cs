@@ -147,13 +147,13 @@ namespace DG.Tweening
             To(target, duration, () => target.localPosition, v => target.localPosition = v, () => endValue);
 
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false) =>
-            To(target, duration, () => target.localPosition, v => target.localPosition = v, () => { var p = target.localPosition; p.x = endValue; return p; });
+            To(target, duration, () => target.localPosition.x, v => { var p = target.localPosition; p.x = v; target.localPosition = p; }, endValue);
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false) =>
-            To(target, duration, () => target.localPosition, v => target.localPosition = v, () => { var p = target.localPosition; p.y = endValue; return p; });
+            To(target, duration, () => target.localPosition.y, v => { var p = target.localPosition; p.y = v; target.localPosition = p; }, endValue);
 
         public static Tweener DOLocalMoveZ(this Transform target, float endValue, float duration, bool snapping = false) =>
-            To(target, duration, () => target.localPosition, v => target.localPosition = v, () => { var p = target.localPosition; p.z = endValue; return p; });
+            To(target, duration, () => target.localPosition.z, v => { var p = target.localPosition; p.z = v; target.localPosition = p; }, endValue);
 
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration) =>
             To(target, duration, () => target.rotation, q => target.rotation = q, () => Quaternion.Euler(endValue));
