@@ -62,6 +62,7 @@ namespace ExhibitionHall.Player
             BestHTTP.HTTPManager.AbortAll();
             Wait(0.1f);
             EngineLoop.Reset();
+            DropSingletons();
             NetworkSetting.ServerAddress = null;
             Server?.Stop();
         }
@@ -127,6 +128,8 @@ namespace ExhibitionHall.Player
                     return Act(arg, go => UserInput.Exit(go));
                 case "tap":
                     return Act(arg, go => Tap(go, rest == null ? 1 : int.Parse(rest)));
+                case "hold":
+                    return Act(arg, go => Hold(go, Num(rest)));
                 case "drag":
                     Drag(new Vector2(Num(arg), Num(rest)));
                     return "";
@@ -193,6 +196,17 @@ namespace ExhibitionHall.Player
             return true;
         }
 
+        /// <summary>Press and hold on the object for the given frame time (mouse button 0 held), then release.</summary>
+        bool Hold(GameObject go, float seconds)
+        {
+            if (!UserInput.Down(go)) return false;
+            Input.FeedMouseButton(0, true);
+            Wait(seconds);
+            Input.FeedMouseButton(0, false);
+            UserInput.Up(go);
+            return true;
+        }
+
         /// <summary>One finger from the middle of the screen, moved by delta over ten frames.</summary>
         void Drag(Vector2 delta)
         {
@@ -232,12 +246,18 @@ namespace ExhibitionHall.Player
         public static GameObject Find(string path)
         {
             if (string.IsNullOrEmpty(path)) return null;
-            string[] segments = path.Split('/');
+            // "Name#N": the N-th of the matching objects, same-depth ones in their sibling order (e.g. the second hotspot icon).
+            int hash = path.LastIndexOf('#');
+            bool indexed = hash > path.LastIndexOf('/') && int.TryParse(path.Substring(hash + 1), out _);
+            int nth = indexed ? int.Parse(path.Substring(hash + 1)) : 1;
+            string[] segments = (indexed ? path.Substring(0, hash) : path).Split('/');
             return UnityEngine.Object.FindObjectsOfType<Transform>(true)
                 .Where(t => Matches(t, segments))
                 .OrderByDescending(t => t.gameObject.activeInHierarchy)
                 .ThenBy(t => Depth(t))
+                .ThenBy(t => indexed ? t.GetSiblingIndex() : 0)
                 .Select(t => t.gameObject)
+                .Skip(nth - 1)
                 .FirstOrDefault();
         }
 
@@ -269,7 +289,7 @@ namespace ExhibitionHall.Player
                 if (canvas == null) continue;
                 foreach (Transform page in canvas.transform)
                 {
-                    if (!page.gameObject.activeInHierarchy || page.GetComponent<Camera>() != null) continue;
+                    if (!page.gameObject.activeInHierarchy || page.GetComponent<Camera>() != null || page.localScale == Vector3.zero) continue;
                     sb.Append('[').Append(Name(page)).Append("]\n");
                     Describe(page, Name(page), sb);
                 }
@@ -279,19 +299,20 @@ namespace ExhibitionHall.Player
             {
                 // The 3D hall as the eye sees it: what stands in the scene.
                 var slots = FENVALIX.ExhibitionHall.SlotManager.Instance;
-                sb.AppendFormat("hall \"{0}\": {1} rooms, {2} pictures, {3} labels, {4} hotspots, {5} video screens, {6} viewpoints\n",
+                sb.AppendFormat("hall \"{0}\": {1} rooms, {2} pictures, {3} labels, {4} hotspots, {5} video screens ({7} playing), {6} viewpoints\n",
                     game.currentExhibitionHall.name,
                     slots.GetSlotControllers<FENVALIX.ExhibitionHall.SpaceSlotController>().Count,
                     slots.GetSlotControllers<FENVALIX.ExhibitionHall.QJImageSlotController>().Count,
                     slots.GetSlotControllers<FENVALIX.ExhibitionHall.TextSlotController>().Count,
                     slots.GetSlotControllers<FENVALIX.ExhibitionHall.TriggerSlotController>().Count,
                     slots.GetSlotControllers<FENVALIX.ExhibitionHall.VideoSlotController>().Count,
-                    FENVALIX.ExhibitionHall.PointManager.Instance.GetPointControllers<FENVALIX.ExhibitionHall.XWPointController>().Count);
+                    FENVALIX.ExhibitionHall.PointManager.Instance.GetPointControllers<FENVALIX.ExhibitionHall.XWPointController>().Count,
+                    UnityEngine.Object.FindObjectsOfType<UnityEngine.Video.VideoPlayer>().Count(v => v.isPlaying));
             }
             var camera = Camera.main;
             if (camera != null)
             {
-                sb.AppendFormat(CultureInfo.InvariantCulture, "camera {0} {1}\n", camera.transform.position, camera.transform.eulerAngles);
+                sb.AppendFormat(CultureInfo.InvariantCulture, "camera {0} {1} fov {2}\n", camera.transform.position, camera.transform.eulerAngles, camera.fieldOfView);
             }
             return sb.ToString();
         }

@@ -174,7 +174,7 @@ namespace ExhibitionHall.Server
             public JObject Random(Call c, string table)
             {
                 var rows = s.Rows(table).OrderBy(_ => random.Next()).Take(Math.Max(1, c.I("limit", 10))).ToList();
-                return Page(new Call(c.Api, null), rows);
+                return Page(new Call(c.Api, (JObject)null), rows);
             }
 
             public JObject Get(Call c, string table, string arg, string field)
@@ -200,7 +200,7 @@ namespace ExhibitionHall.Server
             {
                 var added = new List<JObject>();
                 foreach (JObject r in c.Args["records"] ?? new JArray()) added.Add(Add(new Call(c.Api, r, c.Token), table));
-                return Page(new Call(c.Api, null), added);
+                return Page(new Call(c.Api, (JObject)null), added);
             }
 
             public JObject Update(Call c, string table)
@@ -501,7 +501,7 @@ namespace ExhibitionHall.Server
                     ["name"] = s.Rows("searchCondition").FirstOrDefault(cond => cond["options"].Any(o => (string)o["schemaCode"] == p.Name))?["biaoshi"] ?? p.Name,
                     ["value"] = p.Value,
                 }).ToList();
-                return Page(new Call(c.Api, null), details);
+                return Page(new Call(c.Api, (JObject)null), details);
             }
 
             public JToken VfileChoose(Call c)

@@ -154,7 +154,7 @@ namespace ExhibitionHall.Tests
             // Rooms of the types the pages switch on, a zero viewpoint, a tour the roaming list shows.
             var spaceTypes = Ask<SpaceTypeListVO>(a => NetApiFactory.GetFactor<SpaceNetApi>().GetSpaceTypes(a)).records;
             var spaces = data.GetSpaceModels().Cast<SpaceSlotModel>().ToList();
-            Assert.Equal(new[] { "展厅", "搜索", "360" }, spaces.Select(s => spaceTypes.Single(t => t.id == s.spaceType).name));
+            Assert.Equal(new[] { "展厅", "搜索", "360", "暇逛", "分类" }, spaces.Select(s => spaceTypes.Single(t => t.id == s.spaceType).name));
             Assert.Contains(data.pathData.pointList, p => p.netId == data.pathData.zeroXWPointNetId && p is XWPointModel);
             Assert.Contains(data.pathData.pathList, p => p is XWPathModel && p.status == 1 && p.pointList.All(id => data.pathData.pointList.Any(q => q.netId == id)));
             var linkTypes = Ask<CommodityTypeListVO>(a => NetApiFactory.GetFactor<TriggerNetApi>().GetCommodityTypes(a)).records;

@@ -43,7 +43,7 @@ namespace FENVALIX.ExhibitionHall
             request.httpMethods = BestHTTP.HTTPMethods.Get;
             string strArg = JsonConvert.SerializeObject(args);
             // The JSON is escaped so its brackets, quotes and spaces survive as a GET query value.
-            strArg = Uri.EscapeUriString(strArg);
+            strArg = Uri.EscapeDataString(strArg);
             request.AddData("page", curPage);
             request.AddData("limit", limit);
             request.AddData("dataList", strArg);

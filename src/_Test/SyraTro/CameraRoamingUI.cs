@@ -27,7 +27,7 @@ namespace _Test.SyraTro
 
         private List<RoamingPathItem> roamingPathItemList = new List<RoamingPathItem>();
 
-        private void Start()
+        private void Awake()
         {
             playOrPauseBtn.onClick.AddListener(OnPlay);
             playOrPauseBtnImg = playOrPauseBtn.transform.GetChild(0).GetComponent<Image>();

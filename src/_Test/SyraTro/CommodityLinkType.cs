@@ -140,20 +140,18 @@ public class CommodityLinkType
                 break;
             case "搜索":
                 // The search trigger toggles: visible triggers are hidden and dropped from the
-                // search options, hidden ones are shown and added. Loading then unloading
-                // SearchPage creates it so that GetPage can find it in the option calls.
+                // search options, hidden ones are shown and added. Loading SearchPage creates
+                // it so that GetPage can find it in the option calls.
                 if (_commodityModel.controller.GetView<TriggerView>().IsTriggerEnabled())
                 {
                     _commodityModel.controller.GetView<TriggerView>().DisplayTrigger(false);
                     PageManager.Instance.LoadPage(SearchPage.PageName);
-                    PageManager.Instance.UnLoadPage(SearchPage.PageName);
                     RemoveSearchOption(_commodityModel);
                 }
                 else
                 {
                     _commodityModel.controller.GetView<TriggerView>().DisplayTrigger(true);
                     PageManager.Instance.LoadPage(SearchPage.PageName);
-                    PageManager.Instance.UnLoadPage(SearchPage.PageName);
                     RecordSearchOption(_commodityModel);
                 }
 

@@ -78,6 +78,7 @@ namespace _Test.SyraTro
                     // The mobile trigger panel is not activated here, unlike the other two mobile
                     // branches, so its visibility depends on TipTriggerInfo itself.
                     commodityWinApp.TipTriggerInfo(commodityModel);
+                    commodityWinApp.gameObject.SetActive(true);
 
                     return;
                 }

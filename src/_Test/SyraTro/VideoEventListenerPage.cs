@@ -43,9 +43,9 @@ namespace _Test.SyraTro
             }
 
             VideoSlotController videoCtrl = ability.model.controller as VideoSlotController;
-            // The previous screen is stopped before the new one starts, so clicking the same
-            // screen again restarts it.
-            if (currentVideoCtrl != null)
+            // The previous screen is stopped before another one starts; clicking the same screen
+            // again toggles it between play and pause.
+            if (currentVideoCtrl != null && currentVideoCtrl != videoCtrl)
             {
                 currentVideoCtrl.Stop();
             }

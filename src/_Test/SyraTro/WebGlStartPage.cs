@@ -124,6 +124,8 @@ namespace _Test.SyraTro
                 MonoSingleton<AudioManager>.Instance.PlayMusic(siteBasicInfo.audioId, "user", siteBasicInfo.isAudioRepeat == 1, siteBasicInfo.isAudioInterrupt);
 
                 GameManager.Instance.currentExhibitionHall = siteBasicInfo;
+                //景站默认参数（默认空间的相机高度等）
+                NetApiFactory.GetFactor<LoginNetApi>().GetSiteInitParam(siteBasicInfo.userId.ToString(), (siteInitParamBackVo) => { ExhibitionHallConst.USER_DEFAULT_DATA = siteInitParamBackVo; });
                 //显示景站封面
                 DisplayThumbmail();
                 //显示logo

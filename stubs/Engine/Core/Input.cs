@@ -72,6 +72,9 @@ namespace UnityEngine
             Vector2 last = i >= 0 ? touchList[i].position : position;
             var touch = new Touch { fingerId = fingerId, position = position, rawPosition = position, deltaPosition = position - last, deltaTime = Time.deltaTime, tapCount = tapCount, phase = phase, pressure = 1 };
             if (i >= 0) touchList[i] = touch; else touchList.Add(touch);
+            if (!simulateMouseWithTouches || fingerId != 0) return; // the first finger is also the mouse, as on a device
+            mousePosition = new Vector3(position.x, position.y, 0);
+            if (phase == TouchPhase.Began || phase == TouchPhase.Ended || phase == TouchPhase.Canceled) FeedMouseButton(0, phase == TouchPhase.Began);
         }
 
         static void EndFrame()

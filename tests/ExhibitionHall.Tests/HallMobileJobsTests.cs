@@ -1,0 +1,171 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using _Test.SyraTro;
+using ExhibitionHall.Player;
+using FENVALIX.ExhibitionHall;
+using Newtonsoft.Json.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Video;
+using Xunit;
+
+namespace ExhibitionHall.Tests
+{
+    /// <summary>The hall's mobile jobs (issue 10) through the Player's start: moving, rooms, viewpoints, tours, video screens, language and currency.</summary>
+    [Collection("engine")]
+    public class HallMobileJobsTests
+    {
+        static Session Open()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "eh-hall-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(dir);
+            var session = new Session(dataDir: dir);
+            Assert.True(session.WaitFor(() => Shown("MainPage_Mobile") && !Shown("Canvas_Mobile/bg"), 60), Session.Screen());
+            return session;
+        }
+
+        static bool Shown(string path)
+        {
+            var go = Session.Find(path);
+            return go != null && go.activeInHierarchy;
+        }
+
+        static Transform Rig => GameManager.Instance.cameraRig.transform;
+
+        static Vector3 DpadScale => Session.Find("CameraControlDpadView").transform.localScale;
+
+        [Fact]
+        public void TheDpadDragPinchAndDoubleTapMoveTheCamera()
+        {
+            using var session = Open();
+            session.Execute("click MainPage_Mobile/returnPhaseBtn"); // the hall's own tour waits at its first point: stop it
+            session.Wait(1);
+            Assert.False(PathManager.Instance.isPlaying);
+
+            session.Execute("tap FL_01 2");
+            session.Wait(3);
+            Assert.InRange(Rig.position.z, -0.5f, 0.5f); // glided to the floor point under the screen centre's bottom, same height
+            Assert.Equal(1.6f, Rig.position.y, 2);
+
+            float z = Rig.position.z;
+            session.Execute("hold CameraControlDpadView/btnMoveForward 1");
+            Assert.True(Rig.position.z > z + 1, Session.Screen());
+
+            session.Execute("drag 200 0");
+            Assert.InRange(Rig.eulerAngles.y, 10, 90);
+
+            session.Execute("pinch 150");
+            Assert.InRange(Camera.main.fieldOfView, 30, 50);
+            session.Execute("pinch 1000");
+            Assert.Equal(30, Camera.main.fieldOfView, 2);
+        }
+
+        [Fact]
+        public void TheRoomButtonsSwitchRoomsBehindTheMask()
+        {
+            using var session = Open();
+            session.Execute("click MainPage_Mobile/toDefaultSearchSpaceBtn");
+            Assert.True(Shown("UIMaskPage"), Session.Screen()); // the mask while the room loads
+            Assert.True(session.WaitFor(() => Shown("SearchPage") && !Shown("UIMaskPage"), 20), Session.Screen());
+
+            Assert.Equal(12, GameManager.Instance.currentSpaceId); // the default "搜索" room
+            Assert.True(Shown("CommodityBtnShowPage"));
+            Assert.False(Shown("MainPage_Mobile"));
+            session.Wait(1); // the glide there
+            Assert.Equal(20f, Rig.position.x, 1); // its centre, at the owner's camera-node height
+            Assert.Equal(1.6f, Rig.position.y, 2);
+        }
+
+        [Fact]
+        public void TappingAViewpointMovesThereShowsItsTipAndPlaysItsAudio()
+        {
+            using var session = Open();
+            session.Execute("click MainPage_Mobile/returnPhaseBtn");
+            var point = PointManager.Instance.GetPointController<XWPointController>(702);
+            var marker = point.GetView<XWPointView>().xwPointPartical.gameObject; // put in the hall by the launch's sync
+            Assert.True(marker.activeInHierarchy);
+
+            UserInput.Click(marker);
+            Assert.True(session.WaitFor(() => AudioManager.Instance.SoundIsPlaying(), 10));
+            Assert.True(Vector3.Distance(Rig.position, point.GetModel<XWPointModel>().GetCameraPosition()) < 0.01f);
+            // The rig stands in the point's trigger volume: its tip shows and the pad hides.
+            Assert.True(Shown("TopUITipPage"));
+            Assert.Contains("相位点备注2", Session.Screen());
+            Assert.Equal(Vector3.zero, DpadScale);
+        }
+
+        [Fact]
+        public void TheHallsTourWaitsAtItsFirstPointThenPlaysPausesAndSwitchesRooms()
+        {
+            using var session = Open();
+            var tour = PathManager.Instance.currentCtrl; // the hall's routeId tour, started by the list
+            Assert.Equal(GameManager.Instance.currentExhibitionHall.routeId, tour.model.netId);
+            Assert.Equal(PathStatus.Pause, tour.pathStatus);
+            Assert.Contains("全馆导览", Session.Screen());
+            Assert.True(Shown("MainPage_Mobile/CameraRoamingUI/playOrPauseBtn"), Session.Screen());
+
+            session.Execute("click MainPage_Mobile/CameraRoamingUI/playOrPauseBtn");
+            Assert.Equal(PathStatus.Play, tour.pathStatus);
+            Assert.Equal(Vector3.zero, DpadScale);
+            session.Execute("click MainPage_Mobile/CameraRoamingUI/playOrPauseBtn");
+            Assert.Equal(PathStatus.Pause, tour.pathStatus);
+            session.Wait(3); // longer than the first point's 2 s stop
+            Assert.Equal(11, GameManager.Instance.currentSpaceId);
+
+            session.Execute("click MainPage_Mobile/CameraRoamingUI/playOrPauseBtn");
+            var second = PointManager.Instance.GetPointModel<XWPointModel>(702);
+            Assert.True(session.WaitFor(() => GameManager.Instance.currentSpaceId == 12 && Shown("SearchPage"), 20), Session.Screen());
+            Assert.True(Vector3.Distance(Rig.position, second.GetCameraPosition()) < 0.01f);
+        }
+
+        [Fact]
+        public void TappingVideoScreensPlaysPausesAndSwitchesThem()
+        {
+            using var session = Open();
+            session.Execute("click MainPage_Mobile/returnPhaseBtn");
+            var first = Session.Find("VideoSlot#1").GetComponentInChildren<VideoPlayer>();
+            var second = Session.Find("VideoSlot#2").GetComponentInChildren<VideoPlayer>();
+            Assert.True(session.WaitFor(() => first.isPrepared && second.isPrepared && !first.isPlaying, 10)); // poster frames
+
+            session.Execute("tap VideoSlot#1");
+            session.Wait(0.5f);
+            Assert.True(first.isPlaying);
+            session.Execute("tap VideoSlot#1");
+            Assert.False(first.isPlaying);
+            session.Execute("tap VideoSlot#1");
+            session.Execute("tap VideoSlot#2");
+            session.Wait(0.5f);
+            Assert.True(second.isPlaying);
+            Assert.False(first.isPlaying);
+        }
+
+        [Fact]
+        public void ALanguagePickResyncsTheHallAndACurrencyPickGoesIntoPriceRequests()
+        {
+            using var session = Open();
+            lock (session.Server.Store) session.Server.Store.Table("text").First(t => (long)t["id"] == 151)["content"] = "春山图 · 新题签";
+            var label = SlotManager.Instance.GetSlotController<TextSlotController>(151).GetView<TextSlotView>().GetComponentInChildren<TMP_Text>();
+            session.Execute("click MainPage_Mobile/showMyInfo");
+            session.Execute("set MainPage_Mobile/myInfoMenuUI/languageTog true");
+            Assert.True(session.WaitFor(() => Session.Screen().Contains("English"), 10), Session.Screen());
+            session.Execute("click LanguageAPPItem#2");
+            Assert.True(session.WaitFor(() => label.text == "春山图 · 新题签", 10), label.text);
+
+            var sent = new List<string>();
+            Application.LogCallback log = (message, stack, type) => sent.Add(message);
+            Application.logMessageReceived += log;
+            try
+            {
+                session.Execute("set MainPage_Mobile/myInfoMenuUI/moneyTog true");
+                Assert.True(session.WaitFor(() => Session.Screen().Contains("美元"), 10), Session.Screen());
+                session.Execute("click CurrencyItem#2");
+                Assert.Equal("USD", GameManager.Instance.currency.code);
+                session.Execute("enter CommodityHudItem#1"); // an exhibit's hotspot icon: its price read aloud
+                Assert.True(session.WaitFor(() => sent.Any(m => m.Contains("element/price/audio/url") && m.Contains("currencyCode=USD")), 10));
+            }
+            finally { Application.logMessageReceived -= log; }
+        }
+    }
+}
