@@ -3,52 +3,167 @@ using System.Linq;
 using _Test.SyraTro;
 using ExhibitionHall.Player;
 using FENVALIX.ExhibitionHall;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace ExhibitionHall.Tests
 {
+    /// <summary>Issue 11 through the Player's start: hotspots, pictures, the exhibit page, comments, the hall's favourite/share/message board.</summary>
     [Collection("engine")]
     public class ExhibitJobsTests
     {
-        readonly ITestOutputHelper output;
-        public ExhibitJobsTests(ITestOutputHelper o) { output = o; }
-
-        static string NewDataDir()
+        static Session Open()
         {
             string dir = Path.Combine(Path.GetTempPath(), "eh-jobs11-" + Path.GetRandomFileName());
             Directory.CreateDirectory(dir);
-            return dir;
+            var session = new Session(dataDir: dir);
+            Assert.True(session.WaitFor(() => Shown("MainPage_Mobile") && !Shown("Canvas_Mobile/bg"), 60), Session.Screen());
+            return session;
         }
 
-        static bool Shown(string page)
+        static bool Shown(string path)
         {
-            var go = Session.Find(page);
+            var go = Session.Find(path);
             return go != null && go.activeInHierarchy;
         }
 
+        static string Text(string path) => Session.Find(path).GetComponent<Text>().text;
+
+        /// <summary>The HUD icon CommodityBtnShowPage placed for a hotspot (all pooled icons share one name).</summary>
         static GameObject Hud(long triggerId) =>
             Object.FindObjectsOfType<CommodityHudItem>().First(h => h.comModel != null && h.comModel.id == triggerId).gameObject;
 
-        [Fact]
-        public void Debug()
+        /// <summary>A guest sent to LoginPageAPP logs in with the seeded account.</summary>
+        static void LogIn(Session session)
         {
-            using var session = new Session(dataDir: NewDataDir());
-            Assert.True(session.WaitFor(() => Shown("MainPage_Mobile") && !Shown("Canvas_Mobile/bg"), 60), Session.Screen());
-            foreach (var h in Object.FindObjectsOfType<CommodityHudItem>()) output.WriteLine(h.comModel?.id + " " + h.comModel?.name + " " + h.comModel?.linkType);
-            session.Execute("click MainPage_Mobile/returnPhaseBtn");
+            Assert.True(session.WaitFor(() => Shown("LoginPageAPP"), 10), Session.Screen());
+            session.Execute("click LoginPageAPP/pwdTypeBtn");
+            session.Execute("type LoginPageAPP/userNameInput " + session.Server.Store.Phone);
+            session.Execute("type LoginPageAPP/psdTypeInput " + session.Server.Store.Password);
+            session.Execute("set LoginPageAPP/agreeMentToggle true");
+            session.Execute("click LoginPageAPP/enterBtn");
+            Assert.True(session.WaitFor(() => GameManager.Instance.cUserBackVO != null && !Shown("LoginPageAPP"), 10), Session.Screen());
+        }
+
+        /// <summary>Whether the server's store holds a matching row.</summary>
+        static bool Stored(Session session, string table, System.Func<JObject, bool> match)
+        {
+            lock (session.Server.Store) return session.Server.Store.Rows(table).Any(match);
+        }
+
+        [Fact]
+        public void HotspotsShowTheirTipAndRunTheirLinkActions()
+        {
+            using var session = Open();
+            session.Execute("click MainPage_Mobile/returnPhaseBtn"); // the hall's tour waits at its start; 3D taps pass once it stops
             session.Execute("enter Trigger_161");
-            session.Wait(2);
-            output.WriteLine(Session.Screen());
-            foreach (long id in new long[] { 166, 167, 168, 169 })
-            {
-                output.WriteLine("== " + id + " " + UserInput.Click(Hud(id)));
-                session.Wait(3);
-                output.WriteLine(Session.Screen() + " sound " + AudioManager.Instance.SoundIsPlaying());
-                foreach (var n in new[]{"PreviewPDFPage","Show360ImagePage","VideoPlayerPage","QJImage2dNonePageAPP"}) { var g = Session.Find(n); if (g != null && g.activeInHierarchy) { output.WriteLine("close " + n); session.Execute("click " + n + "/closeBtn"); session.Execute("click " + n + "/backBtn"); session.Wait(1);} }
-            }
+            Assert.True(session.WaitFor(() => Shown("TopUITipPage/commodityWinApp"), 5), Session.Screen());
+
+            UserInput.Click(Hud(163)); // 播放音频
+            Assert.True(session.WaitFor(() => AudioManager.Instance.SoundIsPlaying(), 10));
+            UserInput.Click(Hud(165)); // 关联隐图
+            Assert.True(session.WaitFor(() => Shown("HideImage2DpageAPP/nameText") && Text("HideImage2DpageAPP/nameText") == "秋水图隐图", 10), Session.Screen());
+            UserInput.Click(Hud(166)); // 打开pdf文档
+            Assert.True(session.WaitFor(() => Shown("PreviewPDFPage"), 10));
+            UserInput.Click(Hud(169)); // 播放视频
+            Assert.True(session.WaitFor(() => Shown("VideoPlayerPage"), 10));
+            UserInput.Click(Hud(161)); // with an exhibit: its page
+            Assert.True(session.WaitFor(() => Shown("ElementSalePageAPP/nameText") && Text("ElementSalePageAPP/nameText") == "春山图", 10), Session.Screen());
+
+            UserInput.Click(Hud(168)); // 关联360图片, and back
+            Assert.True(session.WaitFor(() => Shown("Show360ImagePage"), 10));
+            Vector3 pano = GameManager.Instance.cameraRig.position;
+            session.Execute("click Show360ImagePage/closeBtn");
+            Assert.True(session.WaitFor(() => !Shown("Show360ImagePage") && GameManager.Instance.cameraRig.position != pano, 10), Session.Screen());
+
+            UserInput.Click(Hud(170)); // 加载模型 at its mount point; a second tap removes it
+            Assert.True(session.WaitFor(() => Shown("M2GD000001A00001"), 10), Session.Screen());
+            UserInput.Click(Hud(170));
+            Assert.True(session.WaitFor(() => Session.Find("M2GD000001A00001") == null, 5));
+
+            UserInput.Click(Hud(162)); // 站内跳转
+            var point = PointManager.Instance.GetPointModel<XWPointModel>(702);
+            Assert.True(session.WaitFor(() => Mathf.Abs(GameManager.Instance.cameraRig.position.x - point.GetCameraPosition().x) < 0.01f, 10), Session.Screen());
+        }
+
+        [Fact]
+        public void APictureOpensItsFrontViewSwipesAndThenIts2DPage()
+        {
+            using var session = Open();
+            session.Execute("click MainPage_Mobile/returnPhaseBtn");
+            session.Execute("tap QJImage_141");
+            Assert.True(session.WaitFor(() => Shown("FrontViewPageAPP") && Text("TopUITipPage/qJImageWinApp/infoText") == "春山图", 10), Session.Screen());
+            session.Execute("drag -400 0");
+            Assert.True(session.WaitFor(() => Text("TopUITipPage/qJImageWinApp/infoText") == "秋水图", 10), Session.Screen());
+            session.Execute("tap QJImage_142");
+            Assert.True(session.WaitFor(() => Shown("QJImage2dNonePageAPP/nameText") && Text("QJImage2dNonePageAPP/nameText") == "秋水图", 10), Session.Screen());
+        }
+
+        [Fact]
+        public void TheExhibitPageLikesFavouritesAndShares()
+        {
+            using var session = Open();
+            UserInput.Click(Hud(161));
+            Assert.True(session.WaitFor(() => Shown("ElementSalePageAPP/goodText") && Text("ElementSalePageAPP/goodText") == "3", 10), Session.Screen());
+            session.Execute("click ElementSalePageAPP/goodBtn");
+            Assert.True(session.WaitFor(() => Text("ElementSalePageAPP/goodText") == "4", 10));
+
+            session.Execute("set ElementSalePageAPP/collectTog true"); // a guest logs in first
+            LogIn(session);
+            session.Wait(2); // the login's callback reopens the page
+            session.Execute("set ElementSalePageAPP/collectTog true");
+            Assert.True(session.WaitFor(() => Text("ElementSalePageAPP/collectText") == "1", 10));
+            Assert.True(Stored(session, "favor", r => (long)r["collectId"] == 501 && (long)r["type"] == 2));
+            session.Execute("set ElementSalePageAPP/collectTog false");
+            Assert.True(session.WaitFor(() => Text("ElementSalePageAPP/collectText") == "0", 10), Session.Screen());
+            Assert.False(Stored(session, "favor", r => (long)r["collectId"] == 501 && (long)r["type"] == 2 && (int?)r["status"] != 0));
+
+            session.Execute("click ElementSalePageAPP/shareBtn");
+            Assert.True(session.WaitFor(() => Shown("ShareSDKPage"), 10));
+
+            session.Execute("click BottomInfoPageAPP/voiceBtn"); // read aloud: text-to-audio, caption shown
+            Assert.True(session.WaitFor(() => AudioManager.Instance.SoundIsPlaying() && Shown("BottomInfoPageAPP/audioText"), 10), Session.Screen());
+        }
+
+        [Fact]
+        public void CommentsListAndANewOneIsPostedButNotAnEmptyOne()
+        {
+            using var session = Open();
+            UserInput.Click(Hud(161));
+            Assert.True(session.WaitFor(() => Shown("ElementSalePageAPP/commentText") && Text("ElementSalePageAPP/commentText") == "2", 10));
+            session.Execute("click ElementSalePageAPP/commentBtn");
+            Assert.True(session.WaitFor(() => Session.Screen().Contains("设色很雅。"), 10), Session.Screen());
+
+            session.Execute("click CommentPageAPP/writeCommentBtn");
+            LogIn(session);
+            Assert.True(session.WaitFor(() => Shown("EditorCommentPage"), 10), Session.Screen());
+            session.Execute("click EditorCommentPage/sureBtn");
+            Assert.True(session.WaitFor(() => Session.Screen().Contains("评论内容不能为空"), 5));
+            session.Execute("type EditorCommentPage/commentInput 好画");
+            session.Execute("click EditorCommentPage/sureBtn");
+            Assert.True(session.WaitFor(() => Session.Screen().Contains("\"好画\"") && Text("ElementSalePageAPP/commentText") == "3", 10), Session.Screen());
+            Assert.True(Stored(session, "comment", r => (string)r["content"] == "好画" && (long)r["dataId"] == 501));
+        }
+
+        [Fact]
+        public void TheCurrentHallIsFavouritedSharedAndItsMessageBoardOpens()
+        {
+            using var session = Open();
+            session.Execute("click MainPage_Mobile/showMyInfo");
+            session.Execute("set myInfoMenuUI/collectImgtTog true");
+            LogIn(session);
+            session.Execute("set myInfoMenuUI/collectImgtTog true");
+            Assert.True(session.WaitFor(() => Stored(session, "favor", r => (long)r["collectId"] == 1 && (long)r["type"] == 1), 15));
+            session.Execute("set myInfoMenuUI/collectImgtTog false");
+            Assert.True(session.WaitFor(() => !Stored(session, "favor", r => (long)r["collectId"] == 1 && (long)r["type"] == 1 && (int?)r["status"] != 0), 10));
+
+            session.Execute("set myInfoMenuUI/shareImgTog true");
+            Assert.True(session.WaitFor(() => Shown("ShareSDKPage"), 10));
+            session.Execute("set myInfoMenuUI/messageBoardImgTog true");
+            Assert.True(session.WaitFor(() => Shown("CommentPageAPP") && Session.Screen().Contains("展厅很漂亮。"), 10), Session.Screen());
         }
     }
 }

@@ -109,6 +109,8 @@ namespace ExhibitionHall.Tests
             session.Execute("click MainPage_Mobile/CameraRoamingUI/playOrPauseBtn");
             Assert.Equal(PathStatus.Play, tour.pathStatus);
             Assert.Equal(Vector3.zero, DpadScale);
+            session.Execute("drag 200 0"); // the turn is frozen while the tour plays
+            Assert.Equal(0f, Rig.eulerAngles.y, 1);
             session.Execute("click MainPage_Mobile/CameraRoamingUI/playOrPauseBtn");
             Assert.Equal(PathStatus.Pause, tour.pathStatus);
             session.Wait(3); // longer than the first point's 2 s stop
@@ -133,6 +135,7 @@ namespace ExhibitionHall.Tests
             session.Wait(0.5f);
             Assert.True(first.isPlaying);
             session.Execute("tap VideoSlot#1");
+            session.Wait(0.5f);
             Assert.False(first.isPlaying);
             session.Execute("tap VideoSlot#1");
             session.Execute("tap VideoSlot#2");
@@ -162,7 +165,8 @@ namespace ExhibitionHall.Tests
                 Assert.True(session.WaitFor(() => Session.Screen().Contains("美元"), 10), Session.Screen());
                 session.Execute("click CurrencyItem#2");
                 Assert.Equal("USD", GameManager.Instance.currency.code);
-                session.Execute("enter CommodityHudItem#1"); // an exhibit's hotspot icon: its price read aloud
+                var icon = Object.FindObjectsOfType<CommodityHudItem>().First(i => i.comModel != null && i.comModel.elementId != 0);
+                UserInput.Enter(icon.gameObject); // an exhibit's hotspot icon: its price read aloud
                 Assert.True(session.WaitFor(() => sent.Any(m => m.Contains("element/price/audio/url") && m.Contains("currencyCode=USD")), 10));
             }
             finally { Application.logMessageReceived -= log; }
