@@ -45,6 +45,15 @@ namespace ExhibitionHall.Tests
         }
 
         [Fact]
+        public void ADeepLinkOfType1OpensItsExhibitOnceTheHallIsOpen()
+        {
+            using var session = new Session(dataDir: NewDataDir());
+            com.moblink.unity3d.MobLink.OpenLink(new System.Collections.Hashtable { ["type"] = "1", ["currentSiteId"] = "1", ["id"] = "501" });
+            Assert.True(session.WaitFor(() => Session.Screen().Contains("ElementSalePageAPP/nameText \"春山图\""), 60), Session.Screen());
+            Assert.Null(GameManager.Instance.h5BackVO);
+        }
+
+        [Fact]
         public void ANewerForcedVersionKeepsTheUpdatePromptOpen()
         {
             using var session = new Session(dataDir: NewDataDir());

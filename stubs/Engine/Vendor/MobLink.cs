@@ -17,6 +17,9 @@ namespace com.moblink.unity3d
         static RestoreSceneHandler listener;
         static MobLinkScene pending;
 
+        /// <summary>A fresh start of the app has no listener and no link yet.</summary>
+        static MobLink() { EngineLoop.OnReset += () => { listener = null; pending = null; }; }
+
         /// <summary>A link that opened the app before the listener was set is delivered now, as the SDK does.</summary>
         public static void setRestoreSceneListener(RestoreSceneHandler handler)
         {
