@@ -6,6 +6,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Loader;
 using System.Text;
 using System.Threading;
 using ExhibitionHall.Server;
@@ -54,6 +55,43 @@ namespace ExhibitionHall.Player
                         if (owner.GetField(name, statics) is FieldInfo field && !field.IsLiteral && !field.IsInitOnly && !field.FieldType.IsValueType)
                             field.SetValue(null, null);
             }
+            foreach (var (field, value) in InitialStatics()) field.SetValue(null, value);
+        }
+
+        static List<(FieldInfo, object)> initialStatics;
+
+        /// <summary>The first values of the project's static flags, numbers and texts, read from a fresh copy of the program
+        /// loaded aside, so every session starts from them as a new process would.</summary>
+        static List<(FieldInfo, object)> InitialStatics()
+        {
+            if (initialStatics != null) return initialStatics;
+            initialStatics = new List<(FieldInfo, object)>();
+            const BindingFlags statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            var program = typeof(_Test.SyraTro.GameManager).Assembly;
+            var aside = new AssemblyLoadContext("fresh program", true);
+            string folder = Path.GetDirectoryName(program.Location);
+            aside.Resolving += (context, name) => File.Exists(Path.Combine(folder, name.Name + ".dll")) ? context.LoadFromAssemblyPath(Path.Combine(folder, name.Name + ".dll")) : null;
+            var fresh = aside.LoadFromAssemblyPath(program.Location);
+            foreach (Type type in program.GetTypes())
+            {
+                if (type.ContainsGenericParameters) continue;
+                foreach (FieldInfo field in type.GetFields(statics))
+                {
+                    Type t = field.FieldType;
+                    if (field.IsLiteral || field.IsInitOnly || !(t.IsPrimitive || t.IsEnum || t == typeof(string))) continue;
+                    try
+                    {
+                        object value = fresh.GetType(type.FullName).GetField(field.Name, statics).GetValue(null);
+                        initialStatics.Add((field, t.IsEnum ? Enum.ToObject(t, Convert.ToInt64(value)) : value));
+                    }
+                    catch (Exception e) when (e is TargetInvocationException || e is TypeInitializationException || e is NullReferenceException)
+                    {
+                        // A type whose static set-up needs the running engine keeps its values.
+                    }
+                }
+            }
+            aside.Unload();
+            return initialStatics;
         }
 
         public void Dispose()
