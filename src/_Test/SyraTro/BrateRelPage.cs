@@ -99,7 +99,7 @@ namespace _Test.SyraTro
         {
             // Assumes a HUD item has already been created by a picture click; currentHUDItem is
             // null before then.
-            currentHUDItem?.SetHudData(data);
+            currentHUDItem.SetHudData(data);
         }
 
         public override void Hide()
