@@ -37,8 +37,12 @@ namespace ExhibitionHall.Player
             NetworkSetting.ServerAddress = serverAddress;
             Application.persistentDataPath = dataDir ?? Path.Combine(Path.GetTempPath(), "ExhibitionHallPlayer");
             Directory.CreateDirectory(Application.persistentDataPath);
-            FirstScene.Build(sceneClass);
+            var built = FirstScene.Build(sceneClass);
+            sceneObject = sceneClass != null ? built : null;
         }
+
+        /// <summary>The --scene object: a demo's own texts stand on it, outside the canvases.</summary>
+        static GameObject sceneObject;
 
         /// <summary>A fresh start of the program in this process: the project's singletons made by an earlier session are dropped.</summary>
         static void DropSingletons()
@@ -332,6 +336,11 @@ namespace ExhibitionHall.Player
                     Describe(page, Name(page), sb);
                 }
             }
+            if (sceneObject != null && sceneObject.activeInHierarchy)
+            {
+                sb.Append('[').Append(Name(sceneObject.transform)).Append("]\n");
+                Describe(sceneObject.transform, Name(sceneObject.transform), sb);
+            }
             var game = _Test.SyraTro.GameManager.Instance;
             if (game != null && game.currentExhibitionHall != null)
             {
@@ -350,7 +359,8 @@ namespace ExhibitionHall.Player
             var camera = Camera.main;
             if (camera != null)
             {
-                sb.AppendFormat(CultureInfo.InvariantCulture, "camera {0} {1} fov {2}\n", camera.transform.position, camera.transform.eulerAngles, camera.fieldOfView);
+                sb.AppendFormat(CultureInfo.InvariantCulture, "camera {0} {1} fov {2}{3}\n", camera.transform.position, camera.transform.eulerAngles, camera.fieldOfView,
+                    camera.orthographic ? " orthographic size " + camera.orthographicSize.ToString(CultureInfo.InvariantCulture) : "");
             }
             return sb.ToString();
         }

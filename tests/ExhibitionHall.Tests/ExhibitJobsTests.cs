@@ -62,6 +62,13 @@ namespace ExhibitionHall.Tests
             session.Execute("enter Trigger_161");
             Assert.True(session.WaitFor(() => Shown("TopUITipPage/commodityWinApp"), 5), Session.Screen());
 
+            UserInput.Click(Hud(167)); // 关联景图: the picture's 2D page; its linked exhibit opens the exhibit page
+            Assert.True(session.WaitFor(() => Shown("QJImage2dNonePageAPP/nameText") && Text("QJImage2dNonePageAPP/nameText") == "春山图", 10), Session.Screen());
+            Assert.True(session.WaitFor(() => Shown("QJImage2dNonePageAPP/ShowElementImgAPPItem"), 10), Session.Screen());
+            session.Execute("click QJImage2dNonePageAPP/ShowElementImgAPPItem");
+            Assert.True(session.WaitFor(() => Shown("ElementSalePageAPP/nameText") && Text("ElementSalePageAPP/nameText") == "春山图", 10), Session.Screen());
+            session.Execute("click ElementSalePageAPP/closeBtn");
+
             UserInput.Click(Hud(163)); // 播放音频
             Assert.True(session.WaitFor(() => AudioManager.Instance.SoundIsPlaying(), 10));
             UserInput.Click(Hud(165)); // 关联隐图
@@ -84,6 +91,9 @@ namespace ExhibitionHall.Tests
             UserInput.Click(Hud(170));
             Assert.True(session.WaitFor(() => Session.Find("M2GD000001A00001") == null, 5));
 
+            UserInput.Click(Hud(164)); // 开启体验路径: the tour starts (at its first point) and its play/pause button shows
+            Assert.True(session.WaitFor(() => Shown("MainPage_Mobile/CameraRoamingUI/playOrPauseBtn"), 10), Session.Screen());
+
             UserInput.Click(Hud(162)); // 站内跳转
             var point = PointManager.Instance.GetPointModel<XWPointModel>(702);
             Assert.True(session.WaitFor(() => Mathf.Abs(GameManager.Instance.cameraRig.position.x - point.GetCameraPosition().x) < 0.01f, 10), Session.Screen());
@@ -96,6 +106,9 @@ namespace ExhibitionHall.Tests
             session.Execute("click MainPage_Mobile/returnPhaseBtn");
             session.Execute("tap QJImage_141");
             Assert.True(session.WaitFor(() => Shown("FrontViewPageAPP") && Text("TopUITipPage/qJImageWinApp/infoText") == "春山图", 10), Session.Screen());
+            Assert.True(session.WaitFor(() => Object.FindObjectsOfType<CommodityHudItem>().Any(h => h.comModel != null && h.comModel.id == 173 && h.gameObject.activeInHierarchy && h.GetComponentInChildren<Image>().enabled), 5)); // the front view's own hotspot icon
+            UserInput.Click(Hud(173));
+            Assert.True(session.WaitFor(() => AudioManager.Instance.SoundIsPlaying(), 10));
             session.Execute("drag -400 0");
             Assert.True(session.WaitFor(() => Text("TopUITipPage/qJImageWinApp/infoText") == "秋水图", 10), Session.Screen());
             session.Execute("tap QJImage_142");
@@ -114,6 +127,8 @@ namespace ExhibitionHall.Tests
             Assert.True(session.WaitFor(() => Shown("ElementSalePageAPP/goodText") && Text("ElementSalePageAPP/goodText") == "3", 10), Session.Screen());
             session.Execute("click ElementSalePageAPP/goodBtn");
             Assert.True(session.WaitFor(() => Text("ElementSalePageAPP/goodText") == "4", 10));
+            session.Execute("drag -400 0"); // the gallery: the cover, then its detail images with their captions
+            Assert.True(session.WaitFor(() => Text("ElementSalePageAPP/excelText").Contains("局部：远山"), 5), Session.Screen());
 
             session.Execute("set ElementSalePageAPP/collectTog true"); // a guest logs in first
             LogIn(session);
@@ -130,6 +145,8 @@ namespace ExhibitionHall.Tests
 
             session.Execute("click BottomInfoPageAPP/voiceBtn"); // read aloud: text-to-audio, caption shown
             Assert.True(session.WaitFor(() => AudioManager.Instance.SoundIsPlaying() && Shown("BottomInfoPageAPP/audioText"), 10), Session.Screen());
+            session.Execute("click ElementSalePageAPP/ShowElementImgAPPItem"); // a linked exhibit opens its own page
+            Assert.True(session.WaitFor(() => Shown("ElementSalePageAPP/nameText") && Text("ElementSalePageAPP/nameText") == "秋水图", 10), Session.Screen());
         }
 
         [Fact]

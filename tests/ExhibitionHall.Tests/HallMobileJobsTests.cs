@@ -171,5 +171,27 @@ namespace ExhibitionHall.Tests
             }
             finally { Application.logMessageReceived -= log; }
         }
+
+        [Fact]
+        public void AHallWhoseZeroViewpointIsInA360RoomOpensAtThatRoomsWaypoint()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "eh-hall-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(dir);
+            using var session = new Session(dataDir: dir);
+            const string url = "site/1/hall.json"; // the seeded hall's b-file, served to the launch that follows
+            Assert.True(session.Server.Store.TryGetFile(url, out byte[] bytes));
+            var hall = JObject.Parse(System.Text.Encoding.UTF8.GetString(bytes));
+            hall["pathData"]["zeroXWPointNetId"] = 703; // the viewpoint in the "360" room 全景厅
+            foreach (var space in hall["slotData"]["slotList"].Where(s => (string)s["SlotType"] == "Space"))
+                space["isZeroSpace"] = (long)space["id"] == 13;
+            session.Server.Store.PutFile(url, System.Text.Encoding.UTF8.GetBytes(hall.ToString()));
+
+            Assert.True(session.WaitFor(() => GameManager.Instance != null && GameManager.Instance.currentSpaceId == 13 && !Shown("Canvas_Mobile/bg") && !Shown("UIMaskPage"), 60), Session.Screen());
+            var waypoint = PointManager.Instance.GetPointModel<XWPointModel>(SlotManager.Instance.GetSlotController<SpaceSlotController>(13).GetModel<SpaceSlotModel>().space360WaypointId);
+            Assert.Equal(703, waypoint.netId);
+            session.Wait(1);
+            Assert.True(Vector3.Distance(Rig.position, waypoint.position) < 0.01f, Rig.position.ToString()); // the waypoint itself, not the zero viewpoint's camera height
+            Assert.Equal(90f, Rig.eulerAngles.y, 1);
+        }
     }
 }

@@ -31,8 +31,9 @@ namespace _Test.SyraTro
         {
             // The sale page is unloaded first so that loading it again reopens it with this
             // exhibit's id.
+            long id = elementBackVO.id; // the unload below pools this item and clears elementBackVO
             PageManager.Instance.UnLoadPage(ElementSalePageAPP.PageName);
-            PageManager.Instance.LoadPage(ElementSalePageAPP.PageName, elementBackVO.id);
+            PageManager.Instance.LoadPage(ElementSalePageAPP.PageName, id);
         }
         public void Init(ElementBackVO _elementBackVO)
         {
