@@ -7,6 +7,7 @@ using FENVALIX.ExhibitionHall;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static ExhibitionHall.Tests.Hall;
 
 namespace ExhibitionHall.Tests
 {
@@ -14,27 +15,7 @@ namespace ExhibitionHall.Tests
     [Collection("engine")]
     public class AccountJobsTests
     {
-        static string NewDataDir()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "eh-account-" + Path.GetRandomFileName());
-            Directory.CreateDirectory(dir);
-            return dir;
-        }
-
-        static bool Shown(string path)
-        {
-            var go = Session.Find(path);
-            return go != null && go.activeInHierarchy;
-        }
-
         static string TextOf(string path) => Session.Find(path).GetComponent<Text>().text;
-
-        static Session Open(string dataDir = null)
-        {
-            var session = new Session(dataDir: dataDir ?? NewDataDir());
-            Assert.True(session.WaitFor(() => Shown("MainPage_Mobile") && !Shown("Canvas_Mobile/bg"), 60), Session.Screen());
-            return session;
-        }
 
         /// <summary>MainPage's "暇逛" button: the room's page with a picture on every panel.</summary>
         static void EnterStrollRoom(Session session)

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using _Test.SyraTro;
 using ExhibitionHall.Player;
@@ -8,6 +7,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static ExhibitionHall.Tests.Hall;
 
 namespace ExhibitionHall.Tests
 {
@@ -15,21 +15,6 @@ namespace ExhibitionHall.Tests
     [Collection("engine")]
     public class ExhibitJobsTests
     {
-        static Session Open()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "eh-jobs11-" + Path.GetRandomFileName());
-            Directory.CreateDirectory(dir);
-            var session = new Session(dataDir: dir);
-            Assert.True(session.WaitFor(() => Shown("MainPage_Mobile") && !Shown("Canvas_Mobile/bg"), 60), Session.Screen());
-            return session;
-        }
-
-        static bool Shown(string path)
-        {
-            var go = Session.Find(path);
-            return go != null && go.activeInHierarchy;
-        }
-
         static string Text(string path) => Session.Find(path).GetComponent<Text>().text;
 
         /// <summary>The HUD icon CommodityBtnShowPage placed for a hotspot (all pooled icons share one name).</summary>

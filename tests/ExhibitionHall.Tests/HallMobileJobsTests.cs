@@ -10,6 +10,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Video;
 using Xunit;
+using static ExhibitionHall.Tests.Hall;
 
 namespace ExhibitionHall.Tests
 {
@@ -17,21 +18,6 @@ namespace ExhibitionHall.Tests
     [Collection("engine")]
     public class HallMobileJobsTests
     {
-        static Session Open()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "eh-hall-" + Path.GetRandomFileName());
-            Directory.CreateDirectory(dir);
-            var session = new Session(dataDir: dir);
-            Assert.True(session.WaitFor(() => Shown("MainPage_Mobile") && !Shown("Canvas_Mobile/bg"), 60), Session.Screen());
-            return session;
-        }
-
-        static bool Shown(string path)
-        {
-            var go = Session.Find(path);
-            return go != null && go.activeInHierarchy;
-        }
-
         static Transform Rig => GameManager.Instance.cameraRig.transform;
 
         static Vector3 DpadScale => Session.Find("CameraControlDpadView").transform.localScale;

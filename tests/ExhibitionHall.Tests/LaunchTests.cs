@@ -1,10 +1,10 @@
-using System.IO;
 using _Test.SyraTro;
 using ExhibitionHall.Player;
 using FENVALIX.ExhibitionHall;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
+using static ExhibitionHall.Tests.Hall;
 
 namespace ExhibitionHall.Tests
 {
@@ -12,25 +12,10 @@ namespace ExhibitionHall.Tests
     [Collection("engine")]
     public class LaunchTests
     {
-        static string NewDataDir()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "eh-launch-" + Path.GetRandomFileName());
-            Directory.CreateDirectory(dir);
-            return dir;
-        }
-
-        static bool Shown(string page)
-        {
-            var go = Session.Find(page);
-            return go != null && go.activeInHierarchy;
-        }
-
         [Fact]
         public void TheLaunchOpensTheShowcaseHallAtItsZeroViewpoint()
         {
-            using var session = new Session(dataDir: NewDataDir());
-            // WebGlStartPage.Hide takes down the start background once the camera is at the zero viewpoint.
-            Assert.True(session.WaitFor(() => Shown("MainPage_Mobile") && !Shown("Canvas_Mobile/bg"), 60), Session.Screen());
+            using var session = Open();
 
             var data = ExhibitionHallFileManager.Instance.exhibitionHallData;
             Assert.False(Shown("VersionComparePage"));

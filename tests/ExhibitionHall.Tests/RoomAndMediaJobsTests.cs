@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net.Http;
 using _Test.SyraTro;
@@ -10,6 +9,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static ExhibitionHall.Tests.Hall;
 
 namespace ExhibitionHall.Tests
 {
@@ -17,21 +17,6 @@ namespace ExhibitionHall.Tests
     [Collection("engine")]
     public class RoomAndMediaJobsTests
     {
-        static Session Open()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "eh-rooms-" + Path.GetRandomFileName());
-            Directory.CreateDirectory(dir);
-            var session = new Session(dataDir: dir);
-            Assert.True(session.WaitFor(() => Shown("MainPage_Mobile") && !Shown("Canvas_Mobile/bg"), 60), Session.Screen());
-            return session;
-        }
-
-        static bool Shown(string path)
-        {
-            var go = Session.Find(path);
-            return go != null && go.activeInHierarchy;
-        }
-
         /// <summary>Taps the HUD icon of a hotspot, as the user does.</summary>
         static void TapHotspot(Session session, long triggerId)
         {

@@ -1,13 +1,11 @@
 namespace _Test.SyraTro
 {
     /// <summary>
-    /// 收藏类型: the type numbers the favourite api (kwhy/v1/site/favor/*) takes, as CollectPageAPP
-    /// lists them: 1 site, 2 element, 3 the user's own element.
+    /// 收藏类型 of the own-element (己元) pages: the favourite api (kwhy/v1/site/favor/*) keeps own
+    /// elements under type 3, as CollectMyElementItem removes them (1 is a site, 2 an element).
     /// </summary>
     public enum CollectType
     {
-        Site = 1,
-        Element = 2,
-        MyElement = 3
+        Element = 3
     }
 }

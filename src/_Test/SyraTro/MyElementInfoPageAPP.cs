@@ -137,7 +137,7 @@ namespace _Test.SyraTro
             {
                 Debug.Log("取消收藏");
                 NetApiFactory.GetFactor<CollectSiteElementNetApi>().RemoveCollect(myElement.id,
-                    (int) CollectType.MyElement,
+                    (int) CollectType.Element,
                     () =>
                     {
                         currentCollectState = 0;
@@ -156,7 +156,7 @@ namespace _Test.SyraTro
             else ////没有收藏，可以收藏
             {
                 Debug.Log("收藏");
-                NetApiFactory.GetFactor<CollectSiteElementNetApi>().AddCollect(myElement.id, (int) CollectType.MyElement,
+                NetApiFactory.GetFactor<CollectSiteElementNetApi>().AddCollect(myElement.id, (int) CollectType.Element,
                     "", "",
                     (res) =>
                     {
@@ -259,7 +259,7 @@ namespace _Test.SyraTro
                     if (GameManager.Instance.cUserBackVO != null)
                     {
                         NetApiFactory.GetFactor<CollectSiteElementNetApi>().GetCollectItem(myElement.id,
-                            (int) CollectType.MyElement, (res) =>
+                            (int) CollectType.Element, (res) =>
                             {
                                 currentCollectState = res.status;
                                 collectToggle.SetIsOnWithoutNotify(res.status == COLLECT_EPORT_STATE);

@@ -4,7 +4,6 @@ using System;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
 
     public class Camera : Behaviour
     {
@@ -17,10 +16,6 @@ namespace UnityEngine
         public int cullingMask { get; set; } = -1;
         public float depth { get; set; }
         public RenderTexture targetTexture { get; set; }
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0);
-        public bool allowHDR { get; set; }
-        public bool allowMSAA { get; set; }
 
         /// <summary>The enabled camera tagged MainCamera; of several, the one drawn last (highest depth, first found on a tie).</summary>
         public static Camera main
@@ -35,7 +30,6 @@ namespace UnityEngine
         }
         public static Camera current => main;
         public static Camera[] allCameras => FindObjectsOfType<Camera>();
-        public static int allCamerasCount => allCameras.Length;
 
         public Rect pixelRect
         {
@@ -45,8 +39,6 @@ namespace UnityEngine
                 return new Rect(rect.x * w, rect.y * h, rect.width * w, rect.height * h);
             }
         }
-        public int pixelWidth => (int)pixelRect.width;
-        public int pixelHeight => (int)pixelRect.height;
         public float aspect { get { var r = pixelRect; return r.height > 0 ? r.width / r.height : 1f; } set { } }
 
         public Matrix4x4 projectionMatrix
@@ -69,7 +61,6 @@ namespace UnityEngine
             }
             set { }
         }
-        public Matrix4x4 cameraToWorldMatrix => worldToCameraMatrix.inverse;
 
         // camera-local (x right, y up, z forward) <-> normalized device x/y in -1..1
         Vector3 LocalToNdc(Vector3 l)

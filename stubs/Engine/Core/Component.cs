@@ -65,9 +65,7 @@ namespace UnityEngine
     {
         [NonSerialized] internal readonly List<Coroutine> coroutines = new List<Coroutine>();
         [NonSerialized] internal readonly List<InvokeCall> invokes = new List<InvokeCall>();
-        public bool useGUILayout { get; set; } = true;
 
-        public static void print(object message) => Debug.Log(message);
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -105,7 +103,6 @@ namespace UnityEngine
         }
 
         public void Invoke(string methodName, float time) => invokes.Add(new InvokeCall(methodName, Time.time + time, -1));
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => invokes.Add(new InvokeCall(methodName, Time.time + time, repeatRate));
         public void CancelInvoke() => invokes.Clear();
         public void CancelInvoke(string methodName) => invokes.RemoveAll(i => i.method == methodName);
         public bool IsInvoking() => invokes.Count > 0;

@@ -62,7 +62,6 @@ namespace UnityEngine
         public bool isDone { get; private set; }
         public float progress { get; set; }
         public int priority { get; set; }
-        public bool allowSceneActivation { get; set; } = true;
         public event Action<AsyncOperation> completed
         {
             add { if (isDone) value?.Invoke(this); else m_Completed += value; }

@@ -17,21 +17,11 @@ namespace UnityEngine
         public const float FrameStep = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static float deltaTime => FrameStep * timeScale;
-        public static float unscaledDeltaTime => FrameStep;
-        public static float smoothDeltaTime => deltaTime;
         public static float fixedDeltaTime { get; set; } = FrameStep;
-        public static float fixedUnscaledDeltaTime => FrameStep;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
-        internal static double m_Time, m_UnscaledTime;
+        internal static double m_Time;
         public static float time => (float)m_Time;
-        public static float unscaledTime => (float)m_UnscaledTime;
-        public static float fixedTime => time;
-        public static float timeSinceLevelLoad => time;
         public static int frameCount { get; internal set; }
-        public static int captureFramerate { get; set; }
         public static float realtimeSinceStartup => (float)clock.Elapsed.TotalSeconds;
-        public static double realtimeSinceStartupAsDouble => clock.Elapsed.TotalSeconds;
-        public static double timeAsDouble => m_Time;
     }
 
     public static class EngineLoop
@@ -93,7 +83,6 @@ namespace UnityEngine
             if (!initialized) { initialized = true; RunInitializers(); }
             Time.frameCount++;
             Time.m_Time += (double)Time.FrameStep * Time.timeScale;
-            Time.m_UnscaledTime += Time.FrameStep;
 
             while (posted.TryDequeue(out Action a)) Safe(a);
             if (OnFrame != null) foreach (Action a in OnFrame.GetInvocationList()) Safe(a);
@@ -152,7 +141,7 @@ namespace UnityEngine
             foreach (var go in objects.ToArray()) Object.DestroyNow(go);
             objects.Clear(); Roots.Clear(); behaviours.Clear(); coroutines.Clear(); destroys.Clear();
             while (posted.TryDequeue(out _)) { }
-            Time.m_Time = 0; Time.m_UnscaledTime = 0; Time.frameCount = 0; Time.timeScale = 1;
+            Time.m_Time = 0; Time.frameCount = 0; Time.timeScale = 1;
             PlayerPrefs.Clear(); Input.Clear(); Contacts.Reset(); Application.ResetState(); Resources.ClearCache();
             if (OnReset != null) foreach (Action a in OnReset.GetInvocationList()) Safe(a);
         }
@@ -160,21 +149,27 @@ namespace UnityEngine
         static void RunInitializers()
         {
             var methods = new List<(MethodInfo m, RuntimeInitializeLoadType t)>();
+            foreach (var t in ScriptTypes())
+                foreach (var m in t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    var a = m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>();
+                    if (a != null && m.GetParameters().Length == 0) methods.Add((m, a.loadType));
+                }
+            foreach (var (m, _) in methods.OrderBy(x => x.t == RuntimeInitializeLoadType.AfterSceneLoad ? 1 : 0))
+                Safe(() => m.Invoke(null, null));
+        }
+
+        /// <summary>Every type of the engine and of the assemblies built on it (the project's scripts).</summary>
+        internal static IEnumerable<Type> ScriptTypes()
+        {
             var engine = typeof(Object).Assembly;
             foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
             {
                 if (asm != engine && !asm.GetReferencedAssemblies().Any(n => n.Name == engine.GetName().Name)) continue;
                 Type[] types;
                 try { types = asm.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
-                foreach (var t in types)
-                    foreach (var m in t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    {
-                        var a = m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>();
-                        if (a != null && m.GetParameters().Length == 0) methods.Add((m, a.loadType));
-                    }
+                foreach (var t in types) yield return t;
             }
-            foreach (var (m, _) in methods.OrderBy(x => x.t == RuntimeInitializeLoadType.AfterSceneLoad ? 1 : 0))
-                Safe(() => m.Invoke(null, null));
         }
 
         internal static void Safe(Action a)

@@ -40,11 +40,7 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; private set; }
         public static Vector2 mouseScrollDelta { get; private set; }
-        public static bool mousePresent => true;
-        public static bool touchSupported => true;
-        public static bool multiTouchEnabled { get; set; } = true;
         public static bool simulateMouseWithTouches { get; set; } = true;
-        public static string inputString { get; private set; } = "";
 
         static void Hook()
         {
@@ -63,7 +59,6 @@ namespace UnityEngine
         }
         public static void FeedMouseButton(int button, bool pressed) => FeedKey(KeyCode.Mouse0 + button, pressed);
         public static void FeedMousePosition(Vector2 position) { Hook(); mousePosition = new Vector3(position.x, position.y, 0); }
-        public static void FeedScroll(Vector2 delta) { Hook(); mouseScrollDelta = delta; }
         /// <summary>Sets one finger; its deltaPosition is taken from its last position. Ended/Canceled touches go after the frame.</summary>
         public static void FeedTouch(int fingerId, Vector2 position, TouchPhase phase, int tapCount = 1)
         {
@@ -107,7 +102,6 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => down.Contains(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => up.Contains(KeyCode.Mouse0 + button);
         public static bool anyKey => held.Count > 0;
-        public static bool anyKeyDown => down.Count > 0;
 
         public static float GetAxis(string axisName)
         {
@@ -121,7 +115,6 @@ namespace UnityEngine
                 default: throw new ArgumentException("Input Axis " + axisName + " is not setup.");
             }
         }
-        public static float GetAxisRaw(string axisName) => Math.Sign(GetAxis(axisName));
 
         public static int touchCount => touchList.Count;
         public static Touch[] touches => touchList.ToArray();

@@ -22,7 +22,6 @@ namespace UnityEngine
             get => destroyed ? throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.") : m_Name;
             set => m_Name = value ?? "";
         }
-        public int GetInstanceID() => instanceId;
 
         internal static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
         public static bool operator ==(Object a, Object b)

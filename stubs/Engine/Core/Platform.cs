@@ -21,15 +21,9 @@ namespace UnityEngine
         static bool hooked;
 
         public static string version { get; set; } = "1.0.0";
-        public static string productName { get; set; } = "ExhibitionHall";
-        public static string companyName { get; set; } = "FENVALIX";
-        public static string identifier { get; set; } = "com.fenvalix.exhibitionhall";
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
         public static bool isPlaying => true;
         public static bool isEditor => false;
-        public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
         /// <summary>Set once Quit went through (no wantsToQuit handler refused); the start stops then.</summary>
         public static bool hasQuit { get; private set; }
         /// <summary>Every URL the code asked to open, in order.</summary>
@@ -45,7 +39,6 @@ namespace UnityEngine
         /// <summary>The project's Assets folder, as in the editor: the one holding Resources (src/).</summary>
         public static string dataPath { get => data ?? Path.GetDirectoryName(EngineLoop.ResourcesPath); set => data = value; }
         public static string streamingAssetsPath { get => streaming ?? Path.Combine(dataPath, "StreamingAssets"); set => streaming = value; }
-        public static string temporaryCachePath => Dir(ref persistent, "persistent") + "/cache";
 
         public static event Func<bool> wantsToQuit;
         public static event Action quitting;
@@ -93,24 +86,19 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 1080;
         public static int height { get; set; } = 1920;
-        public static float dpi { get; set; } = 320;
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
         public static bool fullScreen { get; set; } = true;
         public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.FullScreenWindow;
-        public static int sleepTimeout { get; set; }
-        public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
         public static Resolution[] resolutions => new[] { new Resolution { width = 1280, height = 720, refreshRate = 60 }, new Resolution { width = 1920, height = 1080, refreshRate = 60 } };
         public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
         public static void SetResolution(int w, int h, FullScreenMode mode) { width = w; height = h; fullScreenMode = mode; fullScreen = mode != FullScreenMode.Windowed; }
     }
 
     public enum CursorMode { Auto, ForceSoftware }
-    public enum CursorLockMode { None, Locked, Confined }
 
     public static class Cursor
     {
         public static bool visible { get; set; } = true;
-        public static CursorLockMode lockState { get; set; }
         public static Texture2D current { get; private set; }
         public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) => current = texture;
     }
@@ -189,6 +177,5 @@ namespace UnityEngine
         public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
         public static object FromJson(string json, Type type) =>
             string.IsNullOrEmpty(json) ? (type.IsValueType ? Activator.CreateInstance(type) : null) : JsonConvert.DeserializeObject(json, type, settings);
-        public static void FromJsonOverwrite(string json, object objectToOverwrite) => JsonConvert.PopulateObject(json, objectToOverwrite, settings);
     }
 }

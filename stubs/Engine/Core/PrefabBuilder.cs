@@ -91,20 +91,13 @@ namespace UnityEngine
             if (behaviourTypes != null) return;
             behaviourTypes = new List<Type>();
             typesByName = new Dictionary<string, List<Type>>();
-            var engine = typeof(Object).Assembly;
-            foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+            foreach (var t in EngineLoop.ScriptTypes())
             {
-                if (asm != engine && !asm.GetReferencedAssemblies().Any(n => n.Name == engine.GetName().Name)) continue;
-                Type[] types;
-                try { types = asm.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
-                foreach (var t in types)
-                {
-                    if (!typeof(Object).IsAssignableFrom(t) || t.IsGenericTypeDefinition) continue;
-                    if (!typesByName.TryGetValue(t.Name, out var l)) typesByName[t.Name] = l = new List<Type>();
-                    l.Add(t);
-                    if (typesByName.TryGetValue(t.FullName, out var lf)) lf.Add(t); else typesByName[t.FullName] = new List<Type> { t };
-                    if (typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract) behaviourTypes.Add(t);
-                }
+                if (!typeof(Object).IsAssignableFrom(t) || t.IsGenericTypeDefinition) continue;
+                if (!typesByName.TryGetValue(t.Name, out var l)) typesByName[t.Name] = l = new List<Type>();
+                l.Add(t);
+                if (typesByName.TryGetValue(t.FullName, out var lf)) lf.Add(t); else typesByName[t.FullName] = new List<Type> { t };
+                if (typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract) behaviourTypes.Add(t);
             }
         }
 

@@ -7,10 +7,7 @@ namespace UnityEngine
 {
     public sealed class Shader : Object
     {
-        static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
         public static Shader Find(string name) => new Shader { name = name };
-        public static int PropertyToID(string name) { lock (ids) { if (!ids.TryGetValue(name, out int id)) ids[name] = id = ids.Count + 1; return id; } }
-        internal static string NameOf(int id) { lock (ids) { foreach (var p in ids) if (p.Value == id) return p.Key; } return "#" + id; }
     }
 
     public class Material : Object
@@ -30,42 +27,25 @@ namespace UnityEngine
 
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
-        public Vector2 mainTextureOffset { get => Get("_MainTex_ST_O", Vector2.zero); set => props["_MainTex_ST_O"] = value; }
-        public Vector2 mainTextureScale { get => Get("_MainTex_ST_S", Vector2.one); set => props["_MainTex_ST_S"] = value; }
 
         T Get<T>(string n, T d) => props.TryGetValue(n, out var v) && v is T t ? t : d;
         public bool HasProperty(string n) => props.ContainsKey(n) || n == "_Color" || n == "_MainTex";
-        public bool HasProperty(int id) => HasProperty(Shader.NameOf(id));
         public void SetColor(string n, Color c) => props[n] = c;
-        public void SetColor(int id, Color c) => SetColor(Shader.NameOf(id), c);
         public Color GetColor(string n) => Get(n, n == "_Color" ? Color.white : new Color(0, 0, 0, 0));
-        public Color GetColor(int id) => GetColor(Shader.NameOf(id));
         public void SetFloat(string n, float f) => props[n] = f;
-        public void SetFloat(int id, float f) => SetFloat(Shader.NameOf(id), f);
         public float GetFloat(string n) => Get(n, 0f);
-        public float GetFloat(int id) => GetFloat(Shader.NameOf(id));
         public void SetInt(string n, int i) => props[n] = (float)i;
         public int GetInt(string n) => (int)Get(n, 0f);
-        public void SetVector(string n, Vector4 v) => props[n] = v;
-        public Vector4 GetVector(string n) => Get(n, Vector4.zero);
         public void SetTexture(string n, Texture t) => props[n] = t;
-        public void SetTexture(int id, Texture t) => SetTexture(Shader.NameOf(id), t);
         public Texture GetTexture(string n) => Get<Texture>(n, null);
-        public Texture GetTexture(int id) => GetTexture(Shader.NameOf(id));
         public void CopyPropertiesFromMaterial(Material m) { if (!IsNull(m)) foreach (var p in m.props) props[p.Key] = p.Value; }
-        public void EnableKeyword(string k) => props["kw:" + k] = true;
-        public void DisableKeyword(string k) => props.Remove("kw:" + k);
-        public bool IsKeywordEnabled(string k) => props.ContainsKey("kw:" + k);
     }
 
     public sealed class Mesh : Object
     {
         Vector3[] m_Vertices = new Vector3[0];
-        public Vector3[] vertices { get => (Vector3[])m_Vertices.Clone(); set { m_Vertices = value ?? new Vector3[0]; RecalculateBounds(); } }
         public int[] triangles { get; set; } = new int[0];
         public Vector2[] uv { get; set; } = new Vector2[0];
-        public Vector3[] normals { get; set; } = new Vector3[0];
-        public int vertexCount => m_Vertices.Length;
         public Bounds bounds { get; set; } = new Bounds(Vector3.zero, Vector3.one);
         public void RecalculateBounds()
         {
@@ -74,7 +54,6 @@ namespace UnityEngine
             foreach (var v in m_Vertices) b.Encapsulate(v);
             bounds = b;
         }
-        public void RecalculateNormals() { }
         public void Clear() { m_Vertices = new Vector3[0]; triangles = new int[0]; }
     }
 
@@ -91,16 +70,13 @@ namespace UnityEngine
         Material[] m_Materials = new Material[0];
         [NonSerialized] bool instanced; // a clone does not own its original's material instances
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
-        public bool isVisible => m_Enabled && gameObject.activeInHierarchy;
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
         public int sortingLayerID { get; set; }
-        public bool receiveShadows { get; set; } = true;
         public Matrix4x4 localToWorldMatrix => transform.localToWorldMatrix;
         public Matrix4x4 worldToLocalMatrix => transform.worldToLocalMatrix;
 
         public Material sharedMaterial { get => m_Materials.Length > 0 ? m_Materials[0] : null; set { m_Materials = new[] { value }; instanced = false; } }
-        public Material[] sharedMaterials { get => (Material[])m_Materials.Clone(); set { m_Materials = value ?? new Material[0]; instanced = false; } }
         /// <summary>As in Unity, the first access gives this renderer its own copies of the materials.</summary>
         public Material material
         {
@@ -133,7 +109,6 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer { }
 
-    public enum SpriteDrawMode { Simple, Sliced, Tiled }
 
     public enum SpriteMaskInteraction { None, VisibleInsideMask, VisibleOutsideMask }
 
@@ -149,9 +124,6 @@ namespace UnityEngine
         public Sprite sprite { get; set; }
         public SpriteMaskInteraction maskInteraction { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
-        public SpriteDrawMode drawMode { get; set; }
         Vector2? m_Size;
         public Vector2 size
         {
@@ -164,7 +136,6 @@ namespace UnityEngine
     {
         bool playing;
         public float startSize { get; set; } = 1f;
-        public Color startColor { get; set; } = Color.white;
         public bool isPlaying => playing && gameObject.activeInHierarchy;
         public void Play() => playing = true;
         public void Play(bool withChildren) => playing = true;
@@ -181,7 +152,6 @@ namespace UnityEngine
     }
 
     public enum LightType { Spot, Directional, Point, Area }
-    public enum LightShadows { None, Hard, Soft }
 
     public sealed class Light : Behaviour
     {
@@ -189,9 +159,6 @@ namespace UnityEngine
         public Color color { get; set; } = Color.white;
         public float intensity { get; set; } = 1f;
         public float range { get; set; } = 10f;
-        public float spotAngle { get; set; } = 30f;
-        public LightShadows shadows { get; set; }
-        public float shadowStrength { get; set; } = 1f;
         public int cullingMask { get; set; } = -1;
     }
 

@@ -8,18 +8,12 @@ using System.Text;
 namespace UnityEngine
 {
     public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, BGRA32 = 14 }
-    public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
-    public enum FilterMode { Point, Bilinear, Trilinear }
 
     public class Texture : Object
     {
         internal int m_Width, m_Height;
         public virtual int width { get => m_Width; set => m_Width = value; }
         public virtual int height { get => m_Height; set => m_Height = value; }
-        public TextureWrapMode wrapMode { get; set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public int anisoLevel { get; set; } = 1;
-        public Vector2 texelSize => new Vector2(m_Width > 0 ? 1f / m_Width : 0, m_Height > 0 ? 1f / m_Height : 0);
     }
 
     public sealed class Texture2D : Texture
@@ -34,9 +28,6 @@ namespace UnityEngine
         }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear) : this(width, height, textureFormat, mipChain) { }
 
-        public static Texture2D whiteTexture => Fill(new Texture2D(4, 4), new Color32(255, 255, 255, 255));
-        public static Texture2D blackTexture => Fill(new Texture2D(4, 4), new Color32(0, 0, 0, 255));
-        static Texture2D Fill(Texture2D t, Color32 c) { var p = t.Pixels; for (int i = 0; i < p.Length; i++) p[i] = c; return t; }
 
         Color32[] Pixels => pixels != null && pixels.Length == m_Width * m_Height ? pixels : pixels = new Color32[m_Width * m_Height];
 
@@ -60,7 +51,6 @@ namespace UnityEngine
         }
         public Color GetPixel(int x, int y) => Pixels[Mathf.Clamp(y, 0, m_Height - 1) * m_Width + Mathf.Clamp(x, 0, m_Width - 1)];
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < m_Width && y < m_Height) Pixels[y * m_Width + x] = c; }
-        public Color GetPixelBilinear(float u, float v) => GetPixel((int)(u * m_Width), (int)(v * m_Height));
         /// <summary>Copies from RenderTexture.active; nothing is rendered here, so the pixels read are blank.</summary>
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true) { }
 
@@ -74,7 +64,6 @@ namespace UnityEngine
             for (int i = 0; i < p.Length; i++) p[i] = new Color32(255, 255, 255, 255);
             return true;
         }
-        public bool LoadRawTextureData(byte[] data) => true;
         public byte[] EncodeToPNG() => ImageConversion.EncodePng(m_Width, m_Height, Pixels);
         public byte[] EncodeToTGA() => ImageConversion.EncodeTga(m_Width, m_Height, Pixels);
         public byte[] EncodeToEXR() => ImageConversion.EncodeExr(m_Width, m_Height, Pixels);
@@ -266,9 +255,6 @@ namespace UnityEngine
         public RenderTexture(int width, int height, int depth) { m_Width = width; m_Height = height; this.depth = depth; }
         public bool Create() => true;
         public void Release() { }
-        public bool IsCreated() => true;
-        public static RenderTexture GetTemporary(int width, int height, int depth = 0) => new RenderTexture(width, height, depth);
-        public static void ReleaseTemporary(RenderTexture temp) { }
     }
 
     public enum SpriteMeshType { FullRect, Tight }
@@ -277,7 +263,6 @@ namespace UnityEngine
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Rect textureRect => rect;
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100f;
         public Vector4 border { get; private set; }
@@ -305,7 +290,6 @@ namespace UnityEngine
         internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
         public string text => Encoding.UTF8.GetString(m_Bytes);
         public byte[] bytes => m_Bytes;
-        public long dataSize => m_Bytes.Length;
         public override string ToString() => text;
     }
 }
