@@ -126,6 +126,10 @@ namespace ExhibitionHall.Server
                 {
                     Write(ctx, 200, Store.ContentType(path), ctx.Request.HttpMethod == "HEAD" ? null : bytes, bytes.Length);
                 }
+                else if (ctx.Request.HttpMethod == "GET" && path == "" && Store.ViewerPage(ctx.Request.QueryString["id"]) is byte[] page)
+                {
+                    Write(ctx, 200, "text/html; charset=utf-8", page);
+                }
                 else
                 {
                     Log?.Invoke(ctx.Request.HttpMethod + " file " + path + " -> 404");

@@ -66,6 +66,14 @@ namespace ExhibitionHall.Server
 
         public void PutFile(string path, byte[] bytes) { lock (files) files[path] = bytes; }
 
+        /// <summary>The web viewer's page at "/?id=" (WEBGL_URL, VFILE_URL): the hall of a site id or the model of a vfile id; null for neither.</summary>
+        public byte[] ViewerPage(string id)
+        {
+            JObject row;
+            lock (this) row = Find("site", "id", id) ?? Find("vfile", "id", id);
+            return row == null ? null : System.Text.Encoding.UTF8.GetBytes("<!DOCTYPE html><html><head><meta charset=\"utf-8\"><title>" + row["name"] + "</title></head><body><h1>" + row["name"] + "</h1></body></html>");
+        }
+
         public static string ContentType(string path)
         {
             switch (Path.GetExtension(path).ToLowerInvariant())
