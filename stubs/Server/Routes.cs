@@ -11,7 +11,7 @@ namespace ExhibitionHall.Server
     {
         // "<api> <op>[:table[:arg=field]]". Generic ops: list (filtered by the args that name a field of
         // the table's rows, paged by page/limit), get (one row by id, or by arg=field), add, update,
-        // remove (id/data, or records for a batch), one (the table's only row). The rest are named below.
+        // remove (id/data, or records for a batch). The rest are named below.
         private static readonly string[] Table =
         {
             "user/v1/authtoken/check auth",
@@ -21,7 +21,7 @@ namespace ExhibitionHall.Server
             "user/v1/customer/login/retrieve/password retrievePassword", "user/v1/customer/login/set/password setPassword",
             "user/v1/customer/register/phone register", "user/v1/customer/register/email register",
             "user/v1/customer/info/get me", "user/v1/customer/info/update meUpdate", "user/v1/customer/info/login/out logout",
-            "privenia/v1/siteinitparam/get one:siteInitParam", "common/v1/app/version/get one:appVersion",
+            "privenia/v1/siteinitparam/get siteInitParam", "common/v1/app/version/get appVersion",
             "common/v1/file/upload upload", "common/v1/text/to/audio/translate tts", "privenia/v1/element/price/audio/url priceAudio",
             "common/v1/site/type/list list:siteType", "common/v1/space/type/list list:spaceType", "common/v1/trigger/type/list/all list:triggerType",
             "common/v1/goods/collect/list list:goods", "common/v1/goods/collect/list/random random:goods",
@@ -109,7 +109,6 @@ namespace ExhibitionHall.Server
                     case "mine": f = c => ops.Mine(c, table); break;
                     case "random": f = c => ops.Random(c, table); break;
                     case "get": f = c => ops.Get(c, table, arg, field); break;
-                    case "one": f = c => store.Table(table)[0]; break;
                     case "add": f = c => ops.Add(c, table); break;
                     case "addList": f = c => ops.AddList(c, table); break;
                     case "update": f = c => ops.Update(c, table); break;
@@ -340,6 +339,24 @@ namespace ExhibitionHall.Server
             }
 
             public JToken DefaultSite(Call c) => new JObject { ["data"] = s.Seed["defaultSiteId"] };
+
+            /// <summary>The site defaults of the user asked ("userid": the customer's id, or its name as the editor's login sends it).</summary>
+            public JToken SiteInitParam(Call c)
+            {
+                var user = s.Rows("customer").FirstOrDefault(r => r["id"].ToString() == c.S("userid") || (string)r["name"] == c.S("userid"));
+                return (user == null ? null : s.Find("siteInitParam", "userId", user["id"].ToString())) ?? throw new ApiError(404, c.Api + ": 数据不存在 (userid=" + c.S("userid") + ")");
+            }
+
+            /// <summary>The newest release of the app type asked; forced when a release newer than the asked version is.</summary>
+            public JToken AppVersion(Call c)
+            {
+                var rows = s.Rows("appVersion").Where(r => r["type"].ToString() == c.S("type")).OrderBy(r => new Version((string)r["version"])).ToList();
+                if (rows.Count == 0) throw new ApiError(404, c.Api + ": 数据不存在 (type=" + c.S("type") + ")");
+                Version.TryParse(c.S("version"), out Version asked);
+                var answer = (JObject)rows.Last().DeepClone();
+                if (rows.Any(r => new Version((string)r["version"]) > asked && (int)r["isForceUpdate"] == 1)) answer["isForceUpdate"] = 1;
+                return answer;
+            }
 
             public JToken ElementGet(Call c)
             {

@@ -1,7 +1,6 @@
 using _Test.SyraTro;
 using ExhibitionHall.Player;
 using FENVALIX.ExhibitionHall;
-using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 using static ExhibitionHall.Tests.Hall;
@@ -39,23 +38,21 @@ namespace ExhibitionHall.Tests
         }
 
         [Fact]
-        public void ANewerForcedVersionKeepsTheUpdatePromptOpen()
+        public void AnAppOlderThanAForcedReleaseKeepsTheUpdatePromptOpen()
         {
-            using var session = new Session(dataDir: NewDataDir());
-            lock (session.Server.Store)
+            Application.version = "0.8"; // as the Player's --version 0.8: the seeded 0.9 release of the app's type (2) is forced
+            try
             {
-                var version = (JObject)session.Server.Store.Table("appVersion")[0];
-                version["version"] = "9.0";
-                version["isForceUpdate"] = 1;
-                version["content"] = "请升级到 9.0";
-            }
-            Assert.True(session.WaitFor(() => Shown("VersionComparePage/content") && Session.Screen().Contains("请升级到 9.0"), 30));
+                using var session = new Session(dataDir: NewDataDir());
+                Assert.True(session.WaitFor(() => Shown("VersionComparePage/content") && Session.Screen().Contains("新版本 1.0.0"), 30));
 
-            Assert.False(Shown("VersionComparePage/closeBtn"));
-            session.Execute("click VersionComparePage/upgradeBtn");
-            Assert.Contains("https://site.example/download", Application.openedUrls);
-            session.Wait(3);
-            Assert.Null(Session.Find("WebGlStartPage"));
+                Assert.False(Shown("VersionComparePage/closeBtn"));
+                session.Execute("click VersionComparePage/upgradeBtn");
+                Assert.Contains("https://site.example/download", Application.openedUrls);
+                session.Wait(3);
+                Assert.Null(Session.Find("WebGlStartPage"));
+            }
+            finally { Application.version = "1.0.0"; }
         }
     }
 }
