@@ -1,5 +1,5 @@
 // The start: dotnet run --project stubs/Player [-- script.txt] [--server URL] [--scene ClassName] [--data DIR]
-//   [--pick IMAGE] [--link JSON (the deep link's custom parameters)]; reads one command a line from the script or standard input.
+//   [--pick IMAGE] [--link JSON (the deep link's custom parameters)] [--version V (Application.version)]; reads one command a line from the script or standard input.
 using System;
 using System.IO;
 using System.Linq;
@@ -20,6 +20,7 @@ namespace ExhibitionHall.Player
                     case "--data": data = args[++i]; break;
                     case "--pick": NativeGallery.PickedImage = NativeCamera.PictureFile = args[++i]; break;
                     case "--link": link = args[++i]; break;
+                    case "--version": UnityEngine.Application.version = args[++i]; break;
                     default: script = args[i]; break;
                 }
             }
