@@ -42,6 +42,7 @@ namespace ExhibitionHall.Tests
         [Fact]
         public void HotspotsShowTheirTipAndRunTheirLinkActions()
         {
+            using var logs = new LogLines();
             using var session = Open();
             session.Execute("click MainPage_Mobile/returnPhaseBtn"); // the hall's tour waits at its start; 3D taps pass once it stops
             session.Execute("enter Trigger_161");
@@ -75,6 +76,18 @@ namespace ExhibitionHall.Tests
             Assert.True(session.WaitFor(() => Shown("M2GD000001A00001"), 10), Session.Screen());
             UserInput.Click(Hud(170));
             Assert.True(session.WaitFor(() => Session.Find("M2GD000001A00001") == null, 5));
+
+            UserInput.Click(Hud(174)); // 打开vfile: VFILE_URL is empty on this stage, so the value is the whole link; the web view loads it
+            Assert.True(session.WaitFor(() => logs.Has("UniWebView: loaded http://spaceview.example/?id=1001 (200)"), 10), Session.Screen());
+            session.Execute("click BrowserPageAPP/closeBtn");
+            UserInput.Click(Hud(175)); // 打开bfile: the hall's page under WEBGL_URL
+            Assert.True(session.WaitFor(() => logs.Has("UniWebView: loaded https://site.example/?id=1 (200)"), 10), Session.Screen());
+            session.Execute("click BrowserPageAPP/closeBtn");
+            UserInput.Click(Hud(176)); // 2D展示单元信息 with no exhibit bound: the exhibit its value names
+            Assert.True(session.WaitFor(() => Shown("ElementSalePageAPP/nameText") && Text("ElementSalePageAPP/nameText") == "秋水图", 10), Session.Screen());
+            session.Execute("click ElementSalePageAPP/closeBtn");
+            UserInput.Click(Hud(178)); // a link type the app does not know: a tip naming it
+            Assert.True(session.WaitFor(() => Session.Screen().Contains("TipPage/SystemTipItem/msgText \"未知的触发器类型打开小程序\""), 5), Session.Screen());
 
             UserInput.Click(Hud(164)); // 开启体验路径: the tour starts (at its first point) and its play/pause button shows
             Assert.True(session.WaitFor(() => Shown("MainPage_Mobile/CameraRoamingUI/playOrPauseBtn"), 10), Session.Screen());

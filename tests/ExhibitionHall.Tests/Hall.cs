@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using System.IO;
 using ExhibitionHall.Player;
+using UnityEngine;
 using Xunit;
 
 namespace ExhibitionHall.Tests
@@ -27,6 +29,15 @@ namespace ExhibitionHall.Tests
             var session = new Session(dataDir: dataDir ?? NewDataDir());
             Assert.True(session.WaitFor(() => Shown("MainPage_Mobile") && !Shown("Canvas_Mobile/bg"), 60), Session.Screen());
             return session;
+        }
+
+        /// <summary>What the program logs while it is kept (the PDF renderer and web view stand-ins say what they opened).</summary>
+        public sealed class LogLines : List<string>, System.IDisposable
+        {
+            public LogLines() { Application.logMessageReceived += Add; }
+            void Add(string text, string stack, LogType type) { lock (this) Add(text); }
+            public bool Has(string text) { lock (this) return Contains(text); }
+            public void Dispose() => Application.logMessageReceived -= Add;
         }
     }
 }

@@ -40,15 +40,6 @@ namespace ExhibitionHall.Tests
             Assert.True(session.WaitFor(() => Shown("BottomInfoPageAPP/videoBtn"), 10), Session.Screen());
         }
 
-        /// <summary>What the program logs while it is kept (the PDF renderer and web view stand-ins say what they opened).</summary>
-        sealed class LogLines : List<string>, System.IDisposable
-        {
-            public LogLines() { Application.logMessageReceived += Add; }
-            void Add(string text, string stack, LogType type) { lock (this) Add(text); }
-            public bool Has(string text) { lock (this) return Contains(text); }
-            public void Dispose() => Application.logMessageReceived -= Add;
-        }
-
         [Fact]
         public void TheSearchRoomTogglesConditionsSearchesShowsAndChoosesARecord()
         {
