@@ -89,6 +89,11 @@ namespace ExhibitionHall.Tests
             UserInput.Click(Hud(178)); // a link type the app does not know: a tip naming it
             Assert.True(session.WaitFor(() => Session.Screen().Contains("TipPage/SystemTipItem/msgText \"未知的触发器类型打开小程序\""), 5), Session.Screen());
 
+            session.Execute("click QJImage2dNonePageAPP/closeBtn");
+            SlotManager.Instance.DeleteSlotAndAllChildren(141); // as the editor's delete leaves it: no start of the seeded hall can
+            UserInput.Click(Hud(167)); // 关联景图 of a picture not in the scene: asked from the server and placed again, then its 2D page
+            Assert.True(session.WaitFor(() => SlotManager.Instance.GetSlotController<QJImageSlotController>(141) != null && Shown("QJImage2dNonePageAPP/nameText") && Text("QJImage2dNonePageAPP/nameText") == "春山图", 10), Session.Screen());
+
             UserInput.Click(Hud(164)); // 开启体验路径: the tour starts (at its first point) and its play/pause button shows
             Assert.True(session.WaitFor(() => Shown("MainPage_Mobile/CameraRoamingUI/playOrPauseBtn"), 10), Session.Screen());
 
