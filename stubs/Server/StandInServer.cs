@@ -103,7 +103,8 @@ namespace ExhibitionHall.Server
                 string path = Uri.UnescapeDataString(ctx.Request.Url.AbsolutePath).Trim('/');
                 if (DemoRoutes.TryServe(ctx, Store)) return; // the Demo classes' own servers, answered plainly
                 bool underApi = path.StartsWith("api/");
-                string api = path.StartsWith("api/open/") ? path.Substring(9) : underApi ? path.Substring(4) : path;
+                string api = underApi ? path.Substring(4) : path;
+                if (!routes.ContainsKey(api) && api.StartsWith("open/")) api = api.Substring(5); // "open/" is the servers' prefix unless the api itself starts with it
                 if (underApi || routes.ContainsKey(api))
                 {
                     var call = new Call(api, ctx.Request);
