@@ -11,6 +11,7 @@ using RALNOZA.Core.Main;
 using RALNOZA.Manager.Net;
 using RALNOZA.Manager.Server;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 namespace ExhibitionHall.Tests
@@ -104,6 +105,67 @@ namespace ExhibitionHall.Tests
         }
 
         static string Json(object model) => JsonConvert.SerializeObject(model);
+
+        /// <summary>Runs the steps and fails on any exception the program logged meanwhile (a page or item that throws).</summary>
+        static void WithoutExceptions(Action<List<string>> steps)
+        {
+            var failures = new List<string>();
+            Action<string, string> onLog = (level, text) => { if (level == "Exception") failures.Add(text); };
+            Debug.logged += onLog;
+            try { steps(failures); }
+            finally { Debug.logged -= onLog; }
+            Assert.True(failures.Count == 0, string.Join("\n", failures));
+        }
+
+        [Fact]
+        public void TheWindowsPagesAndItemsWakeWithTheirParts() => WithoutExceptions(failures =>
+        {
+            var canvas = new GameObject("Canvas_Mobile").transform;
+            foreach (string page in new[] { EditTextPage.PageName, EditImgPage.PageName, PanoramaSettingPage.PageName, PanoramaLinkSettingPage.PageName, RecordVideoPage.PageName })
+                UnityEngine.Object.Instantiate(Resources.Load<BasePage>(page), canvas);
+            foreach (string item in new[] { "Items/ExhibitionHallItem", ImgBackItem.PrefabName, SetSortPageItem.PrefabName, "Items/PanoramLinkSphereItem", "Items/VfileItem",
+                YFileBackItem.PrefabName, VR360ImageItem.PrefabName, SceneImgBackItem.PrefabName, "Items/HideImgBackItem", GoodsModelPageItem.PrefabName,
+                ElementDetailImg.Name, ElementSaleImg.Name, ElementSaleImgItem.Name, ViewImg.PrefabName, "Items/RoamingPathItem" })
+            {
+                try { PoolManager.Instance.LoadItem<Transform>(item).SetParent(canvas); }
+                catch (Exception e) { failures.Add(item + ": " + e.Message); }
+            }
+            EngineLoop.Step();
+        });
+
+        [Fact]
+        public void TheWindowsStartLogsInListsTheSitesAndLoadsOneIntoTheTopBar() => WithoutExceptions(failures =>
+        {
+            new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+            new GameObject("Canvas_Mobile"); // PageManager's parent while IsMobilePlat stays true
+            GameManager.Instance.myLight = new GameObject("Directional Light").AddComponent<Light>(); // as GameManager.Awake finds it
+            // GameManager.Start's Windows branch, and OnAuthReqCompleted's.
+            GameManager.Instance.InitCamera();
+            _Test.SyraTro.NetManager.Instance.Init();
+            NetApiFactory.GetFactor<LoginNetApi>().GetAuthorizations(result =>
+            {
+                ExhibitionHallNetHelper.authorization = result.authCode;
+                PageManager.Instance.LoadPage(LoginPage.PageName, "");
+            });
+            Assert.True(EngineLoop.RunUntil(() => PageManager.Instance.PageDic.ContainsKey(LoginPage.PageName), 10));
+            EngineLoop.Step();
+            var login = (LoginPage)PageManager.Instance.PageDic[LoginPage.PageName];
+            Assert.True(UserInput.Type(login.accountInput.gameObject, server.Store.Phone));
+            Assert.True(UserInput.Type(login.pwdInpt.gameObject, server.Store.Password));
+            Assert.True(UserInput.Click(login.loginBtn.gameObject));
+
+            // StartPage lists the user's sites; picking one and editing it loads it into the TopBarPage.
+            ExhibitionHallItem site = null;
+            Assert.True(EngineLoop.RunUntil(() => (site = UnityEngine.Object.FindObjectsOfType<ExhibitionHallItem>().FirstOrDefault(i => i.exhibitionHallVO?.id == 1)) != null
+                && !QCNetManager.instance.isRunning, 10), string.Join("\n", failures));
+            var start = (StartPage)PageManager.Instance.PageDic[StartPage.PageName];
+            Assert.True(UserInput.Click(site.gameObject));
+            Assert.Same(site, start.mineWin.currentSelect);
+            Assert.True(UserInput.Click(start.editSiteBtn.gameObject));
+            Assert.True(EngineLoop.RunUntil(() => PageManager.Instance.PageDic.TryGetValue(TopBarPage.PageName, out var bar) && bar.gameObject.activeSelf
+                && !start.gameObject.activeSelf, 20), string.Join("\n", failures));
+            Assert.Equal(site.exhibitionHallVO.name, ((TopBarPage)PageManager.Instance.PageDic[TopBarPage.PageName]).siteName.text);
+        });
 
         [Fact]
         public void APastedSlotGetsNewIdsUnderItsNewParent()
