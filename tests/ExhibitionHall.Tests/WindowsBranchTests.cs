@@ -133,13 +133,13 @@ namespace ExhibitionHall.Tests
             EngineLoop.Step();
         });
 
-        [Fact]
-        public void TheWindowsStartLogsInListsTheSitesAndLoadsOneIntoTheTopBar() => WithoutExceptions(failures =>
+        /// <summary>GameManager.Start's Windows branch and the user's part: log in, pick the seeded site in StartPage's list, edit it.</summary>
+        TopBarPage OpenWindowsStart(List<string> failures)
         {
             new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
             new GameObject("Canvas_Mobile"); // PageManager's parent while IsMobilePlat stays true
             GameManager.Instance.myLight = new GameObject("Directional Light").AddComponent<Light>(); // as GameManager.Awake finds it
-            // GameManager.Start's Windows branch, and OnAuthReqCompleted's.
+            new GameObject("ExcelManager").AddComponent<ExcelManager>();
             GameManager.Instance.InitCamera();
             _Test.SyraTro.NetManager.Instance.Init();
             NetApiFactory.GetFactor<LoginNetApi>().GetAuthorizations(result =>
@@ -154,7 +154,6 @@ namespace ExhibitionHall.Tests
             Assert.True(UserInput.Type(login.pwdInpt.gameObject, server.Store.Password));
             Assert.True(UserInput.Click(login.loginBtn.gameObject));
 
-            // StartPage lists the user's sites; picking one and editing it loads it into the TopBarPage.
             ExhibitionHallItem site = null;
             Assert.True(EngineLoop.RunUntil(() => (site = UnityEngine.Object.FindObjectsOfType<ExhibitionHallItem>().FirstOrDefault(i => i.exhibitionHallVO?.id == 1)) != null
                 && !QCNetManager.instance.isRunning, 10), string.Join("\n", failures));
@@ -164,7 +163,43 @@ namespace ExhibitionHall.Tests
             Assert.True(UserInput.Click(start.editSiteBtn.gameObject));
             Assert.True(EngineLoop.RunUntil(() => PageManager.Instance.PageDic.TryGetValue(TopBarPage.PageName, out var bar) && bar.gameObject.activeSelf
                 && !start.gameObject.activeSelf, 20), string.Join("\n", failures));
-            Assert.Equal(site.exhibitionHallVO.name, ((TopBarPage)PageManager.Instance.PageDic[TopBarPage.PageName]).siteName.text);
+            return (TopBarPage)PageManager.Instance.PageDic[TopBarPage.PageName];
+        }
+
+        [Fact]
+        public void TheWindowsStartLogsInListsTheSitesAndLoadsOneIntoTheTopBar() => WithoutExceptions(failures =>
+        {
+            var bar = OpenWindowsStart(failures);
+            Assert.Equal((string)server.Store.Find("site", "id", "1")["name"], bar.siteName.text);
+        });
+
+        [Fact]
+        public void TheRoamingEditorsPreviewStepsThroughThePathsPoints() => WithoutExceptions(failures =>
+        {
+            Assert.True(UserInput.Click(OpenWindowsStart(failures).cameraRoaingEditBtn.gameObject));
+            var page = (RoamingEditPage)PageManager.Instance.PageDic[RoamingEditPage.PageName];
+            Assert.True(UserInput.Click(page.createPathBtn.gameObject));
+            Assert.True(EngineLoop.RunUntil(() => page.selectedPathModel != null, 10), string.Join("\n", failures));
+            // Two points, added from the top view where the camera stands.
+            foreach (var at in new[] { new Vector3(0, 10, -3), new Vector3(1, 10, -2) })
+            {
+                int count = page.selectedPathModel.pointList.Count;
+                GameManager.Instance.cameraRig.MoveTo(at);
+                Assert.True(UserInput.Click(page.addPointBtn.gameObject));
+                Assert.True(EngineLoop.RunUntil(() => page.selectedPathModel.pointList.Count == count + 1, 10), string.Join("\n", failures));
+            }
+            var points = page.selectedPathModel.pointList.Select(id => Singleton<PointManager>.Instance.GetPointModel<RoamingPointModel>(id)).ToList();
+            Assert.True(UserInput.Click(points[0].controller.view.gameObject));
+            Assert.Same(points[0], page.selectedPointModel);
+            Assert.True(UserInput.Click(page.previewPointBtn.gameObject));
+            EngineLoop.Step();
+            Assert.Equal("1/2", page.roamingPreviewPointWin.curIndexText.text);
+
+            Assert.True(UserInput.Click(page.nextPreviewPointBtn.gameObject));
+            Assert.Equal("2/2", page.roamingPreviewPointWin.curIndexText.text);
+            Assert.True(EngineLoop.RunUntil(() => Vector3.Distance(GameManager.Instance.cameraRig.position, points[1].position) < 0.01f, 10));
+            Assert.True(UserInput.Click(page.prevPreviewPointBtn.gameObject));
+            Assert.Equal("1/2", page.roamingPreviewPointWin.curIndexText.text);
         });
 
         [Fact]

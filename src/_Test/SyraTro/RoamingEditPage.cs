@@ -268,12 +268,12 @@ namespace _Test.SyraTro
         
         private void OnPrevPreviewPointBtnClicked()
         {
-            
+            roamingPreviewPointWin.preBtn.onClick.Invoke();
         }
         
         private void OnNextPreviewPointBtnClicked()
         {
-            
+            roamingPreviewPointWin.nextBtn.onClick.Invoke();
         }
         
         private void OnPathDropDownValueChanged(int index)
