@@ -81,6 +81,10 @@ namespace ExhibitionHall.Tests
         {
             var loaded = LoadHall(1);
             var slots = loaded.GetSlots().Select(Json).OrderBy(s => s).ToList();
+            // Serialize stores into loaded.pathData in place, so what was loaded is kept aside first.
+            var points = loaded.pathData.pointList.Select(Json).OrderBy(s => s).ToList();
+            var paths = loaded.pathData.pathList.Select(Json).ToList();
+            long zero = loaded.pathData.zeroXWPointNetId;
 
             // ConfirmCompleteMeditor.UploadBFile: what the scene holds now, as the managers give it.
             string saved = Singleton<ExhibitionHallFileManager>.Instance.Serialize(
@@ -94,9 +98,9 @@ namespace ExhibitionHall.Tests
             ExhibitionHallData read = null;
             Singleton<ExhibitionHallFileManager>.Instance.Deserialize(saved, data => read = data);
             Assert.Equal(slots, read.GetSlots().Select(Json).OrderBy(s => s).ToList());
-            Assert.Equal(loaded.pathData.pointList.Select(Json).OrderBy(s => s), read.pathData.pointList.Select(Json).OrderBy(s => s));
-            Assert.Equal(loaded.pathData.pathList.Select(Json), read.pathData.pathList.Select(Json));
-            Assert.Equal(loaded.pathData.zeroXWPointNetId, read.pathData.zeroXWPointNetId);
+            Assert.Equal(points, read.pathData.pointList.Select(Json).OrderBy(s => s));
+            Assert.Equal(paths, read.pathData.pathList.Select(Json));
+            Assert.Equal(zero, read.pathData.zeroXWPointNetId);
 
             // A type outside the allowed list, even deep inside a slot, is refused before anything is built.
             var doc = Newtonsoft.Json.Linq.JObject.Parse(saved);
@@ -256,6 +260,13 @@ namespace ExhibitionHall.Tests
             page.GetElementExcelInfo(element);
             Assert.True(EngineLoop.RunUntil(() => page.excelInfoText.text.Contains("作者") && page.excelInfoText.text.Contains("售价说明"), 10));
             Assert.Equal("售价说明 : \n含装裱\n\n作者 : \n佚名\n年代 : \n明代\n", page.excelInfoText.text);
+
+            // A later row is found by its id too.
+            element = new ElementBackVO { id = 502 };
+            page.GetSaleExcelInfo(element);
+            page.GetElementExcelInfo(element);
+            Assert.True(EngineLoop.RunUntil(() => page.excelInfoText.text.Contains("不含装裱") && page.excelInfoText.text.Contains("清代"), 10), page.excelInfoText.text);
+            Assert.Equal("售价说明 : \n不含装裱\n\n作者 : \n佚名\n年代 : \n清代\n", page.excelInfoText.text);
         }
     }
 }
