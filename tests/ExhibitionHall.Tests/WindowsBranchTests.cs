@@ -125,11 +125,13 @@ namespace ExhibitionHall.Tests
         public void TheWindowsPagesAndItemsWakeWithTheirParts() => WithoutExceptions(failures =>
         {
             var canvas = new GameObject("Canvas_Mobile").transform;
-            foreach (string page in new[] { EditTextPage.PageName, EditImgPage.PageName, PanoramaSettingPage.PageName, PanoramaLinkSettingPage.PageName, RecordVideoPage.PageName })
+            foreach (string page in new[] { EditTextPage.PageName, EditImgPage.PageName, PanoramaSettingPage.PageName, PanoramaLinkSettingPage.PageName, RecordVideoPage.PageName,
+                ImgBackPage.PageName, YFileListPage.PageName })
                 UnityEngine.Object.Instantiate(Resources.Load<BasePage>(page), canvas);
             foreach (string item in new[] { "Items/ExhibitionHallItem", ImgBackItem.PrefabName, SetSortPageItem.PrefabName, "Items/PanoramLinkSphereItem", "Items/VfileItem",
                 YFileBackItem.PrefabName, VR360ImageItem.PrefabName, SceneImgBackItem.PrefabName, "Items/HideImgBackItem", GoodsModelPageItem.PrefabName,
-                ElementDetailImg.Name, ElementSaleImg.Name, ElementSaleImgItem.Name, ViewImg.PrefabName, "Items/RoamingPathItem" })
+                ElementDetailImg.Name, ElementSaleImg.Name, ElementSaleImgItem.Name, ViewImg.PrefabName, "Items/RoamingPathItem",
+                PanoramSettingPageImageListItem.PrefabName, PanoramaLinkListItem.PrefabName })
             {
                 try { PoolManager.Instance.LoadItem<Transform>(item).SetParent(canvas); }
                 catch (Exception e) { failures.Add(item + ": " + e.Message); }

@@ -160,13 +160,13 @@ namespace UnityEngine
                         yield return f;
         }
 
-        static void Wire(Component comp, List<Component> enclosing, int depth)
+        static void Wire(Component comp, List<Component> enclosing, int depth, JObject described = null)
         {
             foreach (var f in InspectorFields(comp.GetType()))
             {
                 Type ft = f.FieldType;
                 object v = f.GetValue(comp);
-                if (v != null && !(v is Object o && !o)) continue;
+                if (v != null && !(v is Object o && !o) || described?[f.Name]?.Type == JTokenType.Null) continue; // a description's null stays None
                 if (ft == typeof(string)) { f.SetValue(comp, ""); continue; }
                 if (ft.IsArray) { f.SetValue(comp, Array.CreateInstance(ft.GetElementType(), 0)); continue; }
                 if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) { f.SetValue(comp, Activator.CreateInstance(ft)); continue; }
@@ -256,8 +256,8 @@ namespace UnityEngine
                     else Assign(c, p.Name, p.Value, root);
                 }
             }
-            foreach (var (c, _) in pending)
-                if (c is MonoBehaviour) Wire(c, new List<Component> { c }, 1);
+            foreach (var (c, desc) in pending)
+                if (c is MonoBehaviour) Wire(c, new List<Component> { c }, 1, desc["fields"] as JObject);
             return root;
         }
 
@@ -336,6 +336,7 @@ namespace UnityEngine
             {
                 string path = (string)v;
                 Transform t = path.Length == 0 ? root.transform : root.transform.Find(path);
+                if (t == null && Resources.Load(path, type) is Object asset) return asset; // a prefab asset by its Resources path
                 if (t == null) { Debug.LogWarning("Prefab description: no object at " + path); return null; }
                 return type == typeof(GameObject) ? t.gameObject : (object)t.gameObject.GetComponent(type);
             }
