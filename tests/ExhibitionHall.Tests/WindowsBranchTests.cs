@@ -11,6 +11,7 @@ using RALNOZA.Core.Main;
 using RALNOZA.Manager.Net;
 using RALNOZA.Manager.Server;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 namespace ExhibitionHall.Tests
@@ -80,6 +81,10 @@ namespace ExhibitionHall.Tests
         {
             var loaded = LoadHall(1);
             var slots = loaded.GetSlots().Select(Json).OrderBy(s => s).ToList();
+            // Serialize stores into loaded.pathData in place, so what was loaded is kept aside first.
+            var points = loaded.pathData.pointList.Select(Json).OrderBy(s => s).ToList();
+            var paths = loaded.pathData.pathList.Select(Json).ToList();
+            long zero = loaded.pathData.zeroXWPointNetId;
 
             // ConfirmCompleteMeditor.UploadBFile: what the scene holds now, as the managers give it.
             string saved = Singleton<ExhibitionHallFileManager>.Instance.Serialize(
@@ -93,9 +98,9 @@ namespace ExhibitionHall.Tests
             ExhibitionHallData read = null;
             Singleton<ExhibitionHallFileManager>.Instance.Deserialize(saved, data => read = data);
             Assert.Equal(slots, read.GetSlots().Select(Json).OrderBy(s => s).ToList());
-            Assert.Equal(loaded.pathData.pointList.Select(Json).OrderBy(s => s), read.pathData.pointList.Select(Json).OrderBy(s => s));
-            Assert.Equal(loaded.pathData.pathList.Select(Json), read.pathData.pathList.Select(Json));
-            Assert.Equal(loaded.pathData.zeroXWPointNetId, read.pathData.zeroXWPointNetId);
+            Assert.Equal(points, read.pathData.pointList.Select(Json).OrderBy(s => s));
+            Assert.Equal(paths, read.pathData.pathList.Select(Json));
+            Assert.Equal(zero, read.pathData.zeroXWPointNetId);
 
             // A type outside the allowed list, even deep inside a slot, is refused before anything is built.
             var doc = Newtonsoft.Json.Linq.JObject.Parse(saved);
@@ -104,6 +109,104 @@ namespace ExhibitionHall.Tests
         }
 
         static string Json(object model) => JsonConvert.SerializeObject(model);
+
+        /// <summary>Runs the steps and fails on any exception the program logged meanwhile (a page or item that throws).</summary>
+        static void WithoutExceptions(Action<List<string>> steps)
+        {
+            var failures = new List<string>();
+            Action<string, string> onLog = (level, text) => { if (level == "Exception") failures.Add(text); };
+            Debug.logged += onLog;
+            try { steps(failures); }
+            finally { Debug.logged -= onLog; }
+            Assert.True(failures.Count == 0, string.Join("\n", failures));
+        }
+
+        [Fact]
+        public void TheWindowsPagesAndItemsWakeWithTheirParts() => WithoutExceptions(failures =>
+        {
+            var canvas = new GameObject("Canvas_Mobile").transform;
+            foreach (string page in new[] { EditTextPage.PageName, EditImgPage.PageName, PanoramaSettingPage.PageName, PanoramaLinkSettingPage.PageName, RecordVideoPage.PageName,
+                ImgBackPage.PageName, YFileListPage.PageName })
+                UnityEngine.Object.Instantiate(Resources.Load<BasePage>(page), canvas);
+            foreach (string item in new[] { "Items/ExhibitionHallItem", ImgBackItem.PrefabName, SetSortPageItem.PrefabName, "Items/PanoramLinkSphereItem", "Items/VfileItem",
+                YFileBackItem.PrefabName, VR360ImageItem.PrefabName, SceneImgBackItem.PrefabName, "Items/HideImgBackItem", GoodsModelPageItem.PrefabName,
+                ElementDetailImg.Name, ElementSaleImg.Name, ElementSaleImgItem.Name, ViewImg.PrefabName, "Items/RoamingPathItem",
+                PanoramSettingPageImageListItem.PrefabName, PanoramaLinkListItem.PrefabName })
+            {
+                try { PoolManager.Instance.LoadItem<Transform>(item).SetParent(canvas); }
+                catch (Exception e) { failures.Add(item + ": " + e.Message); }
+            }
+            EngineLoop.Step();
+        });
+
+        /// <summary>GameManager.Start's Windows branch and the user's part: log in, pick the seeded site in StartPage's list, edit it.</summary>
+        TopBarPage OpenWindowsStart(List<string> failures)
+        {
+            new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+            new GameObject("Canvas_Mobile"); // PageManager's parent while IsMobilePlat stays true
+            GameManager.Instance.myLight = new GameObject("Directional Light").AddComponent<Light>(); // as GameManager.Awake finds it
+            new GameObject("ExcelManager").AddComponent<ExcelManager>();
+            GameManager.Instance.InitCamera();
+            _Test.SyraTro.NetManager.Instance.Init();
+            NetApiFactory.GetFactor<LoginNetApi>().GetAuthorizations(result =>
+            {
+                ExhibitionHallNetHelper.authorization = result.authCode;
+                PageManager.Instance.LoadPage(LoginPage.PageName, "");
+            });
+            Assert.True(EngineLoop.RunUntil(() => PageManager.Instance.PageDic.ContainsKey(LoginPage.PageName), 10));
+            EngineLoop.Step();
+            var login = (LoginPage)PageManager.Instance.PageDic[LoginPage.PageName];
+            Assert.True(UserInput.Type(login.accountInput.gameObject, server.Store.Phone));
+            Assert.True(UserInput.Type(login.pwdInpt.gameObject, server.Store.Password));
+            Assert.True(UserInput.Click(login.loginBtn.gameObject));
+
+            ExhibitionHallItem site = null;
+            Assert.True(EngineLoop.RunUntil(() => (site = UnityEngine.Object.FindObjectsOfType<ExhibitionHallItem>().FirstOrDefault(i => i.exhibitionHallVO?.id == 1)) != null
+                && !QCNetManager.instance.isRunning, 10), string.Join("\n", failures));
+            var start = (StartPage)PageManager.Instance.PageDic[StartPage.PageName];
+            Assert.True(UserInput.Click(site.gameObject));
+            Assert.Same(site, start.mineWin.currentSelect);
+            Assert.True(UserInput.Click(start.editSiteBtn.gameObject));
+            Assert.True(EngineLoop.RunUntil(() => PageManager.Instance.PageDic.TryGetValue(TopBarPage.PageName, out var bar) && bar.gameObject.activeSelf
+                && !start.gameObject.activeSelf, 20), string.Join("\n", failures));
+            return (TopBarPage)PageManager.Instance.PageDic[TopBarPage.PageName];
+        }
+
+        [Fact]
+        public void TheWindowsStartLogsInListsTheSitesAndLoadsOneIntoTheTopBar() => WithoutExceptions(failures =>
+        {
+            var bar = OpenWindowsStart(failures);
+            Assert.Equal((string)server.Store.Find("site", "id", "1")["name"], bar.siteName.text);
+        });
+
+        [Fact]
+        public void TheRoamingEditorsPreviewStepsThroughThePathsPoints() => WithoutExceptions(failures =>
+        {
+            Assert.True(UserInput.Click(OpenWindowsStart(failures).cameraRoaingEditBtn.gameObject));
+            var page = (RoamingEditPage)PageManager.Instance.PageDic[RoamingEditPage.PageName];
+            Assert.True(UserInput.Click(page.createPathBtn.gameObject));
+            Assert.True(EngineLoop.RunUntil(() => page.selectedPathModel != null, 10), string.Join("\n", failures));
+            // Two points, added from the top view where the camera stands.
+            foreach (var at in new[] { new Vector3(0, 10, -3), new Vector3(1, 10, -2) })
+            {
+                int count = page.selectedPathModel.pointList.Count;
+                GameManager.Instance.cameraRig.MoveTo(at);
+                Assert.True(UserInput.Click(page.addPointBtn.gameObject));
+                Assert.True(EngineLoop.RunUntil(() => page.selectedPathModel.pointList.Count == count + 1, 10), string.Join("\n", failures));
+            }
+            var points = page.selectedPathModel.pointList.Select(id => Singleton<PointManager>.Instance.GetPointModel<RoamingPointModel>(id)).ToList();
+            Assert.True(UserInput.Click(points[0].controller.view.gameObject));
+            Assert.Same(points[0], page.selectedPointModel);
+            Assert.True(UserInput.Click(page.previewPointBtn.gameObject));
+            EngineLoop.Step();
+            Assert.Equal("1/2", page.roamingPreviewPointWin.curIndexText.text);
+
+            Assert.True(UserInput.Click(page.nextPreviewPointBtn.gameObject));
+            Assert.Equal("2/2", page.roamingPreviewPointWin.curIndexText.text);
+            Assert.True(EngineLoop.RunUntil(() => Vector3.Distance(GameManager.Instance.cameraRig.position, points[1].position) < 0.01f, 10));
+            Assert.True(UserInput.Click(page.prevPreviewPointBtn.gameObject));
+            Assert.Equal("1/2", page.roamingPreviewPointWin.curIndexText.text);
+        });
 
         [Fact]
         public void APastedSlotGetsNewIdsUnderItsNewParent()
@@ -159,6 +262,13 @@ namespace ExhibitionHall.Tests
             page.GetElementExcelInfo(element);
             Assert.True(EngineLoop.RunUntil(() => page.excelInfoText.text.Contains("作者") && page.excelInfoText.text.Contains("售价说明"), 10));
             Assert.Equal("售价说明 : \n含装裱\n\n作者 : \n佚名\n年代 : \n明代\n", page.excelInfoText.text);
+
+            // A later row is found by its id too.
+            element = new ElementBackVO { id = 502 };
+            page.GetSaleExcelInfo(element);
+            page.GetElementExcelInfo(element);
+            Assert.True(EngineLoop.RunUntil(() => page.excelInfoText.text.Contains("不含装裱") && page.excelInfoText.text.Contains("清代"), 10), page.excelInfoText.text);
+            Assert.Equal("售价说明 : \n不含装裱\n\n作者 : \n佚名\n年代 : \n清代\n", page.excelInfoText.text);
         }
     }
 }
