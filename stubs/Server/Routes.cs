@@ -80,7 +80,7 @@ namespace ExhibitionHall.Server
             "privenia/v1/kwaimage/update update:kwaImage", "privenia/v1/kwaimage/remove remove:kwaImage", "privenia/v1/kwaimage/batch/remove remove:kwaImage",
             "privenia/v1/public/image/list list:publicImage", "privenia/v1/kwaiimagefolder/list list:imageFolder",
             "privenia/v1/doc/list list:doc", "privenia/v1/doc/get get:doc", "privenia/v1/yfile/list list:yfile",
-            "goods/v1/model/get get:goodsModel", "goods/v1/model/list list:goodsModel", "goods/v1/model/info get:goodsModel:modelCode=modelCode",
+            "goods/v1/model/get modelGet", "goods/v1/model/list list:goodsModel", "goods/v1/model/info get:goodsModel:modelCode=modelCode",
             "activity/v1/bless/video/list list:video", "activity/v1/bless/video/type/list/show list:videoType",
             "space/v1/house/vfile/category/list list:searchCategory", "space/v1/house/vfile/category/search list:searchCondition",
             "space/v1/vfile/data/list vfileSearch", "space/v1/vfile/data/info vfileInfo",
@@ -357,6 +357,9 @@ namespace ExhibitionHall.Server
                 if (rows.Any(r => new Version((string)r["version"]) > asked && (int)r["isForceUpdate"] == 1)) answer["isForceUpdate"] = 1;
                 return answer;
             }
+
+            /// <summary>One model by id (Query), else the page of models of the asked slotCode (GetListInfo).</summary>
+            public JToken ModelGet(Call c) => c.S("id") != null ? Get(c, "goodsModel", "id", "id") : List(c, s.Rows("goodsModel"));
 
             public JToken ElementGet(Call c)
             {

@@ -126,7 +126,7 @@ namespace ExhibitionHall.Tests
         {
             var canvas = new GameObject("Canvas_Mobile").transform;
             foreach (string page in new[] { EditTextPage.PageName, EditImgPage.PageName, PanoramaSettingPage.PageName, PanoramaLinkSettingPage.PageName, RecordVideoPage.PageName,
-                ImgBackPage.PageName, YFileListPage.PageName })
+                ImgBackPage.PageName, YFileListPage.PageName, VfileListPage.PageName })
                 UnityEngine.Object.Instantiate(Resources.Load<BasePage>(page), canvas);
             foreach (string item in new[] { "Items/ExhibitionHallItem", ImgBackItem.PrefabName, SetSortPageItem.PrefabName, "Items/PanoramLinkSphereItem", "Items/VfileItem",
                 YFileBackItem.PrefabName, VR360ImageItem.PrefabName, SceneImgBackItem.PrefabName, "Items/HideImgBackItem", GoodsModelPageItem.PrefabName,
