@@ -159,15 +159,15 @@ namespace ExhibitionHall.Player
             switch (command)
             {
                 case "click":
-                    return Act(arg, go => UserInput.Click(go));
+                    return Act(arg, go => InFrame(() => UserInput.Click(go)));
                 case "type":
-                    return Act(arg, go => UserInput.Type(go, rest ?? ""));
+                    return Act(arg, go => InFrame(() => UserInput.Type(go, rest ?? "")));
                 case "set":
-                    return Act(arg, go => Set(go, rest ?? ""));
+                    return Act(arg, go => InFrame(() => Set(go, rest ?? "")));
                 case "enter":
-                    return Act(arg, go => UserInput.Enter(go));
+                    return Act(arg, go => InFrame(() => UserInput.Enter(go)));
                 case "exit":
-                    return Act(arg, go => UserInput.Exit(go));
+                    return Act(arg, go => InFrame(() => UserInput.Exit(go)));
                 case "tap":
                     return Act(arg, go => Tap(go, rest == null ? 1 : int.Parse(rest)));
                 case "hold":
@@ -206,6 +206,15 @@ namespace ExhibitionHall.Player
             return act(go) ? "" : "nothing took it: " + path;
         }
 
+        /// <summary>Runs act in the next frame, where the engine's input module handles the pointer; returns its answer.</summary>
+        static bool InFrame(Func<bool> act)
+        {
+            bool answer = false;
+            EngineLoop.PostInput(() => answer = act());
+            EngineLoop.Step();
+            return answer;
+        }
+
         static bool Set(GameObject go, string value)
         {
             if (go.GetComponent<Toggle>() is Toggle toggle) { toggle.isOn = bool.Parse(value); return true; }
@@ -230,22 +239,21 @@ namespace ExhibitionHall.Player
             Input.FeedTouch(0, point, TouchPhase.Began, tapCount);
             Input.FeedMousePosition(point);
             Input.FeedMouseButton(0, true);
-            EngineLoop.Step();
+            InFrame(() => UserInput.Down(go));
             Input.FeedTouch(0, point, TouchPhase.Ended, tapCount);
             Input.FeedMouseButton(0, false);
-            bool clicked = UserInput.Click(go);
-            EngineLoop.Step();
+            InFrame(() => UserInput.Up(go));
             return true;
         }
 
         /// <summary>Press and hold on the object for the given frame time (mouse button 0 held), then release.</summary>
         bool Hold(GameObject go, float seconds)
         {
-            if (!UserInput.Down(go)) return false;
+            if (!InFrame(() => UserInput.Down(go))) return false;
             Input.FeedMouseButton(0, true);
             Wait(seconds);
             Input.FeedMouseButton(0, false);
-            UserInput.Up(go);
+            InFrame(() => UserInput.Up(go));
             return true;
         }
 

@@ -100,7 +100,6 @@ namespace ExhibitionHall.Tests
             Assert.True(session.WaitFor(() => Shown("QJImage2dNonePageAPP/nameText") && Text("QJImage2dNonePageAPP/nameText") == "秋水图", 10), Session.Screen());
             session.Wait(2);
             session.Execute("drag -400 0"); // the 2D page's gallery: the picture, then its view images with their captions
-            session.Execute("drag -400 0");
             Assert.True(session.WaitFor(() => Text("QJImage2dNonePageAPP/excelText").Contains("近景"), 5), Session.Screen());
         }
 

@@ -27,6 +27,7 @@ namespace UnityEngine
     public static class EngineLoop
     {
         static readonly ConcurrentQueue<Action> posted = new ConcurrentQueue<Action>();
+        static readonly Queue<Action> inputs = new Queue<Action>();
         static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Transform> Roots = new List<Transform>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -61,6 +62,10 @@ namespace UnityEngine
         /// <summary>Runs the action on the main thread at the start of the next Step; safe from any thread.</summary>
         public static void Post(Action action) { if (action != null) posted.Enqueue(action); }
 
+        /// <summary>Runs the action in the next Step where the engine's input module handles the pointer (before the Updates):
+        /// an object it makes starts and updates from the frame after, as in Unity.</summary>
+        public static void PostInput(Action action) => inputs.Enqueue(action);
+
         /// <summary>The main thread's context, as Unity's: an await or BackgroundWorker callback started in a frame continues through Post.</summary>
         sealed class MainThreadContext : SynchronizationContext
         {
@@ -94,6 +99,7 @@ namespace UnityEngine
                 if (b.started && b.isActiveAndEnabled) Lifecycle.Call(b, "FixedUpdate"); // fixedDeltaTime == deltaTime: one fixed step a frame
             Contacts.Triggers();
             Contacts.Mouse();
+            while (inputs.Count > 0) Safe(inputs.Dequeue());
             foreach (var b in list)
                 if (b.started && b.isActiveAndEnabled) Lifecycle.Call(b, "Update");
             foreach (var b in list)
@@ -141,6 +147,7 @@ namespace UnityEngine
             foreach (var go in objects.ToArray()) Object.DestroyNow(go);
             objects.Clear(); Roots.Clear(); behaviours.Clear(); coroutines.Clear(); destroys.Clear();
             while (posted.TryDequeue(out _)) { }
+            inputs.Clear();
             Time.m_Time = 0; Time.frameCount = 0; Time.timeScale = 1;
             PlayerPrefs.Clear(); Input.Clear(); Contacts.Reset(); Application.ResetState(); Resources.ClearCache();
             if (OnReset != null) foreach (Action a in OnReset.GetInvocationList()) Safe(a);
