@@ -95,6 +95,7 @@ namespace ExhibitionHall.Tests
             session.Execute("click MainPage_Mobile/CameraRoamingUI/playOrPauseBtn");
             Assert.Equal(PathStatus.Play, tour.pathStatus);
             Assert.Equal(Vector3.zero, DpadScale);
+            Assert.StartsWith("nothing took it", session.Execute("hold CameraControlDpadView/btnMoveForward 1")); // the hidden pad
             session.Execute("drag 200 0"); // the turn is frozen while the tour plays
             Assert.Equal(0f, Rig.eulerAngles.y, 1);
             session.Execute("click MainPage_Mobile/CameraRoamingUI/playOrPauseBtn");

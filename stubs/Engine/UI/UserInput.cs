@@ -56,10 +56,13 @@ namespace UnityEngine.EventSystems
             return target;
         }
 
-        /// <summary>The object the pointer meets: a UI object itself, or for a 3D object the collider on it or below it.</summary>
+        /// <summary>The object the pointer meets: a UI object itself, or for a 3D object the collider on it or below it;
+        /// none for a hidden object (inactive, or scaled to nothing, e.g. a control the code hides with scale 0).</summary>
         static GameObject HitTarget(GameObject go)
         {
             if (go == null || !go.activeInHierarchy || !CanvasGroup.Allows(go.transform, true)) return null;
+            Vector3 scale = go.transform.lossyScale;
+            if (scale.x == 0 || scale.y == 0) return null;
             if (go.transform is RectTransform) return go;
             foreach (var c in go.GetComponentsInChildren<Collider>())
                 if (c.enabled) return c.gameObject;
