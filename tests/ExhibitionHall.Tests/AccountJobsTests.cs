@@ -207,7 +207,9 @@ namespace ExhibitionHall.Tests
             LogInFromTheRoom(session);
 
             string photo = Path.Combine(Path.GetTempPath(), "eh-account-photo.png");
-            File.WriteAllBytes(photo, new Texture2D(64, 48).EncodeToPNG());
+            var picture = new Texture2D(64, 48);
+            picture.SetPixels32(Enumerable.Repeat(new Color32(200, 30, 30, 255), 64 * 48).ToArray());
+            File.WriteAllBytes(photo, picture.EncodeToPNG());
             NativeGallery.PickedImage = photo;
             session.Execute("click BrateRelPage/addElementBtn");
             session.Execute("click PickPhotoPageApp/pickImgBtn");
@@ -222,6 +224,9 @@ namespace ExhibitionHall.Tests
             Assert.Equal(1, (long)mine["userId"]);
             Assert.StartsWith("upload/braterel/", (string)mine["imageUrl"]);
             Assert.True(store.TryGetFile((string)mine["imageUrl"], out byte[] bytes));
+            var uploaded = new Texture2D(2, 2);
+            Assert.True(uploaded.LoadImage(bytes));
+            Assert.Equal(new Color32(200, 30, 30, 255), uploaded.GetPixels32()[0]); // the photo's pixels, not a blank
             var showImg = Session.Find("MyElementInfoPageAPP/showImg").GetComponent<RawImage>();
             Assert.True(session.WaitFor(() => showImg.texture != null, 10));
             var shown = (Texture2D)showImg.texture;

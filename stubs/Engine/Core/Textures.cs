@@ -1,9 +1,10 @@
-// Stand-in for UnityEngine's Texture, Texture2D (LoadImage reads true PNG/JPEG sizes; EncodeToPNG/JPG write valid images),
-// RenderTexture, Sprite, TextAsset and ImageConversion.
+// Stand-in for UnityEngine's Texture, Texture2D (LoadImage decodes PNG/JPEG pixels and EncodeToPNG/JPG encode them, through
+// SkiaSharp), RenderTexture, Sprite, TextAsset and ImageConversion.
 using System;
 using System.IO;
-using System.IO.Compression;
+using System.Runtime.InteropServices;
 using System.Text;
+using SkiaSharp;
 
 namespace UnityEngine
 {
@@ -54,17 +55,27 @@ namespace UnityEngine
         /// <summary>Copies from RenderTexture.active; nothing is rendered here, so the pixels read are blank.</summary>
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true) { }
 
-        /// <summary>Reads the true width and height of PNG or JPEG bytes (pixels stay blank); false for other data.</summary>
+        /// <summary>Decodes PNG or JPEG bytes into the texture (its size and pixels); false for other data.</summary>
         public bool LoadImage(byte[] data) => LoadImage(data, false);
         public bool LoadImage(byte[] data, bool markNonReadable)
         {
-            if (!ImageConversion.ReadSize(data, out int w, out int h)) { Reinitialize(8, 8); return false; }
-            Reinitialize(w, h);
+            using var codec = data == null || data.Length == 0 ? null : SKCodec.Create(new MemoryStream(data));
+            if (codec == null || codec.EncodedFormat != SKEncodedImageFormat.Png && codec.EncodedFormat != SKEncodedImageFormat.Jpeg) { Reinitialize(8, 8); return false; }
+            using var bitmap = SKBitmap.Decode(codec, new SKImageInfo(codec.Info.Width, codec.Info.Height, SKColorType.Rgba8888, SKAlphaType.Unpremul));
+            if (bitmap == null) { Reinitialize(8, 8); return false; }
+            Reinitialize(bitmap.Width, bitmap.Height);
+            var bytes = new byte[bitmap.RowBytes * m_Height];
+            Marshal.Copy(bitmap.GetPixels(), bytes, 0, bytes.Length);
             var p = Pixels;
-            for (int i = 0; i < p.Length; i++) p[i] = new Color32(255, 255, 255, 255);
+            for (int y = 0; y < m_Height; y++) // Unity's rows go bottom-up, the image's top-down
+                for (int x = 0; x < m_Width; x++)
+                {
+                    int o = (m_Height - 1 - y) * bitmap.RowBytes + x * 4;
+                    p[y * m_Width + x] = new Color32(bytes[o], bytes[o + 1], bytes[o + 2], bytes[o + 3]);
+                }
             return true;
         }
-        public byte[] EncodeToPNG() => ImageConversion.EncodePng(m_Width, m_Height, Pixels);
+        public byte[] EncodeToPNG() => ImageConversion.Encode(m_Width, m_Height, Pixels, SKEncodedImageFormat.Png, 100);
         public byte[] EncodeToTGA() => ImageConversion.EncodeTga(m_Width, m_Height, Pixels);
         public byte[] EncodeToEXR() => ImageConversion.EncodeExr(m_Width, m_Height, Pixels);
         public byte[] GetRawTextureData()
@@ -79,7 +90,7 @@ namespace UnityEngine
             return raw;
         }
         public byte[] EncodeToJPG() => EncodeToJPG(75);
-        public byte[] EncodeToJPG(int quality) => ImageConversion.EncodeJpg(m_Width, m_Height);
+        public byte[] EncodeToJPG(int quality) => ImageConversion.Encode(m_Width, m_Height, Pixels, SKEncodedImageFormat.Jpeg, quality);
     }
 
     public static class ImageConversion
@@ -88,85 +99,21 @@ namespace UnityEngine
         public static byte[] EncodeToPNG(this Texture2D tex) => tex.EncodeToPNG();
         public static byte[] EncodeToJPG(this Texture2D tex, int quality) => tex.EncodeToJPG(quality);
 
-        internal static bool ReadSize(byte[] d, out int w, out int h)
+        /// <summary>The pixels (rows bottom-up, as Unity keeps them) encoded as PNG or JPEG.</summary>
+        internal static byte[] Encode(int w, int h, Color32[] px, SKEncodedImageFormat format, int quality)
         {
-            w = h = 0;
-            if (d == null || d.Length < 24) return false;
-            if (d[0] == 0x89 && d[1] == 'P' && d[2] == 'N' && d[3] == 'G')
-            {
-                w = BE32(d, 16); h = BE32(d, 20);
-                return w > 0 && h > 0;
-            }
-            if (d[0] != 0xFF || d[1] != 0xD8) return false;
-            int i = 2;
-            while (i + 9 < d.Length)
-            {
-                if (d[i] != 0xFF) { i++; continue; }
-                byte m = d[i + 1];
-                if (m == 0xFF) { i++; continue; }
-                if (m == 0xD8 || m == 0x01 || m >= 0xD0 && m <= 0xD7) { i += 2; continue; }
-                int len = d[i + 2] << 8 | d[i + 3];
-                if (m >= 0xC0 && m <= 0xCF && m != 0xC4 && m != 0xC8 && m != 0xCC)
+            using var bitmap = new SKBitmap(new SKImageInfo(w, h, SKColorType.Rgba8888, SKAlphaType.Unpremul));
+            var bytes = new byte[bitmap.RowBytes * h];
+            for (int y = 0; y < h; y++)
+                for (int x = 0; x < w; x++)
                 {
-                    h = d[i + 5] << 8 | d[i + 6]; w = d[i + 7] << 8 | d[i + 8];
-                    return w > 0 && h > 0;
+                    Color32 c = px[y * w + x];
+                    int o = (h - 1 - y) * bitmap.RowBytes + x * 4;
+                    bytes[o] = c.r; bytes[o + 1] = c.g; bytes[o + 2] = c.b; bytes[o + 3] = c.a;
                 }
-                i += 2 + len;
-            }
-            return false;
-        }
-
-        static int BE32(byte[] d, int i) => d[i] << 24 | d[i + 1] << 16 | d[i + 2] << 8 | d[i + 3];
-
-        internal static byte[] EncodePng(int w, int h, Color32[] px)
-        {
-            var raw = new MemoryStream();
-            using (var z = new ZLibStream(raw, CompressionLevel.Fastest, true))
-            {
-                var row = new byte[1 + w * 4];
-                for (int y = h - 1; y >= 0; y--) // Unity's rows go bottom-up, PNG's top-down
-                {
-                    for (int x = 0; x < w; x++)
-                    {
-                        Color32 c = px[y * w + x];
-                        int o = 1 + x * 4;
-                        row[o] = c.r; row[o + 1] = c.g; row[o + 2] = c.b; row[o + 3] = c.a;
-                    }
-                    z.Write(row, 0, row.Length);
-                }
-            }
-            var png = new MemoryStream();
-            png.Write(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A });
-            var ihdr = new byte[13];
-            PutBE32(ihdr, 0, w); PutBE32(ihdr, 4, h); ihdr[8] = 8; ihdr[9] = 6;
-            Chunk(png, "IHDR", ihdr);
-            Chunk(png, "IDAT", raw.ToArray());
-            Chunk(png, "IEND", new byte[0]);
-            return png.ToArray();
-        }
-
-        static void PutBE32(byte[] b, int i, int v) { b[i] = (byte)(v >> 24); b[i + 1] = (byte)(v >> 16); b[i + 2] = (byte)(v >> 8); b[i + 3] = (byte)v; }
-
-        static void Chunk(Stream s, string type, byte[] data)
-        {
-            var head = new byte[8];
-            PutBE32(head, 0, data.Length);
-            Encoding.ASCII.GetBytes(type, 0, 4, head, 4);
-            s.Write(head, 0, 8);
-            s.Write(data, 0, data.Length);
-            uint crc = 0xFFFFFFFF;
-            for (int i = 4; i < 8; i++) crc = Crc(crc, head[i]);
-            foreach (byte b in data) crc = Crc(crc, b);
-            var c = new byte[4];
-            PutBE32(c, 0, (int)~crc);
-            s.Write(c, 0, 4);
-        }
-
-        static uint Crc(uint crc, byte b)
-        {
-            crc ^= b;
-            for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
-            return crc;
+            Marshal.Copy(bytes, 0, bitmap.GetPixels(), bytes.Length);
+            using var data = bitmap.Encode(format, quality);
+            return data.ToArray();
         }
 
         /// <summary>Uncompressed 32-bit TGA, rows bottom-up as Unity keeps them.</summary>
@@ -213,37 +160,6 @@ namespace UnityEngine
                         o.Write((Half)((c == 0 ? p.r : c == 1 ? p.g : c == 2 ? p.b : p.a) / 255f));
                     }
             }
-            return s.ToArray();
-        }
-
-        /// <summary>A baseline grayscale JPEG of the given size, every block mid-gray (nothing is rendered here).</summary>
-        internal static byte[] EncodeJpg(int w, int h)
-        {
-            var s = new MemoryStream();
-            void Seg(byte marker, params byte[] body)
-            {
-                s.WriteByte(0xFF); s.WriteByte(marker);
-                s.WriteByte((byte)((body.Length + 2) >> 8)); s.WriteByte((byte)(body.Length + 2));
-                s.Write(body, 0, body.Length);
-            }
-            s.WriteByte(0xFF); s.WriteByte(0xD8);
-            Seg(0xE0, (byte)'J', (byte)'F', (byte)'I', (byte)'F', 0, 1, 1, 0, 0, 1, 0, 1, 0, 0);
-            var dqt = new byte[65]; for (int i = 1; i < 65; i++) dqt[i] = 1;
-            Seg(0xDB, dqt);
-            Seg(0xC0, 8, (byte)(h >> 8), (byte)h, (byte)(w >> 8), (byte)w, 1, 1, 0x11, 0);
-            // one-symbol Huffman tables: DC category 0 and AC end-of-block, each coded as the single bit 0
-            var dht = new byte[17 + 1]; dht[0] = 0x00; dht[1] = 1; dht[17] = 0;
-            Seg(0xC4, dht);
-            var aht = new byte[17 + 1]; aht[0] = 0x10; aht[1] = 1; aht[17] = 0;
-            Seg(0xC4, aht);
-            Seg(0xDA, 1, 1, 0x00, 0, 63, 0);
-            long blocks = (long)((w + 7) / 8) * ((h + 7) / 8);
-            long bits = blocks * 2;
-            long bytes = (bits + 7) / 8;
-            for (long i = 0; i < bytes - 1; i++) s.WriteByte(0);
-            int used = (int)(bits - (bytes - 1) * 8);
-            s.WriteByte((byte)(0xFF >> used)); // pad the last byte with 1 bits
-            s.WriteByte(0xFF); s.WriteByte(0xD9);
             return s.ToArray();
         }
     }

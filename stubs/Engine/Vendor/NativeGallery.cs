@@ -26,7 +26,12 @@ public static class NativeGallery
         float scale = maxSize > 0 ? Mathf.Min(1f, (float)maxSize / Mathf.Max(texture.width, texture.height)) : 1f;
         if (scale < 1f)
         {
-            texture.Reinitialize(Mathf.RoundToInt(texture.width * scale), Mathf.RoundToInt(texture.height * scale));
+            int w0 = texture.width, h0 = texture.height, w = Mathf.RoundToInt(w0 * scale), h = Mathf.RoundToInt(h0 * scale);
+            Color32[] source = texture.GetPixels32(), scaled = new Color32[w * h];
+            for (int y = 0; y < h; y++)
+                for (int x = 0; x < w; x++) scaled[y * w + x] = source[y * h0 / h * w0 + x * w0 / w];
+            texture.Reinitialize(w, h);
+            texture.SetPixels32(scaled);
         }
         return texture;
     }
