@@ -393,7 +393,11 @@ namespace ExhibitionHall.Player
             if (go.GetComponent<Slider>() is Slider slider) return "= " + slider.value.ToString(CultureInfo.InvariantCulture);
             if (go.GetComponent<Text>() is Text text && !string.IsNullOrEmpty(text.text)) return "\"" + text.text + "\"";
             if (go.GetComponent<TMP_Text>() is TMP_Text tmp && !string.IsNullOrEmpty(tmp.text)) return "\"" + tmp.text + "\"";
-            if (go.GetComponent<Image>() is Image image && image.sprite != null && !string.IsNullOrEmpty(image.sprite.name)) return "<" + image.sprite.name + ">";
+            if (go.GetComponent<HighlightingSystem.Highlighter>() is HighlightingSystem.Highlighter h && h != null && (h.constant || h.hovered))
+                return "highlighted" + (h.hovered ? " hover " + h.hoverColor : "") + (h.constant ? " constant " + h.constantColor : "");
+            var image = go.GetComponent<Image>();
+            if (image != null && image.sprite != null && !string.IsNullOrEmpty(image.sprite.name)) return "<" + image.sprite.name + ">";
+            if (image != null && image.sprite == null && image.color != Color.white) return "colour " + image.color; // a plain rectangle (white ones left out)
             if (go.GetComponent<RawImage>() is RawImage raw && raw.texture != null) return "<" + raw.texture.width + "x" + raw.texture.height + ">";
             return null;
         }

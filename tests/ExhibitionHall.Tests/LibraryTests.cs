@@ -111,5 +111,23 @@ namespace ExhibitionHall.Tests
             Assert.Equal("XXX", reader.GetLocalizedText("demo_text_1"));
             Assert.Equal("unsupported", PlayerPrefs.GetString("language"));
         }
+
+        [Fact]
+        public void TheColorPickerDemoPicksAnotherColourForTheSwatch()
+        {
+            using var session = new ExhibitionHall.Player.Session(dataDir: Hall.NewDataDir(), sceneClass: typeof(ColorPickerUtil.Demo));
+            session.Execute("click Demo/Open");
+            session.Execute("set Demo/ColorPicker/Red 0.9");
+            session.Execute("click Demo/Pick");
+            Assert.Contains("Demo/Swatch colour RGBA(0.900, 0.600, 0.900, 1.000)", ExhibitionHall.Player.Session.Screen());
+        }
+
+        [Fact]
+        public void TheHoveredCubeOfTheHighlighterHoverDemoIsHighlighted()
+        {
+            using var session = new ExhibitionHall.Player.Session(dataDir: Hall.NewDataDir(), sceneClass: typeof(HighlightingSystem.Demo.HighlighterHover));
+            session.Execute("enter HighlighterHover/Cube");
+            Assert.Contains("HighlighterHover/Cube highlighted hover RGBA(1.000, 0.000, 0.000, 1.000)", ExhibitionHall.Player.Session.Screen());
+        }
     }
 }
