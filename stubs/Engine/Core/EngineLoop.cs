@@ -1,4 +1,4 @@
-// Part of the engine stand-in: the frame loop the start drives (EngineLoop, see BRIEF-COMMON's contract) and UnityEngine.Time.
+// Part of the engine stand-in: the frame loop (EngineLoop; the start, or a test, runs one frame per Step) and UnityEngine.Time.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

@@ -1,5 +1,6 @@
-// Part of the engine stand-in: builds prefabs as DESIGN.md "Prefabs" says: from a JSON description (src/Resources/<path>.json,
-// AssetBundle bytes) or from the MonoBehaviour class the path names, with its null serialized references wired to blank children.
+// Part of the engine stand-in: builds prefabs from a JSON description (src/Resources/<path>.json, AssetBundle bytes), else from the
+// MonoBehaviour class the path names (its static PageName/PrefabName, else its class name), with its null serialized references
+// wired to blank children.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -239,7 +240,10 @@ namespace UnityEngine
         }
 
         // ---- JSON descriptions ----
-        /// <summary>Builds a prefab (not in the scene; Instantiate it) from one description object (see BRIEF-COMMON's shared contract).</summary>
+        /// <summary>Builds a prefab (not in the scene; Instantiate it) from one description object: name, tag, layer, active, position,
+        /// rotation (Euler angles), scale, components ([{"type": class name, member: value or "fields": {member: value}}]) and
+        /// children (the same objects). Vectors and colours are arrays, an object or component is its path from the root ("" the root),
+        /// a UnityEvent is a list of calls {"target", "method", "arg"} (see PersistentCall), an asset is its Resources path.</summary>
         public static GameObject FromJson(string json)
         {
             JObject d;

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Resources: prefabs built as DESIGN.md "Prefabs" says (see PrefabBuilder), text assets from src/Resources.
+// Stand-in for UnityEngine.Resources: prefabs built by PrefabBuilder (src/Resources/<path>.json, else the class the path names),
+// text assets from src/Resources.
 using System;
 using System.Collections.Generic;
 using System.Linq;

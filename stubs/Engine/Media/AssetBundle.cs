@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.AssetBundle: its bytes are {"assets":{"<name>":<prefab description>}} (BRIEF-COMMON),
+// Stand-in for UnityEngine.AssetBundle: its bytes are {"assets":{"<name>":<prefab description>}} (the JSON of src/Resources, see PrefabBuilder),
 // and LoadAsset builds the described GameObject with the engine's prefab builder.
 using System;
 using System.Collections.Generic;
