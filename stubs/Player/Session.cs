@@ -355,6 +355,9 @@ namespace ExhibitionHall.Player
                     slots.GetSlotControllers<FENVALIX.ExhibitionHall.VideoSlotController>().Count,
                     FENVALIX.ExhibitionHall.PointManager.Instance.GetPointControllers<FENVALIX.ExhibitionHall.XWPointController>().Count,
                     UnityEngine.Object.FindObjectsOfType<UnityEngine.Video.VideoPlayer>().Count(v => v.isPlaying));
+                sb.AppendFormat("  labels {0}; {1} viewpoint markers shown\n",
+                    string.Join(", ", UnityEngine.Object.FindObjectsOfType<FENVALIX.ExhibitionHall.TextSlotView>().Select(v => "\"" + v.GetComponentInChildren<TMP_Text>()?.text + "\"")),
+                    UnityEngine.Object.FindObjectsOfType<FENVALIX.ExhibitionHall.XWPointView>().Length);
             }
             var camera = Camera.main;
             if (camera != null)

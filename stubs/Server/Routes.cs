@@ -10,8 +10,9 @@ namespace ExhibitionHall.Server
     internal static class Routes
     {
         // "<api> <op>[:table[:arg=field]]". Generic ops: list (filtered by the args that name a field of
-        // the table's rows, paged by page/limit), get (one row by id, or by arg=field), add, update,
-        // remove (id/data, or records for a batch), one (the table's only row). The rest are named below.
+        // the table's rows, then to the rows of the x-local language where there are any, paged by
+        // page/limit), get (one row by id, or by arg=field), add, update, remove (id/data, or records
+        // for a batch), one (the table's only row). The rest are named below.
         private static readonly string[] Table =
         {
             "user/v1/authtoken/check auth",
@@ -148,6 +149,8 @@ namespace ExhibitionHall.Server
                     if (NotFilters.Contains(p.Name) || value == "" || !list.Any(r => r[key] != null)) continue;
                     list = list.Where(r => r[key] != null && r[key].ToString() == value).ToList();
                 }
+                var ofLng = list.Where(r => c.Lng != null && r["lng"]?.ToString() == c.Lng).ToList();
+                if (ofLng.Count > 0) list = ofLng;
                 return Page(c, list);
             }
 

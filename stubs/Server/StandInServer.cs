@@ -161,6 +161,8 @@ namespace ExhibitionHall.Server
         public readonly string Api;
         public readonly JObject Args = new JObject();
         public readonly string Token;
+        /// <summary>The language asked for (x-local); lists answer the rows of it where the table has any.</summary>
+        public readonly string Lng;
         public byte[] File;
         public string FileName;
 
@@ -176,6 +178,7 @@ namespace ExhibitionHall.Server
         {
             Api = api;
             Token = request.Headers["x-authorization"];
+            Lng = request.Headers["x-local"];
             // The client writes GET values unescaped ("a=1&b=x y"), so the raw query is split by hand.
             string query = request.Url.Query.TrimStart('?');
             foreach (string pair in query.Split('&', StringSplitOptions.RemoveEmptyEntries))

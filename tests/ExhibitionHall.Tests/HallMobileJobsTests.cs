@@ -134,13 +134,14 @@ namespace ExhibitionHall.Tests
         public void ALanguagePickResyncsTheHallAndACurrencyPickGoesIntoPriceRequests()
         {
             using var session = Open();
-            lock (session.Server.Store) session.Server.Store.Table("text").First(t => (long)t["id"] == 151)["content"] = "春山图 · 新题签";
             var label = SlotManager.Instance.GetSlotController<TextSlotController>(151).GetView<TextSlotView>().GetComponentInChildren<TMP_Text>();
+            Assert.Equal("春山图 · 绢本设色", label.text); // the hall's "zh" row, not the "en" one
             session.Execute("click MainPage_Mobile/showMyInfo");
             session.Execute("set MainPage_Mobile/myInfoMenuUI/languageTog true");
             Assert.True(session.WaitFor(() => Session.Screen().Contains("English"), 10), Session.Screen());
             session.Execute("click LanguageAPPItem#2");
-            Assert.True(session.WaitFor(() => label.text == "春山图 · 新题签", 10), label.text);
+            Assert.True(session.WaitFor(() => label.text == "Spring Mountains · ink and colour on silk", 10), label.text);
+            Assert.Equal("en", GameManager.Instance.lan);
 
             var sent = new List<string>();
             Application.LogCallback log = (message, stack, type) => sent.Add(message);

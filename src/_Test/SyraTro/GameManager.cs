@@ -113,8 +113,9 @@ namespace _Test.SyraTro
                 if (currentExhibitionHall != null) return currentExhibitionHall.lng;
                 return "cn";
             }
-            // Assignments are discarded; the language always comes from the current hall.
+            // The language is kept on the current hall, where the getter reads it.
             set {
+                if (currentExhibitionHall != null) currentExhibitionHall.lng = value;
             }
         }
 
