@@ -62,6 +62,7 @@ namespace ExhibitionHall.Tests
             session.Wait(1); // the glide there
             Assert.Equal(20f, Rig.position.x, 1); // its centre, at the owner's camera-node height
             Assert.Equal(1.6f, Rig.position.y, 2);
+            Assert.Equal(2, Object.FindObjectsOfType<XWPointView>().Length); // one marker per viewpoint but the zero one, after the room's sync
         }
 
         [Fact]

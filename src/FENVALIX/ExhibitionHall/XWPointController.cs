@@ -54,6 +54,7 @@ namespace FENVALIX.ExhibitionHall
             model.SetDisplayView(value);
             if (value)
             {
+                UnLoadView();
                 LoadView();
             }
             else
