@@ -121,6 +121,9 @@ namespace ExhibitionHall.Tests
             session.Execute("set ElementSalePageAPP/collectTog true");
             Assert.True(session.WaitFor(() => Text("ElementSalePageAPP/collectText") == "1", 10));
             Assert.True(Stored(session, "favor", r => (long)r["collectId"] == 501 && (long)r["type"] == 2));
+            UserInput.Click(Hud(161)); // reopened: the server's count, which holds the user's favourite
+            session.Wait(2);
+            Assert.Equal("1", Text("ElementSalePageAPP/collectText"));
             session.Execute("set ElementSalePageAPP/collectTog false");
             Assert.True(session.WaitFor(() => Text("ElementSalePageAPP/collectText") == "0", 10), Session.Screen());
             Assert.False(Stored(session, "favor", r => (long)r["collectId"] == 501 && (long)r["type"] == 2 && (int?)r["status"] != 0));

@@ -363,10 +363,6 @@ namespace _Test.SyraTro
                 (CollectBackVO res) =>
                 {
                     collectTog.SetIsOnWithoutNotify(res.status == 1 ? true : false);
-                    if (res.status == 1)
-                    {
-                        ClickChangeText(collectText, true);
-                    }
                 });
         }
 
