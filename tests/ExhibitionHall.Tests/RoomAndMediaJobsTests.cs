@@ -88,9 +88,16 @@ namespace ExhibitionHall.Tests
 
             session.Execute("click SearchPage/searchWin/searchBtn");
             Assert.True(session.WaitFor(() => Shown("SearchPage/resultWin"), 10), Session.Screen());
+            session.Execute("set SearchPage/resultWin/itemParent/SearchVfileResultItem true"); // picked, not confirmed
             session.Execute("click SearchPage/resultWin/returnBtn");
             Assert.Empty(page.GetTriggerSearchArgList());
             Assert.True(Shown("SearchPage/searchWin"));
+
+            TapHotspot(session, 262); // 明代, which no record meets: nothing to choose from, nothing chosen
+            session.Execute("click SearchPage/searchWin/searchBtn");
+            Assert.True(session.WaitFor(() => Shown("SearchPage/resultWin") && page.resultWin.itemParent.GetComponentsInChildren<SearchVfileResultItem>().Length == 0, 10), Session.Screen());
+            session.Execute("click SearchPage/resultWin/confirmBtn");
+            Assert.True(session.WaitFor(() => Session.Screen().Contains("未选择场景"), 5), Session.Screen());
         }
 
         [Fact]

@@ -81,6 +81,7 @@ namespace _Test.SyraTro
             }
 
             detailText.text = string.Empty;
+            selectedVfileDataId = null;
             // Passes false so that turning toggles off sends no notifications and no item is
             // reported as selected.
             itemToggleGroup.SetAllTogglesOff(false);
