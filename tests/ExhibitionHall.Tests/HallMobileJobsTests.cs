@@ -23,6 +23,35 @@ namespace ExhibitionHall.Tests
         static Vector3 DpadScale => Session.Find("CameraControlDpadView").transform.localScale;
 
         [Fact]
+        public void EveryPageAndPooledItemWakesWithoutAnException()
+        {
+            using var session = Open();
+            // Each class's page or item, by the name the mobile program loads it under, loaded as PageManager and
+            // PoolManager do; left out are those only the Windows editor opens.
+            var editorOnly = new System.Collections.Generic.HashSet<string>(("EditImgPage EditTextCommodityPage EditTextPage ElementDetailImg ElementSaleImg " +
+                "ElementSaleImgItem GoodsModelPageItem ImgBackItem ImgBackPage MyCollectPage PanoramaLinkListItem PanoramaLinkSettingPage PanoramaSettingPage " +
+                "PanoramSettingPageImageListItem RecordVideoPage SceneImgBackItem SceneImgBackPage SetSortPageItem StartPage ViewImg ViewImgBackItem " +
+                "ViewImgBackPage VR360ImageItem YFileBackItem YFileListPage").Split(' '));
+            var thrown = new System.Collections.Generic.List<string>();
+            Application.LogCallback log = (message, stack, type) => { if (type == LogType.Exception) thrown.Add(message); };
+            Application.logMessageReceived += log;
+            try
+            {
+                foreach (var type in typeof(BasePage).Assembly.GetTypes())
+                foreach (string member in new[] { "PageName", "PrefabName", "ItemName", "Name" })
+                {
+                    var flags = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public;
+                    object name = type.GetField(member, flags)?.GetValue(null) ?? type.GetProperty(member, flags)?.GetValue(null);
+                    if (!typeof(MonoBehaviour).IsAssignableFrom(type) || !(name is string path) || path == "" || editorOnly.Contains(System.IO.Path.GetFileName(path))) continue;
+                    if (typeof(BasePage).IsAssignableFrom(type)) UnityEngine.Object.Instantiate(Resources.Load<BasePage>(path), GameObject.Find("Canvas_Mobile").transform);
+                    else PoolManager.Instance.LoadItem<Transform>(path);
+                }
+            }
+            finally { Application.logMessageReceived -= log; }
+            Assert.True(thrown.Count == 0, string.Join("\n", thrown));
+        }
+
+        [Fact]
         public void TheDpadDragPinchAndDoubleTapMoveTheCamera()
         {
             using var session = Open();
