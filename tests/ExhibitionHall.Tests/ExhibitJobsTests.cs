@@ -133,6 +133,7 @@ namespace ExhibitionHall.Tests
 
             session.Execute("click BottomInfoPageAPP/voiceBtn"); // read aloud: text-to-audio, caption shown
             Assert.True(session.WaitFor(() => AudioManager.Instance.SoundIsPlaying() && Shown("BottomInfoPageAPP/audioText"), 10), Session.Screen());
+            Assert.True(session.WaitFor(() => !AudioManager.Instance.SoundIsPlaying() && !Shown("BottomInfoPageAPP/audioText"), 10), Session.Screen()); // the caption goes with the narration
             session.Execute("click ElementSalePageAPP/ShowElementImgAPPItem"); // a linked exhibit opens its own page
             Assert.True(session.WaitFor(() => Shown("ElementSalePageAPP/nameText") && Text("ElementSalePageAPP/nameText") == "秋水图", 10), Session.Screen());
         }
