@@ -146,6 +146,8 @@ namespace ExhibitionHall.Tests
             Assert.True(session.WaitFor(() => Shown("ElementSalePageAPP/commentText") && Text("ElementSalePageAPP/commentText") == "2", 10));
             session.Execute("click ElementSalePageAPP/commentBtn");
             Assert.True(session.WaitFor(() => Session.Screen().Contains("设色很雅。"), 10), Session.Screen());
+            session.Execute("click CommentAPPItem/displayMoreBtn");
+            Assert.True(session.WaitFor(() => Session.Screen().Contains("同感！"), 5), Session.Screen());
 
             session.Execute("click CommentPageAPP/writeCommentBtn");
             LogIn(session);
@@ -156,6 +158,9 @@ namespace ExhibitionHall.Tests
             session.Execute("click EditorCommentPage/sureBtn");
             Assert.True(session.WaitFor(() => Session.Screen().Contains("\"好画\"") && Text("ElementSalePageAPP/commentText") == "3", 10), Session.Screen());
             Assert.True(Stored(session, "comment", r => (string)r["content"] == "好画" && (long)r["dataId"] == 501));
+            Assert.DoesNotContain("displayMoreBtn [x]", Session.Screen()); // the refreshed rows start collapsed: one tap expands the replies
+            UserInput.Click(Object.FindObjectsOfType<CommentAPPItem>().First(i => i.commentText.text == "设色很雅。").displayMoreBtn.gameObject);
+            Assert.True(session.WaitFor(() => Session.Screen().Contains("同感！"), 5), Session.Screen());
         }
 
         [Fact]

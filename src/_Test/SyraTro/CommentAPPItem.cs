@@ -106,8 +106,9 @@ namespace _Test.SyraTro
 		public void Init(CommentAPPBackVO _backVo)
         {
 	        backVo = _backVo;
-	        // The reply list starts hidden on every reuse.
+	        // The reply list starts hidden, and its toggle off, on every reuse.
 	        replayListRoot.gameObject.SetActive(false);
+	        displayMoreBtn.SetIsOnWithoutNotify(false);
 			QJDownloader.LoadRawAsset<Texture2D>(ExhibitionHallConst.RESOURCES_URL +  _backVo.avatar, _texture =>
 			{
 				avatorImg.sprite = Sprite.Create(_texture, new Rect(0, 0, _texture.width, _texture.height), Vector2.zero);
