@@ -64,7 +64,24 @@ namespace ExhibitionHall.Tests
             }
 
             using (var session = Open(dataDir))
+            {
                 Assert.True(session.WaitFor(() => GameManager.Instance.cUserBackVO?.phone == "13800138000" && !Shown("LoginPageAPP"), 20), Session.Screen());
+                // The account menu's buttons open the user's comments and releases, and its logout ends the saved login.
+                session.Execute("set MainPage_Mobile/showMyInfo true");
+                session.Execute("set MainPage_Mobile/myInfoMenuUI/personTog true");
+                session.Execute("click personWin/myCommentBtn");
+                Assert.True(session.WaitFor(() => Shown("MyCommentPageAPP"), 10), Session.Screen());
+                session.Execute("click personWin/myReleaseBtn");
+                Assert.True(session.WaitFor(() => Shown("MyElementPublishPageAPP"), 10), Session.Screen());
+                session.Execute("click personWin/loginBtn");
+                Assert.True(session.WaitFor(() => GameManager.Instance.cUserBackVO == null && Session.Screen().Contains("已经退出"), 10), Session.Screen());
+            }
+
+            using (var session = Open(dataDir))
+            {
+                session.Wait(3);
+                Assert.Null(GameManager.Instance.cUserBackVO);
+            }
         }
 
         [Fact]

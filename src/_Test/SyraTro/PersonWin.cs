@@ -38,11 +38,12 @@ namespace _Test.SyraTro
 
         private void MyCommentClick()
         {
+            PageManager.Instance.LoadPage<UserMenuPage>(UserMenuPage.PageName).OnMyRemarkBtn();
         }
 
         private void MyReleaseClick()
         {
-            PageManager.Instance.LoadPage("ReleasePageAPP");
+            PageManager.Instance.LoadPage<UserMenuPage>(UserMenuPage.PageName).OnMyPublishBtn();
         }
 
         private void ChangeLoginState()
@@ -89,9 +90,8 @@ namespace _Test.SyraTro
 
         void LoginOut()
         {
-            // Logging out only clears the local user; no request is sent.
-            GameManager.Instance.cUserBackVO = null;
-            PageManager.Instance.LoadPage(TipPage.PageName, "已退出");
+            // The account menu's logout: the server logs out, the saved login is deleted and a new token is fetched.
+            PageManager.Instance.LoadPage<UserMenuPage>(UserMenuPage.PageName).OnLogoutBtn();
         }
     }
 }

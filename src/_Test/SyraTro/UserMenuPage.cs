@@ -37,13 +37,13 @@ namespace _Test.SyraTro
             Hide();
         }
 
-        void OnMyPublishBtn()
+        public void OnMyPublishBtn()
         {
             PageManager.Instance.LoadPage(MyElementPublishPageAPP.PageName);
             Hide();
         }
 
-        void OnMyRemarkBtn()
+        public void OnMyRemarkBtn()
         {
             PageManager.Instance.LoadPage("MyCommentPageAPP");
             Hide();
@@ -56,7 +56,7 @@ namespace _Test.SyraTro
             Hide();
         }
 
-        void OnLogoutBtn()
+        public void OnLogoutBtn()
         {
             // The mask blocks input until the logout request returns.
             PageManager.Instance.LoadPage(UIMaskPage.PageName);
