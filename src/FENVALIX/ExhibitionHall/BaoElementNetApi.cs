@@ -111,7 +111,7 @@ namespace FENVALIX.ExhibitionHall
             QCNetRequest request = new QCNetRequest();
             request.api = BAO_ELEMENT_GET_LIST;
             request.httpMethods = HTTPMethods.Get;
-            // When type is ALL, the type field is left out entirely, so the server applies no type
+            // When type is None, the type field is left out entirely, so the server applies no type
             // filter.
             if (type !=  BaoElementType.None) {
                 // The enum's integer value is sent, so the enum numbers must match the server's

@@ -74,8 +74,8 @@ namespace _Test.SyraTro
 
             PageManager.Instance.LoadPage(UIMaskPage.PageName);
 
-            // args must be a TriggerModel. Its typeValue is appended to RESOURCES_URL to build the
-            // image address.
+            // args is a TriggerModel, whose typeValue, or else the image's path as a string; either
+            // is appended to RESOURCES_URL to build the image address.
             string url = ExhibitionHallConst.RESOURCES_URL + (vo != null ? vo.typeValue : args as string);
 
             GameManager.Instance.SwitchJoyCameraState(false);

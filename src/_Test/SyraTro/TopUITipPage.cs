@@ -75,8 +75,8 @@ namespace _Test.SyraTro
                 {
                     TriggerModel commodityModel = args as TriggerModel;
 
-                    // The mobile trigger panel is not activated here, unlike the other two mobile
-                    // branches, so its visibility depends on TipTriggerInfo itself.
+                    // The mobile trigger panel is filled and then shown, as in the other two mobile
+                    // branches.
                     commodityWinApp.TipTriggerInfo(commodityModel);
                     commodityWinApp.gameObject.SetActive(true);
 
