@@ -138,6 +138,9 @@ namespace ExhibitionHall.Tests
             session.Execute("set ElementSalePageAPP/collectTog true");
             Assert.True(session.WaitFor(() => Text("ElementSalePageAPP/collectText") == "1", 10));
             Assert.True(Stored(session, "favor", r => (long)r["collectId"] == 501 && (long)r["type"] == 2));
+            UserInput.Click(Hud(161)); // reopened: the server's count, which holds the user's favourite
+            session.Wait(2);
+            Assert.Equal("1", Text("ElementSalePageAPP/collectText"));
             session.Execute("set ElementSalePageAPP/collectTog false");
             Assert.True(session.WaitFor(() => Text("ElementSalePageAPP/collectText") == "0", 10), Session.Screen());
             Assert.False(Stored(session, "favor", r => (long)r["collectId"] == 501 && (long)r["type"] == 2 && (int?)r["status"] != 0));
@@ -147,6 +150,7 @@ namespace ExhibitionHall.Tests
 
             session.Execute("click BottomInfoPageAPP/voiceBtn"); // read aloud: text-to-audio, caption shown
             Assert.True(session.WaitFor(() => AudioManager.Instance.SoundIsPlaying() && Shown("BottomInfoPageAPP/audioText"), 10), Session.Screen());
+            Assert.True(session.WaitFor(() => !AudioManager.Instance.SoundIsPlaying() && !Shown("BottomInfoPageAPP/audioText"), 10), Session.Screen()); // the caption goes with the narration
             session.Execute("click ElementSalePageAPP/ShowElementImgAPPItem"); // a linked exhibit opens its own page
             Assert.True(session.WaitFor(() => Shown("ElementSalePageAPP/nameText") && Text("ElementSalePageAPP/nameText") == "秋水图", 10), Session.Screen());
         }
@@ -159,6 +163,8 @@ namespace ExhibitionHall.Tests
             Assert.True(session.WaitFor(() => Shown("ElementSalePageAPP/commentText") && Text("ElementSalePageAPP/commentText") == "2", 10));
             session.Execute("click ElementSalePageAPP/commentBtn");
             Assert.True(session.WaitFor(() => Session.Screen().Contains("设色很雅。"), 10), Session.Screen());
+            session.Execute("click CommentAPPItem/displayMoreBtn");
+            Assert.True(session.WaitFor(() => Session.Screen().Contains("同感！"), 5), Session.Screen());
 
             session.Execute("click CommentPageAPP/writeCommentBtn");
             LogIn(session);
@@ -169,6 +175,9 @@ namespace ExhibitionHall.Tests
             session.Execute("click EditorCommentPage/sureBtn");
             Assert.True(session.WaitFor(() => Session.Screen().Contains("\"好画\"") && Text("ElementSalePageAPP/commentText") == "3", 10), Session.Screen());
             Assert.True(Stored(session, "comment", r => (string)r["content"] == "好画" && (long)r["dataId"] == 501));
+            Assert.DoesNotContain("displayMoreBtn [x]", Session.Screen()); // the refreshed rows start collapsed: one tap expands the replies
+            UserInput.Click(Object.FindObjectsOfType<CommentAPPItem>().First(i => i.commentText.text == "设色很雅。").displayMoreBtn.gameObject);
+            Assert.True(session.WaitFor(() => Session.Screen().Contains("同感！"), 5), Session.Screen());
         }
 
         [Fact]

@@ -23,6 +23,35 @@ namespace ExhibitionHall.Tests
         static Vector3 DpadScale => Session.Find("CameraControlDpadView").transform.localScale;
 
         [Fact]
+        public void EveryPageAndPooledItemWakesWithoutAnException()
+        {
+            using var session = Open();
+            // Each class's page or item, by the name the mobile program loads it under, loaded as PageManager and
+            // PoolManager do; left out are those only the Windows editor opens.
+            var editorOnly = new System.Collections.Generic.HashSet<string>(("EditImgPage EditTextCommodityPage EditTextPage ElementDetailImg ElementSaleImg " +
+                "ElementSaleImgItem GoodsModelPageItem ImgBackItem ImgBackPage MyCollectPage PanoramaLinkListItem PanoramaLinkSettingPage PanoramaSettingPage " +
+                "PanoramSettingPageImageListItem RecordVideoPage SceneImgBackItem SceneImgBackPage SetSortPageItem StartPage ViewImg ViewImgBackItem " +
+                "ViewImgBackPage VR360ImageItem YFileBackItem YFileListPage").Split(' '));
+            var thrown = new System.Collections.Generic.List<string>();
+            Application.LogCallback log = (message, stack, type) => { if (type == LogType.Exception) thrown.Add(message); };
+            Application.logMessageReceived += log;
+            try
+            {
+                foreach (var type in typeof(BasePage).Assembly.GetTypes())
+                foreach (string member in new[] { "PageName", "PrefabName", "ItemName", "Name" })
+                {
+                    var flags = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public;
+                    object name = type.GetField(member, flags)?.GetValue(null) ?? type.GetProperty(member, flags)?.GetValue(null);
+                    if (!typeof(MonoBehaviour).IsAssignableFrom(type) || !(name is string path) || path == "" || editorOnly.Contains(System.IO.Path.GetFileName(path))) continue;
+                    if (typeof(BasePage).IsAssignableFrom(type)) UnityEngine.Object.Instantiate(Resources.Load<BasePage>(path), GameObject.Find("Canvas_Mobile").transform);
+                    else PoolManager.Instance.LoadItem<Transform>(path);
+                }
+            }
+            finally { Application.logMessageReceived -= log; }
+            Assert.True(thrown.Count == 0, string.Join("\n", thrown));
+        }
+
+        [Fact]
         public void TheDpadDragPinchAndDoubleTapMoveTheCamera()
         {
             using var session = Open();
@@ -62,6 +91,7 @@ namespace ExhibitionHall.Tests
             session.Wait(1); // the glide there
             Assert.Equal(20f, Rig.position.x, 1); // its centre, at the owner's camera-node height
             Assert.Equal(1.6f, Rig.position.y, 2);
+            Assert.Equal(2, Object.FindObjectsOfType<XWPointView>().Length); // one marker per viewpoint but the zero one, after the room's sync
         }
 
         [Fact]
@@ -135,13 +165,14 @@ namespace ExhibitionHall.Tests
         public void ALanguagePickResyncsTheHallAndACurrencyPickGoesIntoPriceRequests()
         {
             using var session = Open();
-            lock (session.Server.Store) session.Server.Store.Table("text").First(t => (long)t["id"] == 151)["content"] = "春山图 · 新题签";
             var label = SlotManager.Instance.GetSlotController<TextSlotController>(151).GetView<TextSlotView>().GetComponentInChildren<TMP_Text>();
+            Assert.Equal("春山图 · 绢本设色", label.text); // the hall's "zh" row, not the "en" one
             session.Execute("click MainPage_Mobile/showMyInfo");
             session.Execute("set MainPage_Mobile/myInfoMenuUI/languageTog true");
             Assert.True(session.WaitFor(() => Session.Screen().Contains("English"), 10), Session.Screen());
             session.Execute("click LanguageAPPItem#2");
-            Assert.True(session.WaitFor(() => label.text == "春山图 · 新题签", 10), label.text);
+            Assert.True(session.WaitFor(() => label.text == "Spring Mountains · ink and colour on silk", 10), label.text);
+            Assert.Equal("en", GameManager.Instance.lan);
 
             var sent = new List<string>();
             Application.LogCallback log = (message, stack, type) => sent.Add(message);
