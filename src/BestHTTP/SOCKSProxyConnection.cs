@@ -31,7 +31,7 @@ namespace BestHTTP
     /// </summary>
     enum SOCKSAddressTypes
     {
-        IPV4 = 0x00,
+        IPV4 = 0x01,
         DomainName = 0x03,
         IPv6 = 0x04
     }
