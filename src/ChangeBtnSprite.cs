@@ -40,7 +40,7 @@ public class ChangeBtnSprite : MonoBehaviour
         imgOpen.enabled = arg0;
         if (arg0)
         {
-            imgClose.enabled = arg0;
+            imgClose.enabled = !arg0;
         }
         else
         {
