@@ -35,9 +35,10 @@ namespace FENVALIX.CameraController
         /// </summary>
         protected virtual void Awake()
         {
-            // cameraAnchor is only assigned when this call creates it. If an anchor already exists
-            // in the scene, the property stays null.
-            if(FindObjectOfType<CameraAnchor>() == null)
+            // cameraAnchor uses the anchor already in the scene, or one created here if none
+            // exists.
+            cameraAnchor = FindObjectOfType<CameraAnchor>();
+            if(cameraAnchor == null)
             {
                 cameraAnchor = GameObject.Instantiate(Resources.Load<CameraAnchor>(typeof(CameraAnchor).Name), base.transform);
             }
