@@ -80,7 +80,7 @@ namespace FENVALIX.CameraController
 
         public void SetCameraCullingMask(string layer)
         {
-            SetCameraCullingMask(LayerMask.NameToLayer(layer));
+            SetCameraCullingMask(LayerMask.GetMask(layer));
         }
 
         /// <summary>

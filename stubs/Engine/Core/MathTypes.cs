@@ -314,5 +314,11 @@ namespace UnityEngine
             layers.Add(name); // user layers: each name the code asks for gets the next free number
             return layers.Count - 1;
         }
+        public static int GetMask(params string[] layerNames)
+        {
+            int mask = 0;
+            foreach (var name in layerNames) { int layer = NameToLayer(name); if (layer >= 0) mask |= 1 << layer; }
+            return mask;
+        }
     }
 }
