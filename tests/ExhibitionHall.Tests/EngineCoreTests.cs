@@ -101,13 +101,13 @@ namespace ExhibitionHall.Tests
             rig.LookAt(target);
             Near((target - rig.transform.position).normalized, rig.forwardDir);
 
-            // a new camera is put under the rig at the world origin; the old one goes at frame end
+            // a new camera is put under the rig at the rig's own place; the old one goes at frame end
             var oldCamera = rig.camera;
             var newCamera = new GameObject("cam").AddComponent<Camera>();
             rig.ReplaceCamera(newCamera);
             Assert.Same(rig.transform, newCamera.transform.parent);
-            Near(Vector3.zero, newCamera.transform.position);
-            Near(rig.transform.InverseTransformPoint(Vector3.zero), newCamera.transform.localPosition);
+            Near(rig.transform.position, newCamera.transform.position);
+            Near(Vector3.zero, newCamera.transform.localPosition);
             EngineLoop.Step();
             Assert.True(oldCamera == null);
         }

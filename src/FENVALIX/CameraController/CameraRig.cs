@@ -195,7 +195,8 @@ namespace FENVALIX.CameraController
             }
             else
             {
-                MoveTo(position);
+                transform.DOKill();
+                transform.localPosition = position;
                 LookAt(lookAtTargetPos);
                 NotifyPositionChanged();
                 positionMovementCompleted?.Invoke(position);
@@ -404,9 +405,10 @@ namespace FENVALIX.CameraController
             m_camera = newCamera;
             var cameraTransform = m_camera.transform;
             // worldPositionStays is false so the camera keeps its local setup under the rig; the
-            // line after it then snaps it to the world origin with no rotation.
+            // lines after it then snap it to the rig's own position with no local rotation.
             cameraTransform.SetParent(transform, false);
-            cameraTransform.SetPositionAndRotation(Vector3.zero, Quaternion.identity);
+            cameraTransform.localPosition = Vector3.zero;
+            cameraTransform.localRotation = Quaternion.identity;
             cameraTransform.localScale = Vector3.one;
             onCameraReplaced?.Invoke(m_camera);
         }
