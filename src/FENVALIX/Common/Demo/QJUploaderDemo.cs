@@ -59,7 +59,7 @@ namespace FENVALIX.Common.Demo
         {
             var forms = new List<IMultipartFormSection>();
             forms.Add(new MultipartFormDataSection("field1=foo&field2=bar"));
-            forms.Add(new MultipartFormFileSection("myTexture.png", textureFile.GetRawTextureData()));
+            forms.Add(new MultipartFormFileSection("myTexture.png", textureFile.EncodeToPNG()));
 
             QJUploader.Upload(url + "api/values", forms, () =>
             {
