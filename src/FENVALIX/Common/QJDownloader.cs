@@ -123,11 +123,12 @@ namespace FENVALIX.Common
             if (isMissing)
                 return true;
 
-            // Only types that derive directly from UnityEngine.Object are probed; deeper
-            // subclasses such as Texture2D fail this check and count as present.
-            if (asset.GetType().BaseType == typeof(UnityEngine.Object))
+            // Every type deriving from UnityEngine.Object is probed, including deeper
+            // subclasses such as Texture2D.
+            if (asset is UnityEngine.Object)
             {
                 UnityEngine.Object obj = asset as UnityEngine.Object;
+                isMissing = obj == null;
 
                 //this value only called when asset is released
                 //and Unity token back the memory
