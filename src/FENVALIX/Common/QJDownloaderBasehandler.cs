@@ -55,8 +55,8 @@ namespace FENVALIX.Common
                 }
             }
 
-            // The version argument is not passed on here; the download always requests version 0.
-            QJDownloader.Instance.StartCoroutine(DownloadAssetCoroutine<T>(url, 0, (status, www) =>
+            // The version argument is passed on to the download request.
+            QJDownloader.Instance.StartCoroutine(DownloadAssetCoroutine<T>(url, version, (status, www) =>
             {
                 switch (status)
                 {
