@@ -80,7 +80,7 @@ namespace FENVALIX.Common
                         }
                     }
                 }
-                else if (asset.GetType().BaseType == typeof(UnityEngine.Object))
+                else if (asset is UnityEngine.Object)
                 {
                     UnityEngine.Object.Destroy((UnityEngine.Object)asset);
                 }
@@ -420,10 +420,16 @@ namespace FENVALIX.Common
                 return null;
             }
 
-            // Keeps the first object stored for a URL; later loads of the same URL return it.
+            // Keeps the first object stored for a URL; later loads of the same URL and version
+            // return it. An entry of another version is replaced; whoever holds its object keeps it.
             if (cached.ContainsKey(url))
             {
-                return cached[url];
+                if (cached[url].version == version)
+                {
+                    return cached[url];
+                }
+                cachedKey.Remove(cached[url].asset.GetHashCode());
+                cached.Remove(url);
             }
 
             CacheAsset cacheAsset = new CacheAsset(asset, version);
@@ -500,7 +506,7 @@ namespace FENVALIX.Common
                     if (DeserializeObject<T>(data, out asset))
                     {
                         CacheAsset cache = SaveToCache(url, version, ref asset);
-                        onDone(asset, cache);
+                        onDone(cache.asset as T, cache);
                     }
                 },
                 actualOnError, actualOnProgress);
@@ -601,7 +607,7 @@ namespace FENVALIX.Common
                 QJDownloader.LoadAssetBundle(url, version,
                     (bundle) => {
                         CacheAsset cache = SaveToCache(url, version, ref bundle);
-                        onDone(bundle as T, cache);
+                        onDone(cache.asset as T, cache);
                     },
                     actualOnError, actualOnProgress);
                 return;
@@ -615,7 +621,7 @@ namespace FENVALIX.Common
                         StringContainer asset = new StringContainer(text);
                         CacheAsset cache = SaveToCache(url, version, ref asset);
                         SaveToDisk(url, version, ref asset);
-                        onDone(asset as T, cache);
+                        onDone(cache.asset as T, cache);
                     },
                     actualOnError, actualOnProgress);
                 return;
@@ -625,7 +631,7 @@ namespace FENVALIX.Common
                 (asset) => {
                     CacheAsset cache = SaveToCache(url, version, ref asset);
                     SaveToDisk(url, version, ref asset);
-                    onDone(asset, cache);
+                    onDone(cache.asset as T, cache);
                 },
                 actualOnError, actualOnProgress);
         }
