@@ -49,7 +49,18 @@ namespace FENVALIX.Common
             {
                 // A null Result means the DoWork handler set none, so neither onDone nor onError
                 // is called.
-                if (e.Result != null)
+                if (e.Error != null || e.Cancelled)
+                {
+                    if (onError != null)
+                    {
+                        onError(e.Error);
+                    }
+                    if (onDone != null)
+                    {
+                        onDone(null);
+                    }
+                }
+                else if (e.Result != null)
                 {
                     Response r = (Response)e.Result;
                     switch (r.code)
