@@ -26,8 +26,8 @@ namespace FENVALIX.Common
         /// </summary>
         public static string remoteAssetVersionFilePath = "localAssetVersion.json";
         /// <summary>
-        /// Once set, these flags are never reset. After a failure, every later callback for that
-        /// source is ignored, including callbacks from later load attempts.
+        /// Set on a failure and cleared when a new load of that source starts. After a failure,
+        /// every later callback of that load attempt is ignored.
         /// </summary>
         private static bool localVersionHasError = false;
         private static bool remoteVersionHasError = false;
@@ -167,7 +167,16 @@ namespace FENVALIX.Common
             // bundles at 100% and 50% give 0.75 overall, since each slot presumably holds a value
             // from 0 to 1.
             float[] percentUnit = new float[assetVersion.assetUrl.Length];
-            bundles = new AssetBundle[assetVersion.assetUrl.Length];
+            AssetBundle[] attemptBundles = new AssetBundle[assetVersion.assetUrl.Length];
+            bundles = attemptBundles;
+            if (isRemoteVersion)
+            {
+                remoteVersionHasError = false;
+            }
+            else
+            {
+                localVersionHasError = false;
+            }
             for (int i = 0; i < assetVersion.assetUrl.Length; i++)
             {
                 // The loop index is copied so each callback writes to its own slot and not to the
@@ -175,6 +184,10 @@ namespace FENVALIX.Common
                 int index = i;
                 QJDownloader.LoadAssetBundle(assetVersion.assetUrl[index], assetVersion.version, (bundle) =>
                 {
+                    if (bundles != attemptBundles)
+                    {
+                        return;
+                    }
                     if (isRemoteVersion && remoteVersionHasError)
                     {
                         return;
@@ -188,6 +201,10 @@ namespace FENVALIX.Common
                 }, (error) =>
                 {
                     Debug.LogError("VersionController: " + error);
+                    if (bundles != attemptBundles)
+                    {
+                        return;
+                    }
                     if (isRemoteVersion && remoteVersionHasError)
                     {
                         return;
@@ -206,6 +223,13 @@ namespace FENVALIX.Common
                     }
                     // Setting bundles to null makes any later success callbacks stop early in
                     // CheckAssetLoadingDone.
+                    for (int j = 0; j < attemptBundles.Length; j++)
+                    {
+                        if (attemptBundles[j] != null)
+                        {
+                            attemptBundles[j].Unload(true);
+                        }
+                    }
                     bundles = null;
                     onErrorHandling();
                 }, (progress) =>
