@@ -47,6 +47,7 @@ namespace FENVALIX.ExhibitionHall
             audioSource.Play();
             // The timer runs for the clip length in seconds and fires the end callback, so a 12.5
             // s clip ends at 12.5 s.
+            Timer.Cancel(timer);
             timer = Timer.Register(audioSource.clip.length, OnPlayFinished, (time) =>
             {
 
@@ -75,12 +76,14 @@ namespace FENVALIX.ExhibitionHall
             // An isAudioInterrupt of 0 makes Pause and Stop do nothing. Any other value allows
             // them.
             if (isAudioInterrupt == 0) { return; }
+            timer?.Pause();
             audioSource.Pause();
         }
         public void UnPause()
         {
             if (!audioSource.isPlaying)
                 audioSource.UnPause();
+            timer?.Resume();
         }
         public void Stop()
         {
@@ -89,6 +92,7 @@ namespace FENVALIX.ExhibitionHall
             // downloading later will not auto-play.
             gameObject.SetActive(false);
             audioSource.Stop();
+            Timer.Cancel(timer);
         }
 
         public bool isPlaying()
