@@ -433,7 +433,7 @@ namespace FENVALIX.ExhibitionHall
         /// </summary>
         public const string ELEMENTEXCEL = "elementExcel";
         public const string ELEMENTINFOEXCEL = "elementInfoExcel";
-        public const string ELEMENTSALEEXCEL = " elementSaleExcel";
+        public const string ELEMENTSALEEXCEL = "elementSaleExcel";
         public const string VIEWEXCEL = "viewExcel";
         public const string IMAGEEXCEL = "imageExcel";
         public const string HIDDENIMAGEEXCEL = "imageLinkElementExcel";
