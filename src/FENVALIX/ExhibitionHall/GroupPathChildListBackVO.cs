@@ -8,11 +8,11 @@ namespace FENVALIX.ExhibitionHall
     /// 场地/根据组合巡游ID获取节点列表
     /// </summary>
     public class GroupPathChildListBackVO :
-        BaseListBackVO<GroupPathChildListBackVO>
+        BaseListBackVO<GroupPathChildBackVO>
     {
         /// <summary>
-        /// The element type is this class itself, not GroupPathChildBackVO, so each item parses as
-        /// a nested list record.
+        /// The element type is GroupPathChildBackVO, so each item parses as
+        /// a child record.
         /// </summary>
         public static GroupPathChildListBackVO Deserialize(Dictionary<string, object> data)
         {
