@@ -125,10 +125,9 @@ namespace FENVALIX.ExhibitionHall
 
         public override void UnPause()
         {
-            // Unlike Pause, this does not check curPlayPathCtrl for null, so UnPause with no child
-            // playing throws.
+            // Like Pause, this skips the child when none is playing.
             base.UnPause();
-            curPlayPathCtrl.UnPause();
+            curPlayPathCtrl?.UnPause();
             pathStatus = PathStatus.Play;
         }
 
