@@ -173,15 +173,14 @@ namespace FENVALIX.ExhibitionHall
             {
                 case AttachType.wall:
                 case AttachType.mpanel:
-                    // Replaces the axis with the distance, and SetPosition then adds the distance
-                    // again on that same axis.
-                    pos = imgSlotModel.position.SetZ(value * 0.001f);
+                    // Offsets the stored position along that axis by the given distance.
+                    pos = imgSlotModel.position.SetZ(imgSlotModel.position.z + value * 0.001f);
                     break;
                 case AttachType.floor:
-                    pos = imgSlotModel.position.SetY(value * 0.001f);
+                    pos = imgSlotModel.position.SetY(imgSlotModel.position.y + value * 0.001f);
                     break;
             }
-            SetPosition(pos);
+            transform.localPosition = pos;
         }
 
         /// <summary>
