@@ -91,6 +91,10 @@ namespace FENVALIX.ExhibitionHall
 
         public void AddViewImage(ViewImageModel model)
         {
+            if (viewImgList == null)
+            {
+                viewImgList = new List<ViewImageModel>();
+            }
             viewImgList.Add(model);
         }
 
