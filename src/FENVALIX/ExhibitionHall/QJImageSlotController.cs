@@ -188,7 +188,7 @@ namespace FENVALIX.ExhibitionHall
         }
         private void SetIsChainImage(int value)
         {
-            this.GetModel<QJImageModel>().shareViewImageId = value;
+            this.GetModel<QJImageModel>().isChainImage = value;
         }
         private void SetShareViewImageId(long value)
         {
