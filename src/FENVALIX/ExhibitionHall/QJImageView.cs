@@ -59,6 +59,7 @@ namespace FENVALIX.ExhibitionHall
             SetScale(model.localScale);
             SetImage(model.imageVo);
             SetMask();
+            SetSortIdObj();
             InitAbility();
         }
 
