@@ -16,6 +16,8 @@ namespace FENVALIX.ExhibitionHall
 
         private Timer delayTimer;
 
+        private bool isPaused = false;
+
         /// <summary>
         /// Set when a point's narration starts and cleared in ReachedAction. Nothing in this class
         /// reads it.
@@ -52,6 +54,7 @@ namespace FENVALIX.ExhibitionHall
             }
 
             OnStart();
+            isPaused = false;
 
             // Cancels every registered Timer, not only this animator's, before starting.
             Timer.CancelAllRegisteredTimers();
@@ -85,6 +88,7 @@ namespace FENVALIX.ExhibitionHall
             }
 
             OnPause();
+            isPaused = true;
 
             // Pauses every DOTween tween on the rig transform, including the current rotation,
             // together with the delay timer.
@@ -95,6 +99,7 @@ namespace FENVALIX.ExhibitionHall
         public override void UnPause()
         {
             OnPlay();
+            isPaused = false;
             this.delayTimer?.Resume();
             pathModel.cameraRig.transform.DOPlay();
         }
@@ -119,6 +124,7 @@ namespace FENVALIX.ExhibitionHall
         public override void Stop()
         {
             this.OnStop();
+            isPaused = false;
             pathCtrl.pathStatus = PathStatus.Stop;
 
             delayTimer?.Cancel();
@@ -246,6 +252,10 @@ namespace FENVALIX.ExhibitionHall
         /// </summary>
         private void OnSoundWait()
         {
+            if (pathCtrl.pathStatus == PathStatus.Stop)
+            {
+                return;
+            }
             if (pathModel.audioId != 0)
             {
                 MonoSingleton<AudioManager>.Instance.UnPauseSound();
@@ -292,6 +302,10 @@ namespace FENVALIX.ExhibitionHall
                 StartAction();
 
             });
+            if (isPaused)
+            {
+                delayTimer.Pause();
+            }
         }
 
         /// <summary>
