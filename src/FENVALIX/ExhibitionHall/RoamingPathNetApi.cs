@@ -55,7 +55,7 @@ namespace FENVALIX.ExhibitionHall
         }
 
         /// <summary>
-        /// Sends id, site, camera height, code and node count. pathModel must already hold its net
+        /// Sends id, site, name, note, camera height, code and node count. pathModel must already hold its net
         /// id.
         /// </summary>
         public void Update(long sceneSiteId, string lan, RoamingPathModel pathModel, Action onComplete)
@@ -65,6 +65,8 @@ namespace FENVALIX.ExhibitionHall
             req.httpMethods = HTTPMethods.Post;
             req.AddData("id", pathModel.netId);
             req.AddData("sceneSiteId", sceneSiteId);
+            req.AddData("name", pathModel.name);
+            req.AddData("note", pathModel.note);
             req.AddData("cameraHeight", pathModel.cameraHeight);
             req.AddData("code", pathModel.code);
             req.AddData("nodeNum", pathModel.pointList.Count);
