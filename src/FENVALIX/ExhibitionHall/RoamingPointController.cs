@@ -46,7 +46,10 @@ namespace FENVALIX.ExhibitionHall
         public override void Dispose()
         {
             model = null;
-            view.DestoryView();
+            if (view != null)
+            {
+                view.DestoryView();
+            }
         }
 
         /// <summary>
