@@ -55,6 +55,8 @@ namespace FENVALIX.ExhibitionHall
             req.httpMethods = HTTPMethods.Post;
             req.api = UPDATE_API;
             req.AddData("id", pointModel.netId);
+            req.AddData("name", pointModel.name);
+            req.AddData("note", pointModel.note);
             req.AddData("routeId", pointModel.parentNetId);
             req.AddData("no", pointModel.sort);
             req.AddData("code", pointModel.code);
