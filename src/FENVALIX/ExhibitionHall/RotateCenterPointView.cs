@@ -24,11 +24,12 @@ namespace FENVALIX.ExhibitionHall
 
         private TextMeshPro sortText;
         /// <summary>
-        /// Needs OnLoadPoint to have set moveAbility first; otherwise it throws.
+        /// Unhooks moveAbility if OnLoadPoint set it, then returns the object to the pool.
         /// </summary>
         public override void DestoryView()
         {
-            moveAbility.OnMoveAction -= (controller as RotateCenterPointController).SetPosition;
+            if (moveAbility != null)
+                moveAbility.OnMoveAction -= (controller as RotateCenterPointController).SetPosition;
             MonoSingleton<PoolManager>.Instance.UnLoadItem(gameObject,true);
         }
 
