@@ -102,6 +102,10 @@ namespace FENVALIX.ExhibitionHall
                         MonoSingleton<AudioManager>.Instance.UnPausePathSound();
                         NotificationCenter.Instance.SendNotification(BasePathAnimator.ANIM_ON_START_EVENT, new PathAnimatorEvent(startPointModel.controller));
                     }
+                    else
+                    {
+                        MonoSingleton<AudioManager>.Instance.UnPausePathSound();
+                    }
                 }
                 else
                 {
