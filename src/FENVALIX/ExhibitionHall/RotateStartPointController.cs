@@ -49,7 +49,7 @@ namespace FENVALIX.ExhibitionHall
         public override void Dispose()
         {
             model = null;
-            view.DestoryView();
+            if (view != null) view.DestoryView();
         }
 
         public override void SetDisplayView(bool value)
