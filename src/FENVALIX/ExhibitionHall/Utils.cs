@@ -110,21 +110,22 @@ namespace FENVALIX.ExhibitionHall
 
         public static byte[] GetBytesOfTexture(Texture2D texture, string path)
         {
-            // The extension is matched as a case-sensitive substring anywhere in the path, and
-            // only uppercase "EXR" is recognised. An unmatched path returns null.
-            if (path.Contains("png"))
+            // The file extension of the path is matched without regard to case. An unmatched
+            // path returns null.
+            string ext = System.IO.Path.GetExtension(path).ToLowerInvariant();
+            if (ext == ".png")
             {
                 return texture.EncodeToPNG();
             }
-            else if (path.Contains("jpg"))
+            else if (ext == ".jpg")
             {
                 return texture.EncodeToJPG();
             }
-            else if (path.Contains("tga"))
+            else if (ext == ".tga")
             {
                 return texture.EncodeToTGA();
             }
-            else if (path.Contains("EXR"))
+            else if (ext == ".exr")
             {
                 return texture.EncodeToEXR();
             }
