@@ -31,13 +31,13 @@ namespace FENVALIX.ExhibitionHall
         }
 
         /// <summary>
-        /// Takes world position and rotation but local scale, so the values are in mixed spaces.
+        /// Takes world position, rotation and scale, so the values are all in world space.
         /// </summary>
         public void SetTransform(Transform trans)
         {
             position = trans.position;
             rotation = trans.rotation;
-            size = trans.localScale;
+            size = trans.lossyScale;
         }
 
     }
