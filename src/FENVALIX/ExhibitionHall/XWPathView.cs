@@ -28,11 +28,11 @@ namespace FENVALIX.ExhibitionHall
         /// </summary>
         public override void Play()
         {
-            // Tells the next UnPause that it must build the first tween and start the path
-            // narration.
-            isNewPath = true;
             if (controller.pathStatus == PathStatus.Stop)
             {
+                // Tells the next UnPause that it must build the first tween and start the path
+                // narration.
+                isNewPath = true;
                 curIndex = 0;
                 pointModel = Singleton<PointManager>.Instance.GetPointModel<XWPointModel>(pathModel.pointList[curIndex]);
                 model.cameraRig.transform.position = pointModel.GetCameraPosition();
@@ -80,8 +80,8 @@ namespace FENVALIX.ExhibitionHall
                     }
                 }
 
-                // moveTweener stays null until InitTween runs, so this block is skipped while the
-                // opening path narration is still playing.
+                // moveTweener stays null until InitTween runs, so while the opening path narration
+                // is still playing only that narration is resumed.
                 if (moveTweener != null)
                 {
                     // A no-stop point with audio resumes only once its narration has finished;
@@ -105,6 +105,10 @@ namespace FENVALIX.ExhibitionHall
                         controller.pathStatus = PathStatus.Play;
                         NotificationCenter.Instance.SendNotification(BasePathAnimator.ANIM_ON_START_EVENT, new PathAnimatorEvent(pointModel.controller));
                     }
+                }
+                else
+                {
+                    MonoSingleton<AudioManager>.Instance.UnPausePathSound();
                 }
             }
         }
