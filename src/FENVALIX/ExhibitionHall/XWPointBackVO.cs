@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 namespace FENVALIX.ExhibitionHall
@@ -52,9 +53,9 @@ namespace FENVALIX.ExhibitionHall
             // Expects at least three comma-separated numbers, such as "1.5,0,-2" giving (1.5, 0,
             // -2); fewer parts throw IndexOutOfRangeException and null position throws.
             string[] pos = position.Split(',');
-            // float.Parse uses the current culture, so a locale with a comma decimal separator
-            // misreads the values.
-            return new Vector3(float.Parse(pos[0]), float.Parse(pos[1]), float.Parse(pos[2]));
+            // float.Parse uses the invariant culture, so the values read the same under any
+            // locale.
+            return new Vector3(float.Parse(pos[0], CultureInfo.InvariantCulture), float.Parse(pos[1], CultureInfo.InvariantCulture), float.Parse(pos[2], CultureInfo.InvariantCulture));
         }
 
 
@@ -66,7 +67,7 @@ namespace FENVALIX.ExhibitionHall
             // Same format as GetPosition: three comma-separated numbers such as "0,90,0"; extra
             // parts are ignored.
             string[] pos = rotation.Split(',');
-            return new Vector3(float.Parse(pos[0]), float.Parse(pos[1]), float.Parse(pos[2]));
+            return new Vector3(float.Parse(pos[0], CultureInfo.InvariantCulture), float.Parse(pos[1], CultureInfo.InvariantCulture), float.Parse(pos[2], CultureInfo.InvariantCulture));
         }
     }
 }
