@@ -31,7 +31,10 @@ namespace FENVALIX.ExhibitionHall
         /// </summary>
         public override void DestoryView()
         {
-            moveAbility.OnMoveAction -= (controller as XWPointController).SetPosition;
+            if (moveAbility != null)
+            {
+                moveAbility.OnMoveAction -= (controller as XWPointController).SetPosition;
+            }
             MonoSingleton<PoolManager>.Instance.UnLoadItem(this.gameObject);
         }
 
