@@ -71,7 +71,7 @@ namespace FENVALIX.SELVELIA.Utility
 				// shaderMap.
 				string shaderName = DEFAULT_STANDARD_MAT_NAME;
 				int shaderMode = 0;
-				if (srcMat.HasProperty("_Mode"))
+				if (srcMat != null && srcMat.HasProperty("_Mode"))
 				{
 					shaderMode = srcMat.GetInt("_Mode");
 					if (shaderMode == (int)ShaderModesEnum.Standard)
