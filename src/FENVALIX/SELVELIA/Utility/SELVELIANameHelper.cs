@@ -203,6 +203,11 @@ namespace FENVALIX.SELVELIA.Utility
                 int waste = -1;
                 // In a bare slot ID the second character is a letter, while in a prefixed one it
                 // is a digit.
+                if (slotCode.StartsWith("SS_", StringComparison.Ordinal))
+                {
+                    // it is already a prefab name
+                    return slotCode;
+                }
                 if (int.TryParse(slotCode[1].ToString(), out waste))
                 {
                     // it already carries a prefix, no morphing is needed
@@ -289,7 +294,7 @@ namespace FENVALIX.SELVELIA.Utility
         {
             if (IsValidMaterialName(input))
             {
-                string colorStr = Regex.Replace(input, MAT_NAME_REGEX_PATTERN, "$1");
+                string colorStr = Regex.Match(input, MAT_NAME_REGEX_PATTERN).Groups[1].Value;
                 int colorCode = -1;
                 // If parsing fails, colorCode becomes 0, not -1.
                 int.TryParse(colorStr, out colorCode);
