@@ -92,6 +92,9 @@ namespace Library.Com.QJ.Manager.CameraJoystick {
 		}
 
 		public void MoveFastForward (bool isForward) {
+			if (forbidenForwardMove) {
+				return;
+			}
 			if (isForward) {
 				m_cameraInput.TriggerMoveFastForward ();
 			} else {
@@ -100,7 +103,7 @@ namespace Library.Com.QJ.Manager.CameraJoystick {
 		}
 
 		/// <summary>
-		/// Fast left/right obeys forbidenLeftMove too, but fast forward/back ignores
+		/// Fast left/right obeys forbidenLeftMove too, as fast forward/back obeys
 		/// forbidenForwardMove.
 		/// </summary>
 		public void MoveFastLeft (bool isLeft) {
