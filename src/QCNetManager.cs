@@ -97,7 +97,9 @@ public class QCNetManager
 		if (req == null) { return; }
 		if (isHighPriority)
 		{
-			reqList.Insert(0, req);
+			// Goes behind the request in flight, which stays at entry 0 until its finish callback;
+			// added before the send (e.g. from RequestBefore), it goes first.
+			reqList.Insert(cureentRequest != null && cureentRequest.State <= HTTPRequestStates.Processing && reqList.Count > 0 ? 1 : 0, req);
 		}
 		else
 		{
@@ -221,9 +223,12 @@ public class QCNetManager
     /// </summary>
     public void OnRequestFinished(HTTPRequest request, HTTPResponse response)
 	{
-		// The head of the queue is removed first. If the queue is already empty, the request is
-		// recovered from Tag.
-		var curReq = RemoveCurrentRequest();
+		// The head of the queue is removed when it is this request. One dropped by Abort is
+		// recovered from Tag if the queue is empty; once newer requests are queued it reports
+		// nothing, so a retry cannot bring its late reply back.
+		bool isCurrent = reqList.Count > 0 && ReferenceEquals(reqList[0], request.Tag);
+		if (!isCurrent && reqList.Count > 0) return;
+		var curReq = isCurrent ? RemoveCurrentRequest() : null;
 		if (curReq == null) curReq = request.Tag as QCNetRequest;
 
 		// Exceptions thrown while dispatching, including the NotSupportedException cases below,
@@ -331,8 +336,9 @@ public class QCNetManager
 			OnRequestError?.Invoke(curReq, ex.Message);
 			curReq.OnRequestError?.Invoke(curReq, ex.Message);
 		}
-		// Runs for every outcome, so one failed request never stalls the queue.
-		Next();
+		// Runs for every outcome, so one failed request never stalls the queue; skipped when a
+		// callback above aborted the queue and already sent a new request.
+		if (isCurrent && (cureentRequest == null || cureentRequest == request)) Next();
 	}
 
 	/// <summary>
@@ -400,6 +406,7 @@ public class QCNetManager
 			cureentRequest = null;
 		}
 		reqList.Clear();
+		isRunning = false;
 	}
 
 	/// <summary>
