@@ -13,7 +13,7 @@ public class SiteReportManager : MonoBehaviour
 	/// <summary>
 	/// 单例
 	/// </summary>
-	public SiteReportManager Instance
+	public static SiteReportManager Instance
 	{
 		get
 		{
