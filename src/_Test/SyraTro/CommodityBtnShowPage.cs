@@ -51,8 +51,8 @@ namespace _Test.SyraTro
         /// <param name="viewPos"></param>
         public void CreateTempHUD(TriggerModel model, Vector3 viewPos)
         {
-            // This icon is also added to the front-view list, so HideFrontViewHud unloads it too;
-            // currentPointerHud still points at it after that.
+            // This icon is also added to the front-view list, so HideFrontViewHud unloads it too
+            // and clears currentPointerHud.
             currentPointerHud = MonoSingleton<PoolManager>.Instance.LoadItem<CommodityHudItem>(CommodityHudItem.PrefabName);
             currentPointerHud.Init(model, this, viewPos);
             commodityFrontHudItemList.Add(currentPointerHud);
@@ -169,6 +169,10 @@ namespace _Test.SyraTro
             for (int i = 0; i < commodityFrontHudItemList.Count; i++)
             {
                 commodityFrontHudItemList[i].Unload();
+            }
+            if (commodityFrontHudItemList.Contains(currentPointerHud))
+            {
+                currentPointerHud = null;
             }
             commodityFrontHudItemList.Clear();
         }
