@@ -82,9 +82,9 @@ namespace _Test.SyraTro
                     foreach (var panelCtrl in mpanelCtrls)
                     {
                         BoxCollider panelMeshCol = panelCtrl.GetView().GetComponent<BoxCollider>();
-                        // A panel without a BoxCollider ends the whole loop, so the panels after
-                        // it get no slot.
-                        if (panelMeshCol == null) return;
+                        // A panel without a BoxCollider is skipped, and the panels after it
+                        // still get a slot.
+                        if (panelMeshCol == null) continue;
                         //设置局部位置为（0，0，0.01）
                         Vector3 localPosition = new Vector3(0, 0, 0.01f);
                         Quaternion rotation = Quaternion.identity;
