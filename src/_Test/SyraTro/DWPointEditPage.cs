@@ -291,6 +291,7 @@ namespace _Test.SyraTro
             selectedPointModel = model;
             DWPointList = Singleton<PointManager>.Instance.GetPointControllers<DWPointController>();
             (model.controller as DWPointController).SetScale(curCameraPosY * pointScale);
+            OnPointSelected();
         }
 
         /// <summary>
