@@ -279,15 +279,17 @@ namespace _Test.SyraTro
             // toggles being switched off below.
             inputField.textComponent.fontStyle = 0;
             inputField.textComponent.fontSize = defaultTextSize;
-            // This puts the text at top-left, but horizeAlignOpt and verticalAlignOpt keep the
-            // last values chosen. The next single-axis change therefore combines with those stored
-            // values, not with TopLeft.
+            // This puts the text at top-left, and horizeAlignOpt and verticalAlignOpt are set to
+            // match. The next single-axis change therefore combines with TopLeft.
             inputField.textComponent.alignment = TextAlignmentOptions.TopLeft;
+            horizeAlignOpt = TMPro._HorizontalAlignmentOptions.Left;
+            verticalAlignOpt = TMPro._VerticalAlignmentOptions.Top;
             inputField.text = "";
             
             // The SetValueWithoutNotify calls change only the controls, not the text. This keeps
             // the handlers from firing again while the page state is applied directly.
             fontDropdown.SetValueWithoutNotify(0);
+            inputField.fontAsset = (fontDropdown.options[0] as FontDropdownOption).fontAsset;
             for (int i = 0; i < fontSizeDropdown.options.Count; i++)
             {
                 // The match only works when the text component's starting size is an even whole
@@ -324,6 +326,7 @@ namespace _Test.SyraTro
                 if (fontDropdown.options[i].text == _model.font)
                 {
                     fontDropdown.SetValueWithoutNotify(i);
+                    inputField.fontAsset = (fontDropdown.options[i] as FontDropdownOption).fontAsset;
                     break;
                 }
             }
@@ -379,14 +382,17 @@ namespace _Test.SyraTro
             if (((int)_model.textAlignOption & (int)TMPro._HorizontalAlignmentOptions.Left) > 0)
             {
                 alignLeftHorizToggle.SetIsOnWithoutNotify(true);
+                horizeAlignOpt = TMPro._HorizontalAlignmentOptions.Left;
             }
             else if(((int)_model.textAlignOption & (int)TMPro._HorizontalAlignmentOptions.Center) > 0)
             {
                 alignCenterHorizToggle.SetIsOnWithoutNotify(true);
+                horizeAlignOpt = TMPro._HorizontalAlignmentOptions.Center;
             }
             else if(((int)_model.textAlignOption & (int)TMPro._HorizontalAlignmentOptions.Right) > 0)
             {
                 alignRightHorizToggle.SetIsOnWithoutNotify(true);
+                horizeAlignOpt = TMPro._HorizontalAlignmentOptions.Right;
             }
             else
             {
@@ -396,14 +402,17 @@ namespace _Test.SyraTro
             if (((int)_model.textAlignOption & (int)TMPro._VerticalAlignmentOptions.Top) > 0)
             {
                 alignTopVerticalToggle.SetIsOnWithoutNotify(true);
+                verticalAlignOpt = TMPro._VerticalAlignmentOptions.Top;
             }
             else if(((int)_model.textAlignOption & (int)TMPro._VerticalAlignmentOptions.Middle) > 0)
             {
                 alignCenterVerticalToggle.SetIsOnWithoutNotify(true);
+                verticalAlignOpt = TMPro._VerticalAlignmentOptions.Middle;
             }
             else if(((int)_model.textAlignOption & (int)TMPro._VerticalAlignmentOptions.Bottom) > 0)
             {
                 alignBottomVerticalToggle.SetIsOnWithoutNotify(true);
+                verticalAlignOpt = TMPro._VerticalAlignmentOptions.Bottom;
             }
             else
             {
