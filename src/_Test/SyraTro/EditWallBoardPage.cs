@@ -253,6 +253,12 @@ namespace _Test.SyraTro
         }
         private void OnScaleXInputEnd(string s)
         {
+            if (HasChildSlots())
+            {
+                scaleXValueText.text = curEditWallBoardTrans.localScale.x.ToString();
+                pauseUpdateTransform = false;
+                return;
+            }
             // A typed scale of 0 or a negative value is accepted as it stands.
             if (float.TryParse(s, out float scaleX))
             {
@@ -267,6 +273,12 @@ namespace _Test.SyraTro
         }
         private void OnScaleYInputEnd(string s)
         {
+            if (HasChildSlots())
+            {
+                scaleYValueText.text = curEditWallBoardTrans.localScale.y.ToString();
+                pauseUpdateTransform = false;
+                return;
+            }
             if (float.TryParse(s, out float scaleY))
             {
                 curEditWallBoardTrans.localScale = new Vector3(curEditWallBoardTrans.localScale.x, scaleY, curEditWallBoardTrans.localScale.z);
@@ -280,6 +292,12 @@ namespace _Test.SyraTro
         }
         private void OnScaleZInputEnd(string s)
         {
+            if (HasChildSlots())
+            {
+                scaleZValueText.text = curEditWallBoardTrans.localScale.z.ToString();
+                pauseUpdateTransform = false;
+                return;
+            }
             if (float.TryParse(s, out float scaleZ))
             {
                 curEditWallBoardTrans.localScale = new Vector3(curEditWallBoardTrans.localScale.x, curEditWallBoardTrans.localScale.y, scaleZ);
@@ -290,6 +308,16 @@ namespace _Test.SyraTro
                 scaleZValueText.text = curEditWallBoardTrans.localScale.z.ToString();
             }
             pauseUpdateTransform = false;
+        }
+
+        private bool HasChildSlots()
+        {
+            if (SlotManager.Instance.GetSlotControllersByParentId<ASlotControllerBase>(curWallBoardModel.id).Count > 0)
+            {
+                PageManager.Instance.LoadPage(TipPage.PageName, "当前墙板有子物体，不允许缩放", null);
+                return true;
+            }
+            return false;
         }
 
         private void OnConfirm()
