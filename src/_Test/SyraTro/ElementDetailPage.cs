@@ -180,7 +180,7 @@ namespace _Test.SyraTro
         {
 
             string eleId = elementVo.id.ToString();
-            ExcelManager.Instance.GetExcelDataByName(" elementSaleExcel", GameManager.Instance.lan,  eleId, ShowSaleExcelText);
+            ExcelManager.Instance.GetExcelDataByName("elementSaleExcel", GameManager.Instance.lan,  eleId, ShowSaleExcelText);
 
         }
 
