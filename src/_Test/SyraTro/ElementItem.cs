@@ -23,6 +23,7 @@ namespace _Test.SyraTro
         private float maxSize = 900;
 
         Button btn;
+        private int loadVersion;
         private void Start()
         {
             btn = GetComponent<Button>();
@@ -45,10 +46,15 @@ namespace _Test.SyraTro
         {
             this.id = _id;
             this.backVo = _backVo;
+            int version = ++loadVersion;
 
             // Loads asynchronously. The sprite and size are set only when the texture arrives.
             QJDownloader.LoadRawAsset<Texture2D>(imgUrl, (_texture) =>
             {
+                if (this == null || version != loadVersion)
+                {
+                    return;
+                }
                 childrenImg.sprite = Sprite.Create(_texture, new Rect(0, 0, _texture.width, _texture.height), Vector2.zero);
                 // The texture is scaled to fit inside maxSize by maxSize.
                 childrenImg.rectTransform.sizeDelta = Utils.GetAdaptSize(maxSize, maxSize, _texture.width, _texture.height);
@@ -61,6 +67,7 @@ namespace _Test.SyraTro
         public void Unload()
         {
             backVo = null;
+            loadVersion++;
             MonoSingleton<PoolManager>.Instance.UnLoadItem(gameObject);
         }
 
