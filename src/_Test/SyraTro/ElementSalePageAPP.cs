@@ -316,6 +316,7 @@ namespace _Test.SyraTro
                 // 下载图片
                 QJDownloader.LoadRawAsset<Texture2D>(ExhibitionHallConst.RESOURCES_URL + url, (_texture) =>
                 {
+                    if (elementVo != res) return; // 页面已关闭或已切换
                     showImg.sprite = Sprite.Create(_texture,
                         new Rect(0, 0, _texture.width, _texture.height), Vector2.zero);
                     showImg.rectTransform.sizeDelta = Utils.GetAdaptSize(maxSize.x, maxSize.y, _texture.width,
