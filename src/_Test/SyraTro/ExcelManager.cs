@@ -166,9 +166,9 @@ public class ExcelManager : MonoBehaviour
                     }
                    
                 }
-                // Dictionary.Add throws on a repeated key, so a duplicate column 0 value, or a
-                // second load into the same dictionary, throws here.
-                dic.Add(list[i][0].ToString(), value);
+                // A repeated column 0 value, or a second load into the same dictionary, replaces
+                // the earlier entry.
+                dic[list[i][0].ToString()] = value;
             
         }
     }
