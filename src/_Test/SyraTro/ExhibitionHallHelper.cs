@@ -404,6 +404,16 @@ namespace _Test.SyraTro
                     else if (panelModel.dataType == 2)
                     {
                         var element = elementData.Find(elementVo => panelModel.dataId == elementVo.id);
+                        if (element == null)
+                        {
+                            i++;
+                            if (i == mPanelList.Count)
+                            {
+                                callBack?.Invoke();
+                                ConfirmCompleteMeditor.OnSave(GameManager.Instance.currentExhibitionHall.name);
+                            }
+                            continue;
+                        }
                         CreateQJImgByKImgId(element.imageId, imgSlotModel, panelModel.sort, QJIMageCreateType.ByMpanel, (QJImageModel qjImgModel) =>
                            {
                                panelModel.dataId = 0;
@@ -574,8 +584,8 @@ namespace _Test.SyraTro
         /// <returns></returns>
         public Texture2D TakePicture(int width, int height, Camera camera)
         {
-            // Depth buffer is 24 bits. The texture is created on each call and is not released
-            // here.
+            // Depth buffer is 24 bits. The texture is created on each call and released after the
+            // read.
             RenderTexture rt = new RenderTexture(width, height, 24);
             // ReadPixels reads from the active render texture, so rt must be active before the
             // read.
@@ -587,6 +597,9 @@ namespace _Test.SyraTro
             image.Apply();
             // The camera's target is cleared so later frames render to the screen again.
             camera.targetTexture = null;
+            RenderTexture.active = null;
+            rt.Release();
+            UnityEngine.Object.Destroy(rt);
             return image;
         }
 
