@@ -56,6 +56,7 @@ namespace _Test.SyraTro
                 FENVALIX.Common.QJDownloader.LoadRawAsset<Texture2D>(ExhibitionHallConst.RESOURCES_URL + exhibitionHallVO.coverUrl,
                     (texture) =>
                     {
+                        if (this == null || this.exhibitionHallVO != _exhibitionHallVO) return;
                         // The download may finish after the row was destroyed, so the image is
                         // checked before a sprite is built from the texture.
                         if (this.img != null)
