@@ -34,8 +34,10 @@ namespace _Test.SyraTro
             titleText.text = title;
             priceText.text = price.ToString();
             // imgUrl is used as given, without a resources prefix.
+            string requestUrl = imgUrl;
             QJDownloader.LoadRawAsset<Texture2D>(imgUrl, (_texture) =>
             {
+                if (requestUrl != imgUrl) return;
                 itemImage.sprite = Sprite.Create(_texture, new Rect(0, 0, _texture.width, _texture.height), Vector2.zero);
                 itemImage.GetComponent<RectTransform>().sizeDelta = GetTargetSize(_texture.width, _texture.height, imgRect.sizeDelta.x, imgRect.sizeDelta.y);
             });
