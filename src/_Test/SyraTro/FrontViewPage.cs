@@ -163,8 +163,13 @@ namespace _Test.SyraTro
         private void UpdateChangedSubView()
         {
             // The index is clamped to 0..Count-1, e.g. 5 with 5 images becomes 4 and -1 becomes 0.
-            // An empty list still gives index 0 and throws on the next line.
+            // An empty list leaves nothing to step to, so only the buttons are updated.
             curFaceIndex = Mathf.Clamp(curFaceIndex, 0, imageSlotControllerList.Count - 1);
+            if (imageSlotControllerList.Count == 0)
+            {
+                SetBtnStatus();
+                return;
+            }
             currentImageSlotCtrl = imageSlotControllerList[curFaceIndex];
             SetBtnStatus();
             ShowCurrentMPanelInfo();
