@@ -73,8 +73,12 @@ namespace _Test.SyraTro
         }
         private void OnConfirmBtnClick()
         {
-            // Throws if no image was picked, since curSelectImgBackVO is only set by an item
+            // Does nothing if no image was picked, since curSelectImgBackVO is only set by an item
             // click.
+            if (curSelectImgBackVO == null)
+            {
+                return;
+            }
             comfirmAction.Invoke(curSelectImgBackVO.id);
             Hide();
         }
@@ -85,7 +89,7 @@ namespace _Test.SyraTro
         /// </summary>
         private void UpdatePageBtnState()
         {
-            // These checks treat pages as one-based, unlike the zero kept by Show and Start's 1.
+            // These checks treat pages as one-based, matching Show and Start.
             prevPageBtn.interactable = curPage > 1;
             nextPageBtn.interactable = curPage < pageCount;
             pageInfoText.text = $"{curPage}/{pageCount}";
@@ -135,8 +139,8 @@ namespace _Test.SyraTro
 
         public override void Show(object args, Action<object> action)
         {
-            // Each Show starts again from page index 0 and reloads from the server.
-            curPage = 0;
+            // Each Show starts again from page 1 and reloads from the server.
+            curPage = 1;
             gameObject.SetActive(true);
             comfirmAction = action;
             LoadAndShowPageImage(curPage);
