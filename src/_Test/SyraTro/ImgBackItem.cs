@@ -71,9 +71,10 @@ namespace _Test.SyraTro
                processText.gameObject.SetActive(false);
            }
            else {
+               var requestVO = imgBackVO;
                QJDownloader.LoadRawAsset<Texture2D>(ExhibitionHallConst.RESOURCES_URL + imgBackVO.url, texture =>
                {
-                   if (img != null)
+                   if (img != null && imgBackVO == requestVO)
                    {
                        img.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
 
@@ -89,6 +90,7 @@ namespace _Test.SyraTro
                        }
                    }
                }, null, process => {
+					if (imgBackVO != requestVO) return;
 					processText.text = process.ToString();
 					// The overlay fill shrinks as progress grows, so an image that has finished
 					// loading shows no overlay.
