@@ -383,6 +383,7 @@ namespace _Test.SyraTro
         {
             // Both item kinds are collected and returned to the pool before the new list is built.
             // Otherwise entries from the previous page would stay visible.
+            currentSelect = null;
             ImgBackItem[] itemArr = parent.GetComponentsInChildren<ImgBackItem>();
             foreach (ImgBackItem item in itemArr)
             {
