@@ -61,8 +61,8 @@ public class LoginPageWeb : BasePage
 
     private void OnClickEnterBtn()
     {
-        SetNetApi();
             PageManager.Instance.LoadPage(UIMaskPage.PageName, null, null);
+        SetNetApi();
             request.httpMethods = BestHTTP.HTTPMethods.Post;
         request.OnRequestCompleted = delegate (QCNetRequest requ, QCResultVO updateResult, string updateJson)
         {
@@ -70,6 +70,8 @@ public class LoginPageWeb : BasePage
             PageManager.Instance.LoadPage(TipPage.PageName, "操作成功", null);
             if (loginTol.isOn)
                 GetUserInfo();
+            else
+                PageManager.Instance.UnLoadPage(UIMaskPage.PageName);
             loginTol.isOn = true;
             
         };
@@ -106,6 +108,7 @@ public class LoginPageWeb : BasePage
                 else
                 {
                     errorText.text = "手机号码或邮箱输入有误";
+                    PageManager.Instance.UnLoadPage(UIMaskPage.PageName);
                     
                 }
         }
@@ -124,6 +127,7 @@ public class LoginPageWeb : BasePage
                 else
                 {
                     errorText.text = "手机号码或邮箱输入有误";
+                    PageManager.Instance.UnLoadPage(UIMaskPage.PageName);
                     return ;
                 }
                 request.AddData("registerLeadId", GameManager.Instance.currentExhibitionHall.id);
