@@ -117,6 +117,7 @@ namespace _Test.SyraTro
                     {
                         // Passing null puts back the default cover sprite.
                         this.currentSelect.UpdateThumb(null);
+                        this.currentSelect.exhibitionHallVO.url = string.Empty;
                         PageManager.Instance.LoadPage(TipPage.PageName, "景站清空成功。");
                     });
                 });
@@ -301,6 +302,11 @@ namespace _Test.SyraTro
                 {
                     this.processPage.UpdateProcess(progress,"下载景站配置文件:");  
                 });
+            }
+            else
+            {
+                PageManager.Instance.UnLoadPage(ProcessPage.PageName);
+                PageManager.Instance.LoadPage(TipPage.PageName, "当前景站已清空，请点击选择景模。");
             }
         }
 
