@@ -10,7 +10,7 @@ namespace _Test.SyraTro
     public class MyCollectPage : BasePage
     {
         public static string PageName = nameof(MyCollectPage);
-        private Dropdown _collectListDropDown;
+        [UnityEngine.SerializeField] private Dropdown _collectListDropDown;
         public Button closeBtn;
 
         private QCNetRequest _request;
@@ -36,6 +36,7 @@ namespace _Test.SyraTro
 
         public override void Show(object args, Action<object> action)
         {
+            gameObject.SetActive(true);
             GetCollectList();
         }
 
