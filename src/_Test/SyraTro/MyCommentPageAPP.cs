@@ -62,24 +62,19 @@ namespace _Test.SyraTro
                 // Toggle on shows sites, so the exhibit items are unloaded first. The literal 1
                 // below is SITE_TYPE.
                 UnloadItem(ELEMENT_TYPE);
-                foreach (var item in this.myCommentSiteAPPItemList)
-                {
-                    var elementItem = MonoSingleton<PoolManager>.Instance.LoadItem<MyCommentSiteAPPItem>(MyCommentSiteAPPItem.Name);
-                    item.InitTexture();
-
-                    item.transform.SetParent(itemParentTra);
-                }
+                var siteVos = this.myCommentSiteAPPItemList.ConvertAll(item => item.commentVo).ToArray();
+                this.myCommentSiteAPPItemList.Clear();
+                CreateSiteItem(siteVos, SITE_TYPE);
             }
             else
             {
                 UnloadItem(1);
-                foreach (var item in this.myCommentBaoElementAPPItemList)
-                {
-                    var elementItem = MonoSingleton<PoolManager>.Instance.LoadItem<MyBaoElementAPPItem>(MyBaoElementAPPItem.Name);
-                    item.InitTexture();
-
-                    item.transform.SetParent(itemParentTra);
-                }
+                var baoVos = this.myCommentBaoElementAPPItemList.ConvertAll(item => item.commentVO).ToArray();
+                // The items Show built are still shown; they go back to the pool before the list
+                // is built again.
+                this.myCommentBaoElementAPPItemList.FindAll(item => item.gameObject.activeSelf).ForEach(item => item.UnLoad());
+                this.myCommentBaoElementAPPItemList.Clear();
+                CreateSiteItem(baoVos, BAOELEMENT_TYPE);
             }
         }
 
