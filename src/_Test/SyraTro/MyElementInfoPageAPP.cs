@@ -160,15 +160,19 @@ namespace _Test.SyraTro
                     "", "",
                     (res) =>
                     {
-                        // When the status is anything other than 1, the toggle is not re-enabled
-                        // and the count stays the same.
+                        // When the status is anything other than 1, the toggle is reset to the
+                        // current state and the count stays the same.
                         if (res.status == 1)
                         {
                             PageManager.Instance.LoadPage(TipPage.PageName, "收藏成功");
                             currentCollectState = 1;
                             FormatNumText(collectText, Int32.Parse(collectText.text) + 1);
-                            collectToggle.interactable = true;
                         }
+                        else
+                        {
+                            collectToggle.SetIsOnWithoutNotify(currentCollectState == COLLECT_EPORT_STATE);
+                        }
+                        collectToggle.interactable = true;
                     });
             }
         }
@@ -320,20 +324,26 @@ namespace _Test.SyraTro
 
 
         /// <summary>
-        /// Downloads arrive in completion order, so gallery order can differ from the order of the
-        /// records. Fetches page 1 with a page size of 99.
+        /// Downloads arrive in completion order, but each image is inserted at the position of its
+        /// record. Fetches page 1 with a page size of 99.
         /// </summary>
         public void GetElementDetailTexture2D(ElementBackVO _elementVo)
         {
             NetApiFactory.GetFactor<ElementNetApi>().GetElementImgList(_elementVo.id, (res) =>
                 {
+                    List<int> loadedOrder = new List<int>();
+                    int recordIndex = 0;
                     foreach (var vo in res.records)
                     {
+                        int order = recordIndex++;
                         QJDownloader.LoadRawAsset<Texture2D>(ExhibitionHallConst.RESOURCES_URL + vo.imageUrl,
                             (_texture) =>
                             {
                                 SaleDataApp saleDataApp = new SaleDataApp(_texture, vo);
-                                saleDataAppList.Add(saleDataApp);
+                                int pos = loadedOrder.FindIndex(o => o > order);
+                                if (pos < 0) pos = loadedOrder.Count;
+                                loadedOrder.Insert(pos, order);
+                                saleDataAppList.Insert(Mathf.Min(pos, saleDataAppList.Count), saleDataApp);
                             });
                     }
                 },
