@@ -51,8 +51,12 @@ namespace _Test.SyraTro
         public void Init(BaoMyElementBackVO data)
         {
             this.data = data;
+            BaoMyElementBackVO requestData = this.data;
             QJDownloader.LoadRawAsset<Texture2D>(ExhibitionHallConst.RESOURCES_URL + this.data.imageUrl, (Texture2D texture2d) =>
             {
+                // A late texture is not destroyed: a joined download of the same url hands that
+                // texture to the current data too.
+                if (this.data != requestData) return;
                 img.texture = texture2d;
                 img.rectTransform.sizeDelta = Utils.GetAdaptSize(originSize.x, originSize.y, texture2d.width, texture2d.height);
                 Resources.UnloadUnusedAssets();
