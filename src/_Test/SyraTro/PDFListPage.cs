@@ -44,6 +44,7 @@ namespace _Test.SyraTro
 
             itemList.Clear();
             cacheList.Clear();
+            curSelectItem = null;
             gameObject.SetActive(false);
         }
 
