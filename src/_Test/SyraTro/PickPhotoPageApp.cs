@@ -126,6 +126,8 @@ namespace _Test.SyraTro
             loadImg.rectTransform.sizeDelta = Utils.GetAdaptSize(originSize.x, originSize.y, texture.width, texture.height);
 
             ComponentActive(true);
+            confirmBtn.interactable = false;
+            netImgPath              = string.Empty;
 
             NetApiFactory.GetFactor<FileNetApi>().PostFile(bytes, "braterel", ".png", resultVO =>
             {
