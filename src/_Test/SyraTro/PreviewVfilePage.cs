@@ -67,7 +67,7 @@ namespace _Test.SyraTro
 
         private SiteModelBackVO vfileBackVOToSave;
         private ExhibitionHallBackVO hallBackVO;
-        private Dictionary<Guid, Bounds> spaceBounds;
+        private Dictionary<Guid, Bounds> spaceBounds = new Dictionary<Guid, Bounds>();
 
         private Bounds vfileBounds = new Bounds();
         private Vector3 curVfilePos;
@@ -127,6 +127,7 @@ namespace _Test.SyraTro
                 curLoadSpaceObj = Instantiate(spaceObj);
                 curLoadSpaceObj.transform.localPosition = Vector3.one * -1000;
                 curLoadSpaceObj.transform.localRotation = Quaternion.identity;
+                vfileBounds = SpaceManager.Instance.CalculateSpaceBounds(curLoadSpaceObj);
 
                 Camera camera = curLoadSpaceObj.GetComponentInChildren<Camera>();
                 // A camera inside the model gives the preview viewpoint; it is turned off so it
@@ -151,6 +152,7 @@ namespace _Test.SyraTro
                 PageManager.Instance.LoadPage(TipPage.PageName, "景模加载完成");
             }, (error1, error2) =>
             {
+                ppage.Hide();
                 PageManager.Instance.LoadPage(TipPage.PageName, "景模加载出错");
             }, (name, progress) =>
             {
@@ -212,6 +214,7 @@ namespace _Test.SyraTro
         public override void Hide()
         {
             GameManager.Instance.SwitchJoyCameraState(true);
+            GameManager.Instance.SwitchCameraStates(true);
             SelectObjectManager.Instance.SetActive(true);
             this.gameObject.SetActive(false);
         }
