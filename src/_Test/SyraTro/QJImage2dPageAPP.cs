@@ -84,6 +84,7 @@ namespace _Test.SyraTro
         private float xStartPos;
         private float xEndPos;
         private QJImageModel qjImg;
+        private int viewDataVersion;
 
         public void Awake()
         {
@@ -221,6 +222,7 @@ namespace _Test.SyraTro
 
         public void GetViewTexture2D(QJImageModel model)
         {
+            int version = viewDataVersion;
             NetApiFactory.GetFactor<ViewImageNetApi>().GetList(model.id, (res) =>
             {
                 foreach (var item in res.records)
@@ -231,6 +233,7 @@ namespace _Test.SyraTro
                         QJDownloader.LoadRawAsset<Texture2D>(ExhibitionHallConst.RESOURCES_URL + item.url,
                             (_texture) =>
                             {
+                                if (version != viewDataVersion) return;
                                 ViewDataApp viewDataApp = new ViewDataApp(_texture, item);
                                 viewDataList.Add(viewDataApp);
                             });
@@ -275,6 +278,7 @@ namespace _Test.SyraTro
 
         public void ClearList()
         {
+            viewDataVersion++;
             viewDataList.Clear();
         }
 
