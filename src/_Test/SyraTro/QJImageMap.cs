@@ -79,10 +79,11 @@ namespace _Test.SyraTro
             // value × image size × 10.
             sizeSlider.value = (0.1f * qjImgModel.size.x) / qjImgModel.imageVo.width;
             // Z angle flipped so the map, mirrored on x, shows the image turned the right way.
-            qjImgModel.rotation.eulerAngles = qjImgModel.rotation.eulerAngles.SetZ(-qjImgModel.rotation.eulerAngles.z);
-            image.transform.rotation = qjImgModel.rotation;
-            rotateSlider.value = qjImgModel.rotation.eulerAngles.z * -1;
-            rotateValue.text = (qjImgModel.rotation.eulerAngles.z * -1).ToString();
+            Vector3 modelEuler = qjImgModel.rotation.eulerAngles;
+            image.transform.rotation = Quaternion.Euler(modelEuler.SetZ(-modelEuler.z));
+            float modelZ = Mathf.DeltaAngle(0f, modelEuler.z);
+            rotateSlider.value = modelZ;
+            rotateValue.text = modelZ.ToString();
             // Listeners are added after the sliders are set so those assignments do not push
             // changes back.
             Register();
