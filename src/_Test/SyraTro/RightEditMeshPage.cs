@@ -688,12 +688,17 @@ namespace _Test.SyraTro
 
             gameObject.SetActive(true);
 
-            // When the ray hits nothing, hit keeps its default value with a null collider, and the
-            // hit.collider.name reads below then throw. So the menu only fills in correctly when
-            // the cursor is over a collider.
+            // When the ray hits nothing, hit keeps its default value with a null collider, so the
+            // menu is hidden instead of filled in. The menu only opens when the cursor is over a
+            // collider.
             if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit))
             {
                 Debug.Log("RightEditMeshPage");
+            }
+            else
+            {
+                Hide();
+                return;
             }
           
             //是否可以添加trigger
