@@ -163,6 +163,7 @@ namespace _Test.SyraTro
                             case AttachType.floor:
                             case AttachType.mpanel:
                                 triggerModel.SetElementId(lists[0].id);
+                                NetApiFactory.GetFactor<TriggerNetApi>().Update(GameManager.Instance.lan, triggerModel, null);
                                 Debug.Log("墙|地板|图版上的触发器element更新成功");
                                 break;
                             case AttachType.qjImg:
