@@ -147,10 +147,10 @@ namespace _Test.SyraTro
         /// </summary>
         private void OnBackPreviewPageBtnClicked()
         {
-            // Hide runs first so the animator listeners are removed before Stop, and the stop
-            // event does not rewrite this page's button or camera state.
-            Hide();
+            // Stop runs first so the stop event still reaches this page, ending any recording and
+            // restoring camera control; Hide then removes the animator listeners.
             PathManager.Instance.Stop();
+            Hide();
             selectedPathCtrl = null;
             AudioManager.Instance.StopSound();
             AudioManager.Instance.StopMusic();
@@ -357,11 +357,19 @@ namespace _Test.SyraTro
 
             playOrPauseBtn.transform.GetChild(0).GetComponent<Text>().text = "开始体验";
             AudioManager.Instance.StopMusic();
+            if (recordVideoPage != null)
+            {
+                recordVideoPage?.OnClickStopRecord();
+                recordVideoPage = null;
+                PageManager.Instance.LoadPage(TipPage.PageName, "录制完成");
+            }
+            GameManager.Instance.SwitchCameraStates(true);
+            GameManager.Instance.SwitchJoyCameraState(true);
         }
 
         private void Update()
         {
-            if (Input.GetKeyDown(KeyCode.Space))
+            if (Input.GetKeyDown(KeyCode.Space) && playOrPauseBtn.interactable)
             {
                 OnPlayOrPauseBtnClicked();
             }
