@@ -114,7 +114,7 @@ namespace _Test.SyraTro
         /// </summary>
         private void OnHeightInputValueChanged(string value)
         {
-            // Both branches pass rSetVal, so text that is not an integer sets the height to 0;
+            // Text that is not an integer falls back to the model's stored height;
             // only whole numbers are accepted.
             int rSetVal = 0;
             if (int.TryParse(value, out rSetVal))
@@ -123,7 +123,7 @@ namespace _Test.SyraTro
             }
             else
             {
-                (parentPage.selectedPointCtrl as RoamingPointController).SetHeight(rSetVal);
+                (parentPage.selectedPointCtrl as RoamingPointController).SetHeight(parentPage.selectedPointModel.cameraHeight);
             }
             // The preview is moved from the model position after SetHeight, so it shows the height
             // that was just applied.
@@ -190,6 +190,7 @@ namespace _Test.SyraTro
 
         private void OnSoundEndedPlayClicked(BaseEventData action)
         {
+            if (!soundEndedPlay.IsInteractable()) return;
             (parentPage.selectedPointCtrl as RoamingPointController).SetIsNoStop(soundEndedPlay.isOn ? 0 : 1);
         }
 
