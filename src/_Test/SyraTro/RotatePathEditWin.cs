@@ -506,7 +506,7 @@ namespace _Test.SyraTro
         {
             // Scroll events can arrive while the window is hidden; at that point the point models
             // may not be set.
-            if (!gameObject.activeSelf)
+            if (!gameObject.activeSelf || selectedRotatePathModel == null || startPointModel == null || centerPointModel == null)
             {
                 return;
             }
