@@ -39,6 +39,9 @@ namespace _Test.SyraTro
 
         private void OnClick(object obj)
         {
+            if (this == null || !isActiveAndEnabled)
+                return;
+
             PointerEvent pe = obj as PointerEvent;
             // Unity reports pointerId -1 for the left mouse button and -2 for the right; other
             // ids, including middle button and touches, are ignored here.
@@ -52,6 +55,9 @@ namespace _Test.SyraTro
 
         private void OnDoubleClick(object obj)
         {
+            if (this == null || !isActiveAndEnabled)
+                return;
+
             PointerEvent pe = obj as PointerEvent;
             if (pe.sender is SelectImageAbility)
             {
