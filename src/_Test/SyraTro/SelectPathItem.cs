@@ -37,12 +37,12 @@ namespace _Test.SyraTro
             this.parentWin = parentWin;
             pathCtrl = ctrl;
 
-            // When the inspector references are unset, the texts are found by child name; pathId
-            // has no such fallback.
+            // When the inspector references are unset, the texts are found by child name.
             if (pathName == null)
             {
                 pathName = transform.Find("pathName").GetComponent<Text>();
                 pathType = transform.Find("pathType").GetComponent<Text>();
+                pathId = transform.Find("pathId").GetComponent<Text>();
             }
 
             // The lookup can still fail, so the method logs and stops before writing any text.
