@@ -159,6 +159,7 @@ namespace _Test.SyraTro
             if (bshow)
             {
                 gameObject.SetActive(true);
+                imgPath = null;
                 // The inputs are cleared so the placeholders can show the current values, and
                 // empty input keeps them on confirm.
                 infoInput.text = phoneText.text = nikeNameInput.text = emailInput.text = "";
