@@ -91,6 +91,7 @@ namespace _Test.SyraTro
             spaceId = arg.spaceId;
 
             disableIdButton.GetComponentInChildren<UnityEngine.UI.Text>().text = disableId.ToString();
+            curSelectedId = disableId;
             curSelectedText.text = disableId.ToString();
             
             if (idItemParentGo == null)
