@@ -52,6 +52,7 @@ namespace _Test.SyraTro
             // Pooled items from a previous image are returned first, because Show is called again
             // on each step without Hide.
             ClearCloneImg();
+            ClearCloneLinkImg();
             ClearCloneTriggerImg();
             // The hover tip from the 3D view would otherwise stay over this page.
             PageManager.Instance.UnLoadPage(TopUITipPage.PageName);
