@@ -51,6 +51,7 @@ namespace _Test.SyraTro
             // released first.
             ClearCloneImg();
             ClearCloneTriggerImg();
+            ClearCloneLinkImg();
             PageManager.Instance.UnLoadPage(TopUITipPage.PageName);
             QJImageModel qJImageModel = args as QJImageModel;
             ShowQJImage(qJImageModel);
