@@ -103,6 +103,9 @@ namespace _Test.SyraTro
         {
             gameObject.SetActive(false);
             timer = 0;
+            // Reset without the event, so a narration still playing cannot turn it off later and
+            // reach PlayAudioBtn with currentQJImage null.
+            playAudioBtn.SetIsOnWithoutNotify(false);
             currentQJImage = null;
             curFaceIndex = 0;
             qjImgList.Clear();
