@@ -286,8 +286,10 @@ namespace _Test.SyraTro
                     }
                     break;
             }
-            // The minimum is applied before the value, so a stored distance below it is raised to
-            // it. Setting value fires OnDistanceForParentChanged, which calls SetDistance.
+            // The slot's own distance is set first without the event, so the previous slot's value
+            // is never clamped into this slot. A stored distance below the minimum is then raised
+            // to it, which fires OnDistanceForParentChanged and calls SetDistance.
+            distanceFromParent.SetValueWithoutNotify(model.distance);
             distanceFromParent.minValue = min;
 
 
