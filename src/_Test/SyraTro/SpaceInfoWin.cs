@@ -139,9 +139,8 @@ namespace _Test.SyraTro
             var sort = 0;
             var mpanelCount = 0;
             curSelectedSpaceCrtl = _spaceController;
-            // The model is read before the null check and used unguarded below, so a null
-            // controller cannot reach the defaults.
-            var model = curSelectedSpaceCrtl.GetModel<SpaceSlotModel>();
+            // With no controller the model is null and the defaults are shown.
+            var model = curSelectedSpaceCrtl != null ? curSelectedSpaceCrtl.GetModel<SpaceSlotModel>() : null;
             if (curSelectedSpaceCrtl != null)
             {
                 name = model.name;
@@ -151,12 +150,16 @@ namespace _Test.SyraTro
             mpanelCountText.text = mpanelCount.ToString();
             spaceNameInput.text = name;
             spaceSortText.text = sort.ToString();
-            var bounds = model.bounds;
+            var bounds = model != null ? model.bounds : new Bounds();
             // Size is the extent of the bounds; x is shown as length, z as width and y as height.
             var size = bounds.max - bounds.min;
             spaceLengthText.text = size.x.ToString();
             spaceWidthText.text = size.z.ToString();
             spaceHeightText.text = size.y.ToString();
+            if (model == null)
+            {
+                return;
+            }
             // If no option matches the model's type, the dropdown keeps its previous index.
             for (int i = 0; i < spaceTypeDropdown.options.Count; i++)
             {
