@@ -355,6 +355,8 @@ namespace _Test.SyraTro
         public void OnSelectElement(TriggerModel commodityModel)
         {
             this.ComponentActive();
+            tmpVideoBackVo = null;
+            tmpAudioBackVo = null;
             if (ColorUtility.TryParseHtmlString(commodityModel.iconColor, out Color iconColor))
             {
                 this.colorText.color = iconColor;
@@ -436,6 +438,7 @@ namespace _Test.SyraTro
                     urlInput.gameObject.SetActive(true);
                     break;
                 case "开启体验路径":
+                    this.PathDropdown.gameObject.SetActive(true);
                     this.PathDropdown.value = 0;
                     // The search starts from 0 ("未选"), so a stored path id that no option matches
                     // leaves the dropdown unset instead of keeping a stale choice.
@@ -569,8 +572,8 @@ namespace _Test.SyraTro
                 case "打开pdf文档":
                     // The PDF id is written straight into triggerModel.typeValue by
                     // OnConnectPDFIDBtn, so it is read from there and not from a local field. If
-                    // none is chosen, the placeholder label text is what gets saved.
-                    _typeValue = string.IsNullOrEmpty(this.triggerModel.typeValue) ? "请选择PDF文件" : (this.triggerModel.typeValue);
+                    // none is chosen, the value stays empty.
+                    _typeValue = this.triggerModel.typeValue;
                     break;
                 case "关联景图":
                     if (string.IsNullOrEmpty(sceneImgNameText.text))
@@ -994,8 +997,8 @@ namespace _Test.SyraTro
                 return;
             }
 
-            // typeValue here must be a numeric PDF id. The placeholder text saved by OnConfirm
-            // would make long.Parse throw.
+            // typeValue here must be a numeric PDF id. Any other text would make long.Parse
+            // throw.
             NetApiFactory.GetFactor<PDFNetApi>().GetItem(long.Parse(this.triggerModel.typeValue), (backVo) =>
             {
                 PageManager.Instance.LoadPage(PreviewPDFPage.PageName, backVo.url);
