@@ -63,7 +63,7 @@ namespace _Test.SyraTro
             distanceInput.text = (slotCtrl.model as TriggerModel).distance.ToString();
             distanceInput.onEndEdit.AddListener(OnDistanceInput);
 
-            // This listener is never removed in OnDestroy, unlike the deselect one.
+            // This listener is removed in OnDestroy, like the deselect one.
             NotificationCenter.Instance.AddListener(TriggerSlotController.SIZE_CHANGE_EVENT, OnSizeChange);
         }
 
@@ -302,6 +302,7 @@ namespace _Test.SyraTro
         private void OnDestroy()
         {
             NotificationCenter.Instance.RemoveListener(SelectObjectManager.DESELECT_ALL, OnDeSelectAll);
+            NotificationCenter.Instance.RemoveListener(TriggerSlotController.SIZE_CHANGE_EVENT, OnSizeChange);
         }
     }
 }
