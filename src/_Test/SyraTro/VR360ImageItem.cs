@@ -24,6 +24,7 @@ namespace _Test.SyraTro
 
         float maxSize = 200;
         Toggle toggle;
+        int loadVersion;
         public PanoramaBackVO Data
         {
             get
@@ -47,11 +48,20 @@ namespace _Test.SyraTro
             this.data = data;
             this.parentPage = parentPage;
             string url = ExhibitionHallConst.RESOURCES_URL + data.url;
+            int version = ++loadVersion;
             QJDownloader.LoadRawAsset<Texture2D>(url, texture =>
             {
+                // A late reply for an earlier Init is dropped. Its texture is not destroyed here,
+                // because a current request for the same url joins the same download and gets the
+                // same texture.
+                if (version != loadVersion)
+                {
+                    return;
+                }
                 img.texture = texture;
                 img.rectTransform.sizeDelta = Utils.GetAdaptSize(maxSize, maxSize, texture.width, texture.height);
             }, null, process=> {
+                if (version != loadVersion) return;
                 processText.text = process.ToString();
                 // The fill goes from full to empty as the download progress goes from 0 to 1.
                 processImg.fillAmount = 1 - process;
@@ -79,6 +89,7 @@ namespace _Test.SyraTro
 
         public void UnLoad()
         {
+            loadVersion++;
             MonoSingleton<PoolManager>.Instance.UnLoadItem(this.gameObject);
             // The downloaded texture is destroyed explicitly because this item owns it once it has
             // been loaded.
