@@ -91,6 +91,7 @@ namespace _Test.SyraTro
             }
 
             itemList.Clear();
+            currentSelect = null;
 
             NetApiFactory.GetFactor<PanoramaNetApi>().GetItemList(GameManager.Instance.currentExhibitionHall.id, limit, currentPage, (backVoList) =>
             {
@@ -101,7 +102,7 @@ namespace _Test.SyraTro
                     var itemObj = PoolManager.Instance.LoadItem<VR360ImageItem>(VR360ImageItem.PrefabName);
                     itemObj.Init(this, item);
                     itemObj.transform.localScale = Vector3.one;
-                    itemObj.transform.SetParent(itemParent);
+                    itemObj.transform.SetParent(itemParent, false);
                     itemList.Add(itemObj);
                 }
             });
@@ -113,6 +114,11 @@ namespace _Test.SyraTro
         /// </summary>
         private void OnNextBtn()
         {
+            if (listInfo == null)
+            {
+                return;
+            }
+
             currentPage++;
 
             if (currentPage > listInfo.pages)
