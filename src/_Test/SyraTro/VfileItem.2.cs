@@ -188,12 +188,10 @@ namespace _Test.SyraTro
         }
 
         /// <summary>
-        /// Index 0 is skipped here because Init already loads the first slot code's list.
+        /// Every index, including 0, reloads the list for the chosen slot code.
         /// </summary>
         private void OnVfileTypeSelect(int index)
         {
-            if (index == 0)
-                return;
             if (vfileTypeListDropD.options.Count == 0)
                 return;
             string slotCode = slotCodeList[vfileTypeListDropD.value];
