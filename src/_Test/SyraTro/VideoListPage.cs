@@ -49,6 +49,7 @@ namespace _Test.SyraTro
             {
                 item.UnLoad();
             }
+            itemList.Clear();
             cacheList.Clear();
             gameObject.SetActive(false);
         }
@@ -105,6 +106,7 @@ namespace _Test.SyraTro
             itemList.Clear();
             cacheList.Clear();
             curVideoType = data as VideoTypeBackVO;
+            curSelectItem = null;
             currentPage = 1;
             PageManager.Instance.LoadPage(UIMaskPage.PageName);
             NetApiFactory.GetFactor<VideoListNetApi>().GetList(currentPage, 21, curVideoType.id, (backVo) =>
