@@ -24,6 +24,7 @@ namespace _Test.SyraTro
 
         private string videoUrl;
         private bool isSetSize;
+        private RenderTexture renderTexture;
 
         private void Awake()
         {
@@ -80,7 +81,13 @@ namespace _Test.SyraTro
                 if (videoPlayer.isPrepared)
                 {
                     isSetSize = true;
+                    if (renderTexture != null)
+                    {
+                        renderTexture.Release();
+                        Destroy(renderTexture);
+                    }
                     var rt = new RenderTexture((int)videoPlayer.width, (int)videoPlayer.height, 0);
+                    renderTexture = rt;
                     videoPlayer.targetTexture = rt;
                     rawImg.texture = rt;
                     rawImg.rectTransform.sizeDelta = Utils.GetAdaptSize(originSize, originSize, videoPlayer.width, videoPlayer.height);
