@@ -413,9 +413,8 @@ namespace _Test.SyraTro
         /// <returns></returns>
         public bool PhoneisTrue(string userName)
         {
-            // Requires a leading 1, then one or more of the digits 3, 5, 7, 8 or 9 (or a comma,
-            // because of the class syntax), then exactly nine digits.
-            return Regex.IsMatch(userName, @"^[1]+[3,5,7,8,9]+\d{9}$");      
+            // Requires a leading 1, then one digit from 3 to 9, then exactly nine digits.
+            return Regex.IsMatch(userName, @"^1[3-9]\d{9}$");      
         }
 
         /// <summary>
