@@ -158,6 +158,8 @@ namespace _Test.SyraTro
                 // counted for this load alone.
                 QJDownloader.LoadRawAsset<byte[]>(ExhibitionHallConst.RESOURCES_URL + siteBasicInfo.url, (bbytes) =>
                 {
+                    NotificationCenter.Instance.RemoveListener(SpaceSlotView.ON_SPACE_LOAD_DONE, OnSpaceLoaded);
+                    spaceLoadedCount = 0;
                     NotificationCenter.Instance.AddListener(SpaceSlotView.ON_SPACE_LOAD_DONE, OnSpaceLoaded);
                     GameManager.Instance.InitCamera();
                     Singleton<ExhibitionHallHelper>.Instance.LoadBfile(bbytes, () =>
@@ -304,6 +306,8 @@ namespace _Test.SyraTro
             }
             else
             {
+                bgImg.gameObject.SetActive(true);
+                GetComponent<Image>().enabled = true;
 
                 QJDownloader.LoadRawAsset<Texture2D>(ExhibitionHallConst.RESOURCES_URL + GameManager.Instance.currentExhibitionHall.coverUrl, (_texture) =>
                 {
