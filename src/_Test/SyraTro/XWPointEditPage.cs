@@ -290,9 +290,13 @@ namespace _Test.SyraTro
             foreach (XWPointController xwPoint in XWPointList)
             {
                 xwPoint.SetDisplayView(true);
+                xwPoint.UnSelected();
             }
 
             // Nothing is selected when the page opens, so the editing controls start disabled.
+            selectedPointCtrl = null;
+            selectedPointModel = null;
+            deletePointBtn.interactable = false;
             ComponentActive(false);
 
             audioSettingBtn.interactable = false;
@@ -377,6 +381,13 @@ namespace _Test.SyraTro
                     XWPointList = Singleton<PointManager>.Instance.GetPointControllers<XWPointController>();
 
                     (model.controller as XWPointController).SetScale(curCameraPosY * pointScale);
+
+                    foreach (var xwPoint in XWPointList)
+                    {
+                        xwPoint.UnSelected();
+                    }
+
+                    OnPointSelected();
 
                     xwPointHanderWin.Refresh();
                 });
