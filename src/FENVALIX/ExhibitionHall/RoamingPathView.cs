@@ -29,10 +29,9 @@ namespace FENVALIX.ExhibitionHall
         /// </summary>
         public override void Play()
         {
-            isNewPath = true;
-
             if (this.controller.pathStatus == PathStatus.Stop)
             {
+                isNewPath = true;
                 curIndex = 0;
 
                 this.pointModel = PointManager.Instance.GetPointModel<RoamingPointModel>(pathModel.pointList[curIndex]);
