@@ -29,7 +29,8 @@ namespace FENVALIX.ExhibitionHall
         /// </summary>
         public override void DestoryView()
         {
-            moveAbility.OnMoveAction -= (controller as RotateStartPointController).SetPosition;
+            if (moveAbility != null)
+                moveAbility.OnMoveAction -= (controller as RotateStartPointController).SetPosition;
             MonoSingleton<PoolManager>.Instance.UnLoadItem(this.gameObject);
         }
 
