@@ -25,12 +25,12 @@ namespace FENVALIX.ExhibitionHall
         private TextMeshPro sortText;
 
         /// <summary>
-        /// moveAbility is only set by OnLoadPoint, so disposing a marker that was never loaded
-        /// throws here.
+        /// Unhooks moveAbility if OnLoadPoint set it, then returns the object to the pool.
         /// </summary>
         public override void DestoryView()
         {
-            moveAbility.OnMoveAction -= (controller as RoamingPointController).SetPosition;
+            if (moveAbility != null)
+                moveAbility.OnMoveAction -= (controller as RoamingPointController).SetPosition;
             MonoSingleton<PoolManager>.Instance.UnLoadItem(gameObject,true);
         }
 
