@@ -19,12 +19,13 @@ namespace FENVALIX.ExhibitionHall
         private TextMeshPro sortText;
 
         /// <summary>
-        /// Removes the move handler before handing the object back to the pool; moveAbility must be
-        /// set by then, or this throws.
+        /// Removes the move handler, if OnLoadPoint set one, before handing the object back to the
+        /// pool.
         /// </summary>
         public override void DestoryView()
         {
-            moveAbility.OnMoveAction -= (controller as DWPointController).SetPosition;
+            if (moveAbility != null)
+                moveAbility.OnMoveAction -= (controller as DWPointController).SetPosition;
             MonoSingleton<PoolManager>.Instance.UnLoadItem(gameObject,true);
         }
 
