@@ -83,6 +83,34 @@ namespace ExhibitionHall.Tests
         }
 
         [Fact]
+        public void ATourPausedDuringItsBlockingNarrationGoesOnWhenResumed()
+        {
+            var rig = new GameObject("CameraRig").AddComponent<CameraRig>();
+            var first = Point(880101, 1, new Vector3(1, 0, 2));
+            var second = Point(880102, 2, new Vector3(6, 0, 2));
+            var path = new XWPathModel("tour", "", 1, 1600, 1, 1, 0, 1, rig, false, "zh");
+            path.SetNetId(880100);
+            path.SetAudio(601, "user");
+            path.isNoStop = true;
+            path.AddPoint(first);
+            path.AddPoint(second);
+            var ctrl = Singleton<PathManager>.Instance.CreatePath(path);
+            Singleton<PathManager>.Instance.Play(ctrl);
+            Singleton<PathManager>.Instance.UnPause();
+            AudioSource narration = null;
+            Assert.True(EngineLoop.RunUntil(() =>
+                (narration = MonoSingleton<AudioManager>.Instance.GetComponentsInChildren<AudioSource>().FirstOrDefault(s => s.isPlaying)) != null, 10));
+
+            // Paused while the route narration plays (as a group route passes on its pause), then resumed.
+            Singleton<PathManager>.Instance.Pause();
+            Assert.False(narration.isPlaying);
+            Singleton<PathManager>.Instance.UnPause();
+            Assert.True(narration.isPlaying);
+            Assert.True(EngineLoop.RunUntil(() => ctrl.pathStatus == PathStatus.Stop, 20));
+            Assert.Equal(second.GetCameraPosition(), rig.position);
+        }
+
+        [Fact]
         public void ASavedHallReadsBackButAFileNamingAForeignTypeIsRefused()
         {
             var point = new XWPointModel("p1", "xwd1", 1, 0, 1, 0, "#FFFFFFFF", 1600, 1, 2, 0, new Vector3(1, 0, 2), Vector3.zero, false, "zh");
