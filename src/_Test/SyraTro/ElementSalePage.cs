@@ -142,9 +142,7 @@ namespace _Test.SyraTro
         /// <param name="elementVo"></param>
         public void GetSaleExcelInfo(ElementBackVO elementVo)
         {
-            // The sheet name here begins with a space, unlike "elementExcel" below; lookups go by
-            // this exact string.
-            ExcelManager.Instance.GetExcelDataByName(" elementSaleExcel", GameManager.Instance.lan, elementVo.id.ToString(),FormatSaleExcelData);
+            ExcelManager.Instance.GetExcelDataByName("elementSaleExcel", GameManager.Instance.lan, elementVo.id.ToString(),FormatSaleExcelData);
         }
 
         public void FormatSaleExcelData(string data)
