@@ -88,10 +88,11 @@ namespace FENVALIX.ExhibitionHall
             QCNetRequest request = new QCNetRequest();
             request.api = UPDATE_API;
             request.httpMethods = HTTPMethods.Post;
-            // Sends only id, scene, note, code and node count; name, repeat flag, mode and status
+            // Sends only id, scene, name, note, code and node count; repeat flag, mode and status
             // are left as they are on the server.
             request.AddData("id", model.netId);
             request.AddData("sceneSiteId", sceneSiteId);
+            request.AddData("name", model.name);
             request.AddData("note", model.note);
             request.AddData("code", model.code);
             request.AddData("nodeNum", model.pointList.Count);
