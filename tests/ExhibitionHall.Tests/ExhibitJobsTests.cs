@@ -156,6 +156,24 @@ namespace ExhibitionHall.Tests
         }
 
         [Fact]
+        public void TheExhibitPageClosedBeforeItsCoverArrivesThrowsNothing()
+        {
+            using var session = Open();
+            var thrown = new System.Collections.Generic.List<string>();
+            Application.LogCallback log = (message, stack, type) => { if (type == LogType.Exception) thrown.Add(message); };
+            Application.logMessageReceived += log;
+            try
+            {
+                UserInput.Click(Hud(161));
+                Assert.True(session.WaitFor(() => Shown("ElementSalePageAPP/nameText") && Text("ElementSalePageAPP/nameText") == "春山图", 10), Session.Screen());
+                session.Execute("click ElementSalePageAPP/closeBtn"); // the cover is still on its way
+                session.Wait(2);
+            }
+            finally { Application.logMessageReceived -= log; }
+            Assert.Empty(thrown);
+        }
+
+        [Fact]
         public void CommentsListAndANewOneIsPostedButNotAnEmptyOne()
         {
             using var session = Open();
