@@ -365,11 +365,17 @@ namespace _Test.SyraTro
                 foreach (MPanelModel panelModel in mPanelList)
                 {
                     BoxCollider collider = panelModel.controller.view.GetComponent<BoxCollider>();
-                    // A plate without a BoxCollider ends the whole loop. Later plates are not
-                    // processed, and the count cannot reach the total.
+                    // A plate without a BoxCollider is skipped but counted, so later plates are
+                    // still processed and the count can reach the total.
                     if (collider == null)
                     {
-                        return;
+                        i++;
+                        if (i == mPanelList.Count)
+                        {
+                            callBack?.Invoke();
+                            ConfirmCompleteMeditor.OnSave(GameManager.Instance.currentExhibitionHall.name);
+                        }
+                        continue;
                     }
                     // The new image slot sits 0.01 in front of the plate surface.
                     Vector3 pos = new Vector3(0, 0, 0.01f);
