@@ -44,6 +44,7 @@ namespace _Test.SyraTro
 
             QJDownloader.LoadRawAsset<Texture2D>(url, (_texture) =>
             {
+                if (this == null || elementBackVO != _elementBackVO) return;
                 img.sprite = Sprite.Create(_texture, new Rect(0, 0, _texture.width, _texture.height), Vector2.zero);
                 img.rectTransform.sizeDelta = Utils.GetAdaptSize(maxVec.x, maxVec.y, _texture.width, _texture.height);
             });
