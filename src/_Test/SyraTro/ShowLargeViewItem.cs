@@ -18,14 +18,20 @@ namespace _Test.SyraTro
         public ElementBackVO backVo;
 
         private float maxSize = 900;
+        private int loadVersion;
        
         public void Init(string imgUrl, long _id)
         {
             this.id = _id;
+            int version = ++loadVersion;
 
             // The image is filled in later, when the download returns.
             QJDownloader.LoadRawAsset<Texture2D>(imgUrl, (_texture) =>
             {
+                if (this == null || version != loadVersion)
+                {
+                    return;
+                }
                 childrenImg.sprite = Sprite.Create(_texture, new Rect(0, 0, _texture.width, _texture.height), Vector2.zero);
                 // The image is fitted inside a 900 by 900 box.
                 childrenImg.rectTransform.sizeDelta = Utils.GetAdaptSize(maxSize, maxSize, _texture.width, _texture.height);
@@ -36,6 +42,7 @@ namespace _Test.SyraTro
         public void Unload()
         {
             backVo = null;
+            loadVersion++;
             MonoSingleton<PoolManager>.Instance.UnLoadItem(gameObject);
         }
 
