@@ -214,8 +214,8 @@ namespace _Test.SyraTro
             }
             else
             {
-                // Re-enabled only in the success callbacks; if add returns another status the
-                // toggle stays locked.
+                // Re-enabled in the callbacks; if add returns another status the toggle is also
+                // turned off again.
                 collectTog.interactable = false; // 防止多次点击
                 if (isOn)
                 {
@@ -227,6 +227,11 @@ namespace _Test.SyraTro
                                 collectTog.interactable = true;
                                 PageManager.Instance.LoadPage(TipPage.PageName, "收藏成功");
                                 ClickChangeText(collectText, isOn);
+                            }
+                            else
+                            {
+                                collectTog.interactable = true;
+                                collectTog.SetIsOnWithoutNotify(false);
                             }
                         });
                 }
