@@ -124,6 +124,7 @@ namespace _Test.SyraTro
 
             // Items from the previous page are unloaded before the list is cleared, so none stay
             // on screen.
+            currentSelect = null;
             foreach (var viewImgBackItem in viewImgList)
             {
                 viewImgBackItem.UnLoad();
