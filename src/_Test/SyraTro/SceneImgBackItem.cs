@@ -63,9 +63,10 @@ namespace _Test.SyraTro
 			if (string.IsNullOrEmpty(_imageUrl))
 				return;
 
+			long requestId = imageId;
 			QJDownloader.LoadRawAsset<Texture2D>(ExhibitionHallConst.RESOURCES_URL + _imageUrl, texture =>
 			{
-				if (img != null)
+				if (img != null && imageId == requestId)
 				{
 					img.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
 					
