@@ -55,9 +55,10 @@ namespace _Test.SyraTro
             if (string.IsNullOrEmpty(imgBackVO.url))
                 return;
 
+            var requestVO = imgBackVO;
             QJDownloader.LoadRawAsset<Texture2D>(ExhibitionHallConst.RESOURCES_URL + imgBackVO.url, texture =>
             {
-                if (img != null)
+                if (img != null && imgBackVO == requestVO)
                 {
                     img.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
 
