@@ -56,11 +56,12 @@ namespace _Test.SyraTro
 			string key = Path.GetFileName(_assetUrl);
 
 			Uri uri = new Uri(UrlHelper.GetModelUrl(key, "prod", "https://resources.example"));
+			string requestCode = goodsModelCode;
 			QJDownloader.LoadRawAsset<Texture2D>(uri.Scheme + "://" + uri.Host + _thumbnailUrl, texture =>
 			{
-				// The download can finish after the item is destroyed, so the image is checked
-				// before it is used.
-				if (img != null)
+				// The download can finish after the item is destroyed or reused for another model,
+				// so the image and the model are checked before it is used.
+				if (img != null && goodsModelCode == requestCode)
 				{
 					img.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
 					
