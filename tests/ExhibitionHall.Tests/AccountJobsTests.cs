@@ -175,6 +175,10 @@ namespace ExhibitionHall.Tests
             session.Execute("click BrateRelPage/userInfoBtn");
             session.Execute("click UserMenuPage/myRemarkBtn");
             Assert.True(session.WaitFor(() => Shown("MyBaoElementAPPItem/nameText") && TextOf("MyBaoElementAPPItem/nameText") == "青花瓷瓶", 10), Session.Screen());
+            session.Execute("set MyCommentPageAPP/siteTog false"); // the exhibit tab: the one comment's item again, and no other
+            session.Wait(2);
+            Assert.Single(Object.FindObjectsOfType<MyBaoElementAPPItem>(), i => i.gameObject.activeSelf);
+            Assert.Equal("青花瓷瓶", TextOf("MyBaoElementAPPItem/nameText"));
             session.Execute("click MyCommentPageAPP/returnBtn");
             session.Execute("click BrateRelPage/userInfoBtn");
             session.Execute("click UserMenuPage/myPublishBtn");
