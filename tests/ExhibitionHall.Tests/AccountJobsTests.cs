@@ -233,8 +233,15 @@ namespace ExhibitionHall.Tests
             File.WriteAllBytes(photo, picture.EncodeToPNG());
             NativeGallery.PickedImage = photo;
             session.Execute("click BrateRelPage/addElementBtn");
-            session.Execute("click PickPhotoPageApp/pickImgBtn");
+            int owned = store.Rows("unitOwner").Count();
+            lock (store) // the photo is still uploading: confirm waits for it, nothing is saved without it
+            {
+                session.Execute("click PickPhotoPageApp/pickImgBtn");
+                session.Execute("click PickPhotoPageApp/confirmBtn");
+            }
             session.Wait(2);
+            Assert.Equal(owned, store.Rows("unitOwner").Count());
+            Assert.True(Shown("PickPhotoPageApp/confirmBtn"), Session.Screen());
             session.Execute("type PickPhotoPageApp/nameInput 我的茶壶");
             session.Execute("type PickPhotoPageApp/noteInput 紫砂茶壶");
             session.Execute("type PickPhotoPageApp/audioTextInput 这是一把紫砂茶壶");
