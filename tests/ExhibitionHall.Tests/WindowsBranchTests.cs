@@ -197,6 +197,16 @@ namespace ExhibitionHall.Tests
             var points = page.selectedPathModel.pointList.Select(id => Singleton<PointManager>.Instance.GetPointModel<RoamingPointModel>(id)).ToList();
             Assert.True(UserInput.Click(points[0].controller.view.gameObject));
             Assert.Same(points[0], page.selectedPointModel);
+            // A cleared height field saves the point with the height it had.
+            string height = points[0].cameraHeight.ToString();
+            Assert.NotEqual("0", height);
+            bool saved = false;
+            server.Log = line => { if (line.Contains("node/update")) saved = true; };
+            EngineLoop.Step();
+            Assert.True(UserInput.Type(page.roamingPointEditWin.heightInput.gameObject, ""));
+            Assert.True(UserInput.Click(page.roamingPointEditWin.saveDataBtn.gameObject));
+            Assert.True(EngineLoop.RunUntil(() => saved, 10), string.Join("\n", failures));
+            Assert.Equal(height, (string)server.Store.Find("roamingPoint", "id", points[0].netId.ToString())["cameraHeight"]);
             Assert.True(UserInput.Click(page.previewPointBtn.gameObject));
             EngineLoop.Step();
             Assert.Equal("1/2", page.roamingPreviewPointWin.curIndexText.text);
