@@ -411,6 +411,7 @@ namespace _Test.SyraTro
                         QJDownloader.LoadRawAsset<Texture2D>(ExhibitionHallConst.RESOURCES_URL + vo.imageUrl,
                             (_texture) =>
                             {
+                                if (elementVo != _elementVo) return; // 页面已关闭或已切换
                                 var saledataApp = new SaleDataApp(_texture, vo);
                                 saleDataAppList.Add(saledataApp);
                             });
