@@ -78,7 +78,7 @@ namespace _Test.SyraTro
             distanceInput.text = (imgSlot.model as ImageSlotModel).distance.ToString();
             distanceInput.onEndEdit.AddListener(OnDistanceInput);
 
-            // This listener is never removed in OnDestroy.
+            // This listener is removed in OnDestroy, like the deselect one.
             NotificationCenter.Instance.AddListener(ImageSlotController.SIZE_CHANGE_EVENT, OnSizeChange);
         }
 
@@ -308,6 +308,7 @@ namespace _Test.SyraTro
         private void OnDestroy()
         {
             NotificationCenter.Instance.RemoveListener(SelectObjectManager.DESELECT_ALL, OnDeSelectAll);
+            NotificationCenter.Instance.RemoveListener(ImageSlotController.SIZE_CHANGE_EVENT, OnSizeChange);
         }
     }
 }
