@@ -283,9 +283,11 @@ namespace _Test.SyraTro
                     }
                     break;
             }
+            // The trigger's own distance is set first without the event, so the previous trigger's
+            // value is never clamped into this one. A stored distance below the minimum is then
+            // raised to it, which fires onValueChanged and writes the distance back to the slot.
+            distanceFromParent.SetValueWithoutNotify(model.distance);
             distanceFromParent.minValue = min;
-            // Assigning the value after the minimum lets the slider clamp it into range. That
-            // fires onValueChanged, which writes the distance back to the slot.
             distanceFromParent.value = model.distance;
         }
 
