@@ -171,6 +171,7 @@ namespace _Test.SyraTro
             // throws.
             qjImg = args as QJImageModel;
             ClearList();
+            ClearClone();
             GameManager.Instance.SwitchCameraStates(false);
             nameText.text = qjImg.imgName;
             codeText.text = qjImg.code;
