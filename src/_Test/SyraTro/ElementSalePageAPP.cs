@@ -282,6 +282,7 @@ namespace _Test.SyraTro
             NetApiFactory.GetFactor<ElementNetApi>().GetItem(elementId, (ElementBackVO res) =>
             {
                 ClearList();
+                ClearClone();
                 // Added on every Show and removed in Hide, so opening this page again without
                 // hiding adds a second listener.
                 NotificationCenter.Instance.AddListener(CommentPageAPP.UPDATE_COMMENT_EVENT, OnCommentEdited);
