@@ -100,6 +100,7 @@ namespace _Test.SyraTro
             long hideId = (long)args;
             NetApiFactory.GetFactor<HideImageNetApi>().GetItem(hideId, (hideImgBackVo) =>
             {
+                ClearClone();
                 this.hideBackVO = hideImgBackVo;
                 GameManager.Instance.SwitchCameraStates(false);
                 nameText.text = this.hideBackVO.name;
