@@ -58,6 +58,11 @@ namespace _Test.SyraTro
             // args must be a boxed long; any other type throws here.
             long imgId = (long)args;
             NetApiFactory.GetFactor<HideImageNetApi>().GetItem(imgId,hideImgBackVo=> {
+                foreach (var t in saleImgList)
+                {
+                    t.UnLoad();
+                }
+                saleImgList.Clear();
                 imgNameText.text = hideImgBackVo.name;
                 imgNoteText.text = hideImgBackVo.note;
                 QJDownloader.LoadRawAsset<Texture2D>(ExhibitionHallConst.RESOURCES_URL+hideImgBackVo.url, (_texture) =>
