@@ -156,6 +156,15 @@ namespace ExhibitionHall.Tests
             Assert.Equal("new@example.com", (string)me["email"]);
             Assert.StartsWith("upload/", (string)me["avatar"]);
             Assert.True(store.TryGetFile((string)me["avatar"], out byte[] avatar) && new Texture2D(2, 2).LoadImage(avatar));
+            // A picture picked and then left with the return button is not uploaded by the next confirm.
+            string kept = (string)me["avatar"];
+            session.Execute("click showPersonInfoWin/setBtn");
+            session.Execute("click setPersonInfoWin/avatarImg");
+            session.Execute("click setPersonInfoWin/returnBtn");
+            session.Execute("click showPersonInfoWin/setBtn");
+            session.Execute("click setPersonInfoWin/sureBtn");
+            Assert.True(session.WaitFor(() => Shown("showPersonInfoWin") && !Shown("setPersonInfoWin"), 10), Session.Screen());
+            Assert.Equal(kept, (string)store.Find("customer", "id", "1")["avatar"]);
             session.Execute("click showPersonInfoWin/returnBtn");
 
             // Favourites: the own-element tab lists the kept one, opens it, and drops it.
