@@ -119,6 +119,9 @@ namespace ExhibitionHall.Tests
             session.Wait(2);
             session.Execute("drag -400 0"); // the 2D page's gallery: the picture, then its view images with their captions
             Assert.True(session.WaitFor(() => Text("QJImage2dNonePageAPP/excelText").Contains("近景"), 5), Session.Screen());
+            session.Execute("tap QJImage_142"); // tapped again while its 2D page is open: the linked exhibit's card is there once
+            session.Wait(3);
+            Assert.Single(Object.FindObjectsOfType<ShowElementImgAPPItem>(), i => i.gameObject.activeInHierarchy && i.GetComponentInParent<QJImage2dNonePageAPP>() != null);
         }
 
         [Fact]
