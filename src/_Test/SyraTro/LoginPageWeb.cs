@@ -141,7 +141,7 @@ public class LoginPageWeb : BasePage
     /// </summary>
     private bool PhoneIsTrue(string userName)
     {
-        string pattern = @"^[1]+[3,5,7,8,9]+\d{9}$";
+        string pattern = @"^1[3-9]\d{9}$";
         if (Regex.IsMatch(userName, pattern))
         {   
             return true;
