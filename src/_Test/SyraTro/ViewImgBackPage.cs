@@ -76,7 +76,12 @@ namespace _Test.SyraTro
 
         private void OnNext()
         {
-            // Relies on listInfo having been set by an earlier list response.
+            // Does nothing until a list response has set listInfo.
+            if (listInfo == null)
+            {
+                return;
+            }
+
             if (listInfo.pages > currentPage)
             {
                 currentPage++;
