@@ -107,6 +107,11 @@ namespace _Test.SyraTro
         {
             // listInfo comes only from a list reply, so paging before the first reply arrives has
             // nothing to check against.
+            if (listInfo == null)
+            {
+                return;
+            }
+
             if (listInfo.pages > currentPage)
             {
                 currentPage++;
