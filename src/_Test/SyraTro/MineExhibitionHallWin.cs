@@ -142,6 +142,10 @@ namespace _Test.SyraTro
         {
             // listInfo comes from the last list response, so this needs one loaded page; the check
             // compares against the server's total page count.
+            if (this.listInfo == null)
+            {
+                return;
+            }
             if (this.listInfo.pages > this.currentPage)
             {
                 this.currentPage++;
