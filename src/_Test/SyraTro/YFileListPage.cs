@@ -52,6 +52,11 @@ namespace _Test.SyraTro
 
         private void OnNext()
         {
+            if (listInfo == null)
+            {
+                return;
+            }
+
             if (listInfo.pages > currentPage)
             {
                 currentPage++;
