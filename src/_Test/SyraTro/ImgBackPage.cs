@@ -106,6 +106,11 @@ namespace _Test.SyraTro
         /// </summary>
         private void OnLast()
         {
+            if (listInfo == null)
+            {
+                return;
+            }
+
             // The request is skipped when the page is already the last one. This avoids reloading
             // the same list.
             if (listInfo.pages != currentPage)
@@ -132,6 +137,11 @@ namespace _Test.SyraTro
         /// </summary>
         private void OnNext()
         {
+            if (listInfo == null)
+            {
+                return;
+            }
+
             if (listInfo.pages > currentPage)
             {
                 currentPage++;
