@@ -78,6 +78,11 @@ public class PanoramSettingPageImageListItem : MonoBehaviour, IPointerClickHandl
 
 		QJDownloader.LoadRawAsset<Texture2D>(url, (texture) =>
 		{
+			// A late reply for an earlier Init of this pooled item is dropped.
+			if (this.backVO != backVO)
+			{
+				return;
+			}
 			canClick = true;
 			rawImg.color = Color.white;
 			rawImg.texture = texture;
