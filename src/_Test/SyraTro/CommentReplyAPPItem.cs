@@ -72,6 +72,11 @@ namespace _Test.SyraTro
         {
 	        QJDownloader.LoadRawAsset<Texture2D>(ExhibitionHallConst.RESOURCES_URL + _backVo.avatar, _texture =>
 	        {
+		        // A late reply for an earlier Init of this pooled item is dropped.
+		        if (selfId != _backVo.id)
+		        {
+			        return;
+		        }
 		        avatorImg.sprite = Sprite.Create(_texture, new Rect(0, 0, _texture.width, _texture.height), Vector2.zero);
 		        avatorImg.rectTransform.sizeDelta = Utils.GetAdaptSize(maxSize.x, maxSize.y, _texture.width, _texture.height);
 	        });
