@@ -27,6 +27,11 @@ namespace _Test.SyraTro
 	        elementVoMain = _elementMain;
 	        QJDownloader.LoadRawAsset<Texture2D>(ExhibitionHallConst.RESOURCES_URL + elementVo.imageUrl, _texture =>
 	        {
+		        // A late reply for an earlier Init of this pooled item is dropped.
+		        if (elementVo != _element)
+		        {
+			        return;
+		        }
 		        img.sprite = Sprite.Create(_texture, new Rect(0, 0, _texture.width, _texture.height), Vector2.zero);
 		        img.rectTransform.sizeDelta = Utils.GetAdaptSize(maxSize.x, maxSize.y, _texture.width, _texture.height);
 	        });
