@@ -62,10 +62,11 @@ namespace _Test.SyraTro
             }
 
             // The img null check guards against the download finishing after the item has been
-            // destroyed.
+            // destroyed, and the vfile check against a late reply for an earlier Init of this
+            // pooled item.
             QJDownloader.LoadRawAsset<Texture2D>(path, (texture) =>
             {
-                if (img != null)
+                if (img != null && vfile == _vfile)
                 {
                     img.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
                 }
