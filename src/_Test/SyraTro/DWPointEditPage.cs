@@ -224,8 +224,12 @@ namespace _Test.SyraTro
             foreach (var it in DWPointList)
             {
                 it.SetDisplayView(true);
+                it.UnSelected();
             }
             // The height and rotation controls stay locked until a point is selected.
+            selectedPointCtrl = null;
+            selectedPointModel = null;
+            deletePointBtn.interactable = false;
             ComponentActive(false);
             Register();
         }
