@@ -85,6 +85,21 @@ namespace ExhibitionHall.Tests
         }
 
         [Fact]
+        public void AMobileNumberWhoseSecondDigitIs6LogsIn()
+        {
+            using var session = Open();
+            session.Server.Store.Find("customer", "id", "1")["phone"] = "16612345678";
+            session.Execute("set MainPage_Mobile/showMyInfo true");
+            session.Execute("set MainPage_Mobile/myInfoMenuUI/personTog true");
+            session.Execute("click personWin/loginBtn");
+            session.Execute("type LoginPageAPP/userNameInput 16612345678");
+            session.Execute("type LoginPageAPP/psdTypeInput 123456");
+            session.Execute("set LoginPageAPP/agreeMentToggle true");
+            session.Execute("click LoginPageAPP/enterBtn");
+            Assert.True(session.WaitFor(() => GameManager.Instance.cUserBackVO?.phone == "16612345678" && !Shown("LoginPageAPP"), 10), Session.Screen());
+        }
+
+        [Fact]
         public void AnSmsCodeLogsInAndSetsAPasswordAndAForgottenOneIsReset()
         {
             using var session = Open();
