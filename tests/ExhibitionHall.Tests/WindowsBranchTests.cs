@@ -219,6 +219,31 @@ namespace ExhibitionHall.Tests
         });
 
         [Fact]
+        public void TheViewpointEditorOpensAgainWithNothingSelectedToDelete() => WithoutExceptions(failures =>
+        {
+            var bar = OpenWindowsStart(failures);
+            new GameObject("SelectObjectManager").AddComponent<SelectObjectManager>(); // on the scene's GameManager object, as the Player builds it
+            Assert.True(UserInput.Click(bar.xwPointEditBtn.gameObject));
+            var page = (XWPointEditPage)PageManager.Instance.PageDic[XWPointEditPage.PageName];
+            EngineLoop.Step();
+            var point = Singleton<PointManager>.Instance.GetPointController<XWPointController>(702);
+            Assert.True(UserInput.Click(point.GetView<XWPointView>().xwPointPartical.gameObject));
+            Assert.Same(point, page.selectedPointCtrl);
+            // Closed with the point selected and opened again: Delete (and its confirm, if asked) removes nothing.
+            Assert.True(UserInput.Click(page.closeBtn.gameObject));
+            Assert.True(UserInput.Click(bar.xwPointEditBtn.gameObject));
+            EngineLoop.Step();
+            UserInput.Click(page.deletePointBtn.gameObject);
+            EngineLoop.Step();
+            if (PageManager.Instance.PageDic.TryGetValue(PopWinPage.PageName, out var pop) && pop.gameObject.activeSelf)
+                UserInput.Click(((PopWinPage)pop).confirmBtn.gameObject);
+            EngineLoop.RunUntil(() => !QCNetManager.instance.isRunning, 5);
+            bool kept = Singleton<PointManager>.Instance.GetPointController<XWPointController>(702) != null && server.Store.Find("xwPoint", "id", "702") != null;
+            Assert.True(UserInput.Click(page.closeBtn.gameObject)); // its scene-click listeners go with it
+            Assert.True(kept, "the earlier selected, hidden viewpoint was deleted");
+        });
+
+        [Fact]
         public void APastedSlotGetsNewIdsUnderItsNewParent()
         {
             LoadHall(1);
