@@ -33,7 +33,7 @@ namespace _Test.SyraTro
             this.collectBackVO = collectBackVO;
             nameText.text = this.collectBackVO.title;
             desText.text = this.collectBackVO.info;
-            QJDownloader.LoadRawAsset<Texture2D>(ExhibitionHallConst.RESOURCES_URL + this.collectBackVO.coverUrl,OnTextureLoad);
+            QJDownloader.LoadRawAsset<Texture2D>(ExhibitionHallConst.RESOURCES_URL + this.collectBackVO.coverUrl, texture => { if (this.collectBackVO == collectBackVO) OnTextureLoad(texture); });
         }
 
 
