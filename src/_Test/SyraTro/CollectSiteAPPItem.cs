@@ -75,7 +75,8 @@ namespace _Test.SyraTro
 
         public void InitTexture()
         {
-            QJDownloader.LoadRawAsset<Texture2D>(ExhibitionHallConst.RESOURCES_URL + collectVO.coverUrl,OnTextureLoad);
+            CollectBackVO requestVO = collectVO;
+            QJDownloader.LoadRawAsset<Texture2D>(ExhibitionHallConst.RESOURCES_URL + collectVO.coverUrl, _texture => { if (collectVO == requestVO) OnTextureLoad(_texture); });
         }
 
         private void OnTextureLoad(Texture2D _texture)
