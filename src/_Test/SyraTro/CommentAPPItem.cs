@@ -111,6 +111,7 @@ namespace _Test.SyraTro
 	        displayMoreBtn.SetIsOnWithoutNotify(false);
 			QJDownloader.LoadRawAsset<Texture2D>(ExhibitionHallConst.RESOURCES_URL +  _backVo.avatar, _texture =>
 			{
+				if (backVo != _backVo) return;
 				avatorImg.sprite = Sprite.Create(_texture, new Rect(0, 0, _texture.width, _texture.height), Vector2.zero);
 				avatorImg.rectTransform.sizeDelta = Utils.GetAdaptSize(maxSize.x, maxSize.y, _texture.width, _texture.height);
 			});
