@@ -27,6 +27,7 @@ namespace _Test.SyraTro
 	        // Uses saleImageUrl, not imageUrl, prefixed with the resources root.
 	        QJDownloader.LoadRawAsset<Texture2D>(ExhibitionHallConst.RESOURCES_URL + elementVo.saleImageUrl, _texture =>
 	        {
+		        if (elementVo != _element) return;
 		        img.sprite = Sprite.Create(_texture, new Rect(0, 0, _texture.width, _texture.height), Vector2.zero);
 		        img.rectTransform.sizeDelta = Utils.GetAdaptSize(maxSize.x, maxSize.y, _texture.width, _texture.height);
 	        });
