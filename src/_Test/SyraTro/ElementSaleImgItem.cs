@@ -35,6 +35,7 @@ namespace _Test.SyraTro
 	        // url is used as given, with no resources prefix added.
 	        QJDownloader.LoadRawAsset<Texture2D>(url, _texture =>
 	        {
+		        if (backVO != _backVo) return;
 		        img.sprite = Sprite.Create(_texture, new Rect(0, 0, _texture.width, _texture.height), Vector2.zero);
 		        img.rectTransform.sizeDelta = Utils.GetAdaptSize(maxSize.x, maxSize.y, _texture.width, _texture.height);
 	        });
