@@ -63,10 +63,11 @@ namespace _Test.SyraTro
             commentVO = _commentBack;
             page = _page;
 
-            // Fields are filled asynchronously; if the item is unloaded and reused before this
-            // returns, the callback still writes into the reused item.
+            // Fields are filled asynchronously; a reply for an earlier Init of this pooled item is
+            // dropped.
             NetApiFactory.GetFactor<BaoElementNetApi>().BaoMyElementGet(commentVO.dataId, (res) =>
               {
+                  if (commentVO != _commentBack) return;
                   baoMyElementBackVO = res;
                   nameText.text = res.title;
                   desText.text = res.description;
@@ -85,6 +86,7 @@ namespace _Test.SyraTro
             string url = ExhibitionHallConst.RESOURCES_URL + textureUrl;
             QJDownloader.LoadRawAsset<Texture2D>(url, (_texture) =>
             {
+                if (url != ExhibitionHallConst.RESOURCES_URL + textureUrl) return;
                 //调整item大小
                 img.sprite = Sprite.Create(_texture, new Rect(0, 0, _texture.width, _texture.height), Vector2.zero);
                 img.rectTransform.sizeDelta = Utils.GetAdaptSize(maxSize.x, maxSize.y, _texture.width, _texture.height);
