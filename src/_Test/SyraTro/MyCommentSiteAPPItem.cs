@@ -50,6 +50,7 @@ namespace _Test.SyraTro
             page = _page;
             NetApiFactory.GetFactor<SiteNetApi>().GetSiteInfo(commentVo.dataId, (res) =>
               {
+                  if (commentVo != _commentVo) return;
                   exhibitionHallBackVO = res;
                   nameText.text = res.name;
                   timeText.text = res.createTime;
@@ -69,6 +70,7 @@ namespace _Test.SyraTro
             string url = ExhibitionHallConst.RESOURCES_URL + textureUrl;
             QJDownloader.LoadRawAsset<Texture2D>(url, (_texture) =>
             {
+                if (url != ExhibitionHallConst.RESOURCES_URL + textureUrl) return;
                 //调整item大小
                 img.sprite = Sprite.Create(_texture, new Rect(0, 0, _texture.width, _texture.height), Vector2.zero);
                 img.rectTransform.sizeDelta = Utils.GetAdaptSize(maxSize.x, maxSize.y, _texture.width, _texture.height);
