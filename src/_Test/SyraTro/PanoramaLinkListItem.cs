@@ -55,6 +55,7 @@ namespace _Test.SyraTro
                  Debug.Log(url);
                  QJDownloader.LoadRawAsset<Texture2D>(url, texture =>
                  {
+                     if (this.backVO != backVO) return;
                      //图片大小
                      canClick = true;
                      rawImg.color = Color.white;
