@@ -47,8 +47,10 @@ namespace _Test.SyraTro
 
         public void LoadNetImg()
         {
+            string url = viewImgModel.url;
             QJDownloader.LoadRawAsset<Texture2D>(ExhibitionHallConst.RESOURCES_URL + viewImgModel.url, (texture) =>
             {
+                if (viewImgModel.url != url) return;
                 var size = Utils.GetAdaptSize(originSize.x, originSize.y, texture.width, texture.height);
                 // The image is resized to fit the background box so it keeps its own aspect ratio.
                 viewImage.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
