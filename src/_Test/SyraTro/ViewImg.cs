@@ -28,6 +28,7 @@ namespace _Test.SyraTro
             viewImageBackVO = args;
             QJDownloader.LoadRawAsset<Texture2D>(url, (_texture) =>
             {
+                if (viewImageBackVO != args) return;
                 //调整item大小
                 img.sprite = Sprite.Create(_texture, new Rect(0, 0, _texture.width, _texture.height), Vector2.zero);
                 img.rectTransform.sizeDelta = Utils.GetAdaptSize(maxSize.x, maxSize.y, _texture.width, _texture.height);
