@@ -176,6 +176,18 @@ namespace ExhibitionHall.Tests
             Assert.Equal(new[] { "manager error gone: 网络异常", "own error gone: 网络异常", "completed ok: ok" }, events);
         }
 
+        [Fact]
+        public void ARequestAddedAfterAbortIsSentInsteadOfTheAbortedOne()
+        {
+            QCServerManager.AddServer(Env, "net-test", "127.0.0.1", port);
+            QCNetManager.instance.Add(Request("old", HTTPMethods.Get));
+            QCNetManager.instance.Abort();
+            QCNetManager.instance.Add(Request("new", HTTPMethods.Get));
+
+            Assert.True(EngineLoop.RunUntil(() => !QCNetManager.instance.isRunning, 10));
+            Assert.Equal(new[] { "completed new: new" }, events);
+        }
+
         /// <summary>The parts of a multipart body by field name: their header text and bytes.</summary>
         static Dictionary<string, (string head, byte[] body)> Parts(Seen sent)
         {
