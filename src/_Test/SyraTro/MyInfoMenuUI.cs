@@ -57,7 +57,7 @@ public class MyInfoMenuUI : MonoBehaviour
             content.SetText("");
             content.SetImageUrl(ExhibitionHallConst.RESOURCES_URL+currExhibitionHall.coverUrl);
              content.SetUrl(shareShiteUrl);
-            content.SetShareType((int)ContentType.Webpage);
+            content.SetShareType(ContentType.Webpage);
             PageManager.Instance.LoadPage(ShareSDKPage.PageName, content, null);
             //场馆名称 场馆封面 地址  
         }

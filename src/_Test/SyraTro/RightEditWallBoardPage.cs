@@ -94,7 +94,7 @@ namespace _Test.SyraTro
 
             var planeId = SpaceManager.Instance.FindSpaceIdContainsPosition(view.transform.position);
 
-            var hitPoint = (Vector3) view.transform.InverseTransformPoint(curArg.hitPoint) +
+            var hitPoint = view.transform.InverseTransformPoint(curArg.hitPoint) +
                            wallNormal * 0.01f;
             var rot = Quaternion.identity;
             var size = Vector3.one * 1000;

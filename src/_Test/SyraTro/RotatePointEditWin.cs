@@ -65,7 +65,7 @@ namespace _Test.SyraTro
             rotX.text = Mathf.Ceil(rotXSlider.value).ToString();
             rotY.text = Mathf.Ceil(rotYSlider.value).ToString();
 
-            pointPreviewCameraPage = PageManager.Instance.LoadPage<PointPreviewCameraPage>(PointPreviewCameraPage.PageName, new PointPreviewCameraPage.PosRotData(pointModel.position, pointModel.rotation, Vector3.zero)) as PointPreviewCameraPage;
+            pointPreviewCameraPage = PageManager.Instance.LoadPage<PointPreviewCameraPage>(PointPreviewCameraPage.PageName, new PointPreviewCameraPage.PosRotData(pointModel.position, pointModel.rotation, Vector3.zero));
             // The preview is parented to this window, so it hides and shows together with it.
             pointPreviewCameraPage?.transform.SetParent(transform);
 

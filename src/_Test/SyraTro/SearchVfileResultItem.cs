@@ -37,7 +37,7 @@ namespace _Test.SyraTro
             QJDownloader.LoadRawAsset<Texture2D>(ExhibitionHallConst.RESOURCES_URL + resultBackVO.url, (_texture) =>
             {
                 if (resultBackVO != vo) return;
-                Vector2 resultSize = Utils.GetAdaptSize(imageRect.x, imageRect.y, (float)_texture.width, (float)_texture.height);
+                Vector2 resultSize = Utils.GetAdaptSize(imageRect.x, imageRect.y, _texture.width, _texture.height);
                 vfileImage.sprite = Sprite.Create(_texture, new Rect(0, 0, _texture.width, _texture.height), Vector2.zero);
                 vfileImage.rectTransform.sizeDelta = resultSize;
             });

@@ -313,7 +313,7 @@ namespace _Test.SyraTro
                 {
                     bgImg.sprite = Sprite.Create(_texture, new Rect(0, 0, _texture.width, _texture.height), Vector2.zero);
                     // The image is fitted inside the size saved in Awake.
-                    bgImg.rectTransform.sizeDelta = Utils.GetAdaptSize(bgImgMaxSize.x, bgImgMaxSize.y, (float)_texture.width, (float)_texture.height);
+                    bgImg.rectTransform.sizeDelta = Utils.GetAdaptSize(bgImgMaxSize.x, bgImgMaxSize.y, _texture.width, _texture.height);
                 });
             }
         }
@@ -325,7 +325,7 @@ namespace _Test.SyraTro
                 {
                     logoImg.gameObject.SetActive(true);
                     logoImg.sprite = Sprite.Create(_texture, new Rect(0, 0, _texture.width, _texture.height), Vector2.zero);
-                    logoImg.rectTransform.sizeDelta = Utils.GetAdaptSize(logoImgSize.x, logoImgSize.y, (float)_texture.width, (float)_texture.height);
+                    logoImg.rectTransform.sizeDelta = Utils.GetAdaptSize(logoImgSize.x, logoImgSize.y, _texture.width, _texture.height);
                     // SetNativeSize runs last, so the sprite's pixel size replaces the fitted
                     // size.
                     logoImg.SetNativeSize();
