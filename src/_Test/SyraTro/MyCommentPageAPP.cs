@@ -59,8 +59,7 @@ namespace _Test.SyraTro
             ChangeTextColor(ison);
             if (ison)
             {
-                // Toggle on shows sites, so the exhibit items are unloaded first. The literal 1
-                // below is SITE_TYPE.
+                // Toggle on shows sites, so the exhibit items are unloaded first.
                 UnloadItem(ELEMENT_TYPE);
                 var siteVos = this.myCommentSiteAPPItemList.ConvertAll(item => item.commentVo).ToArray();
                 this.myCommentSiteAPPItemList.Clear();
@@ -68,7 +67,7 @@ namespace _Test.SyraTro
             }
             else
             {
-                UnloadItem(1);
+                UnloadItem(SITE_TYPE);
                 var baoVos = this.myCommentBaoElementAPPItemList.ConvertAll(item => item.commentVO).ToArray();
                 // The items Show built are still shown; they go back to the pool before the list
                 // is built again.
@@ -118,7 +117,7 @@ namespace _Test.SyraTro
             {
                 // Type 1 builds site items and type 3 builds exhibit items; any other type builds
                 // nothing.
-                if(type==1)
+                if(type==SITE_TYPE)
                 {
                     var elementItem = MonoSingleton<PoolManager>.Instance.LoadItem<MyCommentSiteAPPItem>(MyCommentSiteAPPItem.Name);
                     this.myCommentSiteAPPItemList.Add(elementItem);
@@ -128,7 +127,7 @@ namespace _Test.SyraTro
 
                     elementItem.Init(this, vo);
                 }
-               if(type==3)
+               if(type==BAOELEMENT_TYPE)
                 {
                     var elementItem = MonoSingleton<PoolManager>.Instance.LoadItem<MyBaoElementAPPItem>(MyBaoElementAPPItem.Name);
                     this.myCommentBaoElementAPPItemList.Add(elementItem);
@@ -148,7 +147,7 @@ namespace _Test.SyraTro
         /// </summary>
         private void UnloadItem(int type)
         {
-            if (type == 1)
+            if (type == SITE_TYPE)
                 foreach (var item in this.myCommentSiteAPPItemList)
                 {
                     item.UnLoad();
