@@ -162,10 +162,10 @@ namespace _Test.SyraTro
                     {
                         // When the status is anything other than 1, the toggle is reset to the
                         // current state and the count stays the same.
-                        if (res.status == 1)
+                        if (res.status == COLLECT_EPORT_STATE)
                         {
                             PageManager.Instance.LoadPage(TipPage.PageName, "收藏成功");
-                            currentCollectState = 1;
+                            currentCollectState = COLLECT_EPORT_STATE;
                             FormatNumText(collectText, Int32.Parse(collectText.text) + 1);
                         }
                         else
