@@ -11,7 +11,7 @@ using static ExhibitionHall.Tests.Hall;
 
 namespace ExhibitionHall.Tests
 {
-    /// <summary>Issue 11 through the Player's start: hotspots, pictures, the exhibit page, comments, the hall's favourite/share/message board.</summary>
+    /// <summary>The exhibit jobs through the Player's start: hotspots, pictures, the exhibit page, comments, the hall's favourite/share/message board.</summary>
     [Collection("engine")]
     public class ExhibitJobsTests
     {

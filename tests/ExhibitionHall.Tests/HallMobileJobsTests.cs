@@ -14,7 +14,7 @@ using static ExhibitionHall.Tests.Hall;
 
 namespace ExhibitionHall.Tests
 {
-    /// <summary>The hall's mobile jobs (issue 10) through the Player's start: moving, rooms, viewpoints, tours, video screens, language and currency.</summary>
+    /// <summary>The hall's mobile jobs through the Player's start: moving, rooms, viewpoints, tours, video screens, language and currency.</summary>
     [Collection("engine")]
     public class HallMobileJobsTests
     {

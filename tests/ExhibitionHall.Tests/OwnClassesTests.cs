@@ -11,7 +11,7 @@ using Xunit;
 
 namespace ExhibitionHall.Tests
 {
-    /// <summary>The project's own classes written for issue 8, through the first commit's callers.</summary>
+    /// <summary>The project's own classes behind a tour's narration and the saved hall's file, through the first commit's callers.</summary>
     [Collection("engine")]
     public class OwnClassesTests : IDisposable
     {

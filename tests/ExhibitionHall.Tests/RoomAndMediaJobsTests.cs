@@ -13,7 +13,7 @@ using static ExhibitionHall.Tests.Hall;
 
 namespace ExhibitionHall.Tests
 {
-    /// <summary>The mobile jobs of issue 13 through the Player's start: search room, sort room, 360 picture, video, PDF and web pages.</summary>
+    /// <summary>The mobile room and media jobs through the Player's start: search room, sort room, 360 picture, video, PDF and web pages.</summary>
     [Collection("engine")]
     public class RoomAndMediaJobsTests
     {

@@ -16,7 +16,7 @@ using Xunit;
 
 namespace ExhibitionHall.Tests
 {
-    /// <summary>Rules of the Windows-only editor branch (issue 14), through the first commit's own code.</summary>
+    /// <summary>Rules of the Windows-only editor branch, through the first commit's own code.</summary>
     [Collection("engine")]
     public class WindowsBranchTests : IDisposable
     {
