@@ -198,7 +198,6 @@ namespace ExhibitionHall.Tests
                 path.UnPause();
                 Assert.True(EngineLoop.RunUntil(() => events.Count == 1, 5));
                 path.Pause();
-                float pausedAt = Time.time;
                 for (int i = 0; i < 100; i++) EngineLoop.Step();
                 Assert.Single(events);
                 Assert.Equal(new Vector3(4, 1.6f, 1), rig.transform.position);
