@@ -147,7 +147,7 @@ namespace UnityEngine
                     case WaitForSeconds w: wait = Wait.Time; resumeAt = Time.time + w.seconds; break;
                     case WaitForEndOfFrame _: wait = Wait.EndOfFrame; break;
                     case Coroutine c: wait = c.done ? Wait.Frame : Wait.Routine; break;
-                    case AsyncOperation a: wait = Wait.Async; break;
+                    case AsyncOperation _: wait = Wait.Async; break;
                     default: wait = Wait.Frame; break;
                 }
                 return;
