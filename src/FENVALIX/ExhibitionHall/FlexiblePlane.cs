@@ -49,7 +49,7 @@ namespace FENVALIX.ExhibitionHall
 				// Pushes each handle's collider forward in step with its sorting order, so a
 				// handle drawn on top also wins raycasts. For example, layer 3 gives a z of 3 *
 				// LAYER_OFFSET.
-				item.GetComponent<BoxCollider>().center = new Vector3(0f, 0f, (float)layer * ExhibitionHallConst.LAYER_OFFSET);
+				item.GetComponent<BoxCollider>().center = new Vector3(0f, 0f, layer * ExhibitionHallConst.LAYER_OFFSET);
 				if (item.transform.childCount <= 0)
 				{
 					continue;
@@ -61,7 +61,7 @@ namespace FENVALIX.ExhibitionHall
 					BoxCollider component = item.GetComponent<BoxCollider>();
 					if (component != null)
 					{
-						component.center = component.center.SetZ((float)layer * ExhibitionHallConst.LAYER_OFFSET);
+						component.center = component.center.SetZ(layer * ExhibitionHallConst.LAYER_OFFSET);
 					}
 				}
 			}

@@ -204,7 +204,7 @@ namespace FENVALIX.ExhibitionHall
             foreach (var item in pointDict)
             {
                 if (item.Value is T)
-                    modelList.Add(item.Value as ABasePointController);
+                    modelList.Add(item.Value);
             }
 
             return modelList;

@@ -230,7 +230,7 @@ namespace FENVALIX.ExhibitionHall
             {
                 // result.data is reserialized to JSON text before parsing, since this list parser
                 // reads a string.
-                XWPathListBackVO vo = XWPathListBackVO.Deserialize(JsonConvert.SerializeObject((object)result.data));
+                XWPathListBackVO vo = XWPathListBackVO.Deserialize(JsonConvert.SerializeObject(result.data));
                 onComplete?.Invoke(vo);
             };
             QCNetManager.instance.Add(request);

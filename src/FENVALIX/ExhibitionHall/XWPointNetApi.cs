@@ -126,7 +126,7 @@ namespace FENVALIX.ExhibitionHall
             request.OnRequestCompleted = (req, result, json) =>
             {
                 // The data is turned back into JSON text because this parser takes a string.
-                XWPointListBackVO vo = XWPointListBackVO.Deserialize(JsonConvert.SerializeObject((object)result.data));
+                XWPointListBackVO vo = XWPointListBackVO.Deserialize(JsonConvert.SerializeObject(result.data));
                 onComplete?.Invoke(vo);
             };
             QCNetManager.instance.Add(request);

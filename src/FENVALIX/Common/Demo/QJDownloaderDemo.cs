@@ -44,7 +44,7 @@ namespace FENVALIX.Common.Demo
         void OnDone(GameObject go)
         {
             Debug.Log("Done " + loadedCounter + ": " + go.name);
-            GameObject newGo = Instantiate(go) as GameObject;
+            GameObject newGo = Instantiate(go);
             newGo.name = "First: " + loadedCounter;
             newGo.transform.position = Random.insideUnitSphere * 5.0f;
 
@@ -82,7 +82,7 @@ namespace FENVALIX.Common.Demo
         void OnDone2(GameObject go)
         {
             Debug.Log("Done2: " + go.name);
-            GameObject newGo = Instantiate(go) as GameObject;
+            GameObject newGo = Instantiate(go);
             newGo.name = "Second: " + loadedCounter;
             newGo.transform.position = Random.onUnitSphere * 5.0f;
             loadedCounter++;
