@@ -306,7 +306,7 @@ public class QCNetManager
 							// Only code 0 completes the request. Any other code goes to the
 							// manager-wide ResponseCodeError alone, and the request's own
 							// callbacks are not called.
-							if (result.code == 0)
+							if (result.code == ERROR_0000)
 							{
 								curReq.OnRequestCompleted?.Invoke(curReq, result, null);
 							}

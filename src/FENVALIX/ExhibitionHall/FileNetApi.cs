@@ -33,7 +33,7 @@ namespace FENVALIX.ExhibitionHall
             {
                 // A non-zero code reports the message through SendErrorMsg and returns, so
                 // onComplete runs only on success.
-                if (result.code != 0)
+                if (result.code != QCNetManager.ERROR_0000)
                 {
                     SendErrorMsg("上传：" + result.message);
                     return;
