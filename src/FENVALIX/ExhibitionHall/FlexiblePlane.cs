@@ -177,24 +177,24 @@ namespace FENVALIX.ExhibitionHall
 		{
 			// Assumes corners 0 and 1 share an edge (width) and corners 0 and 3 share the other
 			// (height). At least four corners are required.
-			float num = Vector3.Distance(cornerPoints[0].transform.position, cornerPoints[1].transform.position);
-			float num2 = Vector3.Distance(cornerPoints[0].transform.position, cornerPoints[3].transform.position);
-			Vector3 vector = new Vector3(num / imageSize.x, num2 / imageSize.y, 1f);
+			float width = Vector3.Distance(cornerPoints[0].transform.position, cornerPoints[1].transform.position);
+			float height = Vector3.Distance(cornerPoints[0].transform.position, cornerPoints[3].transform.position);
+			Vector3 scale = new Vector3(width / imageSize.x, height / imageSize.y, 1f);
 			// The collider is unparented while it is scaled, so the parent's scale doesn't
 			// multiply into its local scale.
 			triggerCollider.transform.SetParent(null);
-			triggerCollider.localScale = vector;
+			triggerCollider.localScale = scale;
 			triggerCollider.transform.SetParent(base.transform);
 			// Listeners get the ratio multiplied by 1000. For example, a width of 2 over an
 			// imageSize.x of 1 reports 2000.
-			OnScaleChange?.Invoke(vector * 1000f);
+			OnScaleChange?.Invoke(scale * 1000f);
 			foreach (FlexiblePlanePoint cornerPoint in cornerPoints)
 			{
-				cornerPoint.UpdatePointScale(num, num2);
+				cornerPoint.UpdatePointScale(width, height);
 			}
 			foreach (FlexiblePlanePoint midpoint in midpoints)
 			{
-				midpoint.UpdatePointScale(num, num2);
+				midpoint.UpdatePointScale(width, height);
 			}
 		}
 

@@ -46,9 +46,9 @@ namespace FENVALIX.ExhibitionHall
 		{
 			if (!ExhibitionHallTool.IsClickUI())
 			{
-				Vector3 vector = Camera.main.WorldToScreenPoint(base.transform.position);
-				Vector3 position = new Vector3(Input.mousePosition.x, Input.mousePosition.y, vector.z);
-				Vector3 position2 = Camera.main.ScreenToWorldPoint(position) + offset;
+				Vector3 screenPos = Camera.main.WorldToScreenPoint(base.transform.position);
+				Vector3 cursorPoint = new Vector3(Input.mousePosition.x, Input.mousePosition.y, screenPos.z);
+				Vector3 position2 = Camera.main.ScreenToWorldPoint(cursorPoint) + offset;
 				base.transform.position = position2;
 				// Flattens the handle onto the plane. The neighbours moved below are also set to z
 				// 0.
@@ -110,8 +110,8 @@ namespace FENVALIX.ExhibitionHall
 		{
 			// Uses the smaller side so handles stay square. For example, 4 by 2 gives a scale of
 			// 2.
-			float num = Mathf.Min(width, height);
-			base.transform.localScale = new Vector3(num, num, 1f);
+			float size = Mathf.Min(width, height);
+			base.transform.localScale = new Vector3(size, size, 1f);
 		}
 	}
 }

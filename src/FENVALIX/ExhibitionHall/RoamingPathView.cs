@@ -244,13 +244,13 @@ namespace FENVALIX.ExhibitionHall
             curIndex = index;
             this.pointModel = PointManager.Instance.GetPointModel<RoamingPointModel>(pathModel.pointList[curIndex]);
             Vector3 position = this.pathModel.cameraRig.position;
-            Vector3 position2 = this.pointModel.position;
-            float a = Vector3.Distance(position, position2) / this.pathModel.speed;
+            Vector3 pointPosition = this.pointModel.position;
+            float duration = Vector3.Distance(position, pointPosition) / this.pathModel.speed;
             if (pointModel.jumpToNext)
             {
-                a = 0f;
+                duration = 0f;
             }
-            moveTweener = this.model.cameraRig.transform.DOMove(this.pointModel.position, a, false).SetEase(Ease.Linear);
+            moveTweener = this.model.cameraRig.transform.DOMove(this.pointModel.position, duration, false).SetEase(Ease.Linear);
             this.moveTweener.onComplete = new TweenCallback(this.OnReachedPoint);
         }
 
