@@ -65,9 +65,9 @@ namespace FENVALIX.CameraController
 						// Screen-up maps to rig-back and screen-right to rig-left, so the floor
 						// follows the cursor like a grabbed map; y is zeroed to stay at the
 						// current height.
-						Vector3 vector = -1f * m_rig.forwardDir * m_moveMagnitude.y - m_rig.rightDir * m_moveMagnitude.x;
-						vector.y = 0f;
-						m_rig.MoveBy(vector);
+						Vector3 moveDelta = -1f * m_rig.forwardDir * m_moveMagnitude.y - m_rig.rightDir * m_moveMagnitude.x;
+						moveDelta.y = 0f;
+						m_rig.MoveBy(moveDelta);
 						m_lastMousePosition = Input.mousePosition;
 					}
 				}
@@ -113,15 +113,15 @@ namespace FENVALIX.CameraController
 			// Saves the floor position with y cleared into the anchor so the next enable of this
 			// or another motor starts here.
 			m_moveMagnitude = Vector3.zero;
-			Vector3 vector = Vector3.zero;
+			Vector3 floorPosition = Vector3.zero;
 			if (m_rig != null)
 			{
-				vector = m_rig.position;
-				vector.y = 0f;
+				floorPosition = m_rig.position;
+				floorPosition.y = 0f;
 			}
 			if (m_anchor != null)
 			{
-				m_anchor.position = vector;
+				m_anchor.position = floorPosition;
 			}
 		}
 

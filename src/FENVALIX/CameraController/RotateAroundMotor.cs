@@ -26,22 +26,22 @@ namespace FENVALIX.CameraController
 				// Mouse Y tilts around a horizontal axis and mouse X turns around world up.
 				m_rotateMagnitude.x = (0f - Input.GetAxis("Mouse Y")) * rotateSpeed * Time.deltaTime;
 				m_rotateMagnitude.y = Input.GetAxis("Mouse X") * rotateSpeed * Time.deltaTime;
-				Vector3 vector = m_rig.position - m_anchor.position;
+				Vector3 anchorOffset = m_rig.position - m_anchor.position;
 				Vector3 up = Vector3.up;
-				Vector3 vector2 = Quaternion.AngleAxis(m_rotateMagnitude.y, Vector3.up) * vector;
+				Vector3 orbitOffset = Quaternion.AngleAxis(m_rotateMagnitude.y, Vector3.up) * anchorOffset;
 				// Tilt axis is perpendicular to the turned offset and world up, i.e. horizontal.
-				Vector3 axis = Vector3.Cross(vector2, up);
-				Vector3 vector3 = Quaternion.AngleAxis(m_rotateMagnitude.x, axis) * vector2;
-				Vector2 vector4 = new Vector2(vector3.x, vector3.z);
+				Vector3 axis = Vector3.Cross(orbitOffset, up);
+				Vector3 tiltedOffset = Quaternion.AngleAxis(m_rotateMagnitude.x, axis) * orbitOffset;
+				Vector2 horizontalOffset = new Vector2(tiltedOffset.x, tiltedOffset.z);
 				// Tilt is kept only while the horizontal distance from the anchor exceeds 5 units,
 				// which stops the camera reaching the point straight above the anchor.
-				if (vector4.magnitude > 5f)
+				if (horizontalOffset.magnitude > 5f)
 				{
-					vector2 = vector3;
+					orbitOffset = tiltedOffset;
 				}
 				// Stored so the next enable restores the same orbit offset.
-				offsetPosition = vector2;
-				m_rig.MoveTo(m_anchor.position + vector2);
+				offsetPosition = orbitOffset;
+				m_rig.MoveTo(m_anchor.position + orbitOffset);
 				m_rig.LookAt(m_anchor.position);
 			}
 		}

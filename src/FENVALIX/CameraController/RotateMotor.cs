@@ -33,7 +33,7 @@ namespace FENVALIX.CameraController
 		private void Update()
 		{
 			// Marks mouse input so the mouse speed is used instead of the key speed.
-			bool flag = false;
+			bool isMouseRotate = false;
 			m_rotateAngle = Vector3.zero;
 			if (m_input.IsCameraResetKeyPressed())
 			{
@@ -68,13 +68,13 @@ namespace FENVALIX.CameraController
 				{
 					m_rotateAngle.y = 0f - Input.GetAxis("Mouse X");
 				}
-				flag = true;
+				isMouseRotate = true;
 			}
 			if (m_rotateAngle != Vector3.zero)
 			{
 				// Key angles are already keyRotateSpeed and get multiplied by it again, e.g. 10 ×
 				// 10 × deltaTime.
-				m_rig.RotateBy(m_rotateAngle * ((!flag) ? keyRotateSpeed : mouseRotateSpeed) * Time.deltaTime);
+				m_rig.RotateBy(m_rotateAngle * ((!isMouseRotate) ? keyRotateSpeed : mouseRotateSpeed) * Time.deltaTime);
 				m_lastRotation = m_rig.rotation;
 			}
 			else if (m_input.IsNorthDirectionKeyPressed())
