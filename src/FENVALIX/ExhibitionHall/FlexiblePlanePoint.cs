@@ -48,8 +48,7 @@ namespace FENVALIX.ExhibitionHall
 			{
 				Vector3 screenPos = Camera.main.WorldToScreenPoint(base.transform.position);
 				Vector3 cursorPoint = new Vector3(Input.mousePosition.x, Input.mousePosition.y, screenPos.z);
-				Vector3 position2 = Camera.main.ScreenToWorldPoint(cursorPoint) + offset;
-				base.transform.position = position2;
+				base.transform.position = Camera.main.ScreenToWorldPoint(cursorPoint) + offset;
 				// Flattens the handle onto the plane. The neighbours moved below are also set to z
 				// 0.
 				base.transform.localPosition = base.transform.localPosition.SetZ(0f);

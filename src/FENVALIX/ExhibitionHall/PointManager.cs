@@ -125,9 +125,7 @@ namespace FENVALIX.ExhibitionHall
         /// </summary>
         internal Vector3 GetXWPos(XWPointModel model, int floorHeight)
         {
-            var vector3 = model.position;
-            vector3 = vector3.SetY(model.cameraHeight * 0.001f);
-            return vector3;
+            return model.position.SetY(model.cameraHeight * 0.001f);
         }
 
         /// <summary>

@@ -109,8 +109,7 @@ namespace FENVALIX.ExhibitionHall
         /// </summary>
         public void SetHeight(float value)
         {
-            var vector3=gameObject.transform.position.SetY(value);
-            gameObject.transform.position=vector3;
+            gameObject.transform.position=gameObject.transform.position.SetY(value);
         }
 
         public void SetPosition(Vector3 pos)
