@@ -45,11 +45,8 @@ namespace FENVALIX.ExhibitionHall
 
     public class VideoListNetApi : NetApiBase
     {
-        /// <summary>
-        /// Despite the AUDIO names, both endpoints are the video list and the video type list.
-        /// </summary>
-        private readonly string AUDIO_LIST = "activity/v1/bless/video/list";
-        private readonly string AUDIO_TYPE_LIST = "activity/v1/bless/video/type/list/show";
+        private readonly string VIDEO_LIST = "activity/v1/bless/video/list";
+        private readonly string VIDEO_TYPE_LIST = "activity/v1/bless/video/type/list/show";
 
 
         /// <summary>
@@ -58,7 +55,7 @@ namespace FENVALIX.ExhibitionHall
         public void GetList(int currentPage, int limit, long typeId, Action<VideoListBackVO> onComplete)
         {
             QCNetRequest request = new QCNetRequest();
-            request.api = AUDIO_LIST;
+            request.api = VIDEO_LIST;
             request.httpMethods = HTTPMethods.Get;
 
             request.AddData("page", currentPage);
@@ -77,7 +74,7 @@ namespace FENVALIX.ExhibitionHall
         public void GetTypeList(Action<VideoTypeListBackVO> onComplete)
         {
             QCNetRequest request = new QCNetRequest();
-            request.api = AUDIO_TYPE_LIST;
+            request.api = VIDEO_TYPE_LIST;
             request.httpMethods = HTTPMethods.Get;
 
             request.OnRequestCompleted = (req, result, json) =>
