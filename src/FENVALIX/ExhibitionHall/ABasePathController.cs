@@ -120,12 +120,9 @@ namespace FENVALIX.ExhibitionHall
         {
         }
         
-        /// <summary>
-        /// Despite the parameter name, true turns no-stop mode on.
-        /// </summary>
-        public void SetNoStop(bool isStop)
+        public void SetNoStop(bool isNoStop)
         {
-            model.isNoStop = isStop;
+            model.isNoStop = isNoStop;
         }
         #endregion
     }
