@@ -14,14 +14,13 @@ namespace FENVALIX.ExhibitionHall
         /// <summary>
         /// 获取列表
         /// </summary>
-        public void GetList(long sceneId, Action<LanguageListBackVO> _onComplete)
+        public void GetList(long sceneSiteId, Action<LanguageListBackVO> _onComplete)
         {
-            // Although named sceneId, the value is sent as sceneSiteId. The response is
-            // re-serialized with JsonConvert before decoding.
+            // The response is re-serialized with JsonConvert before decoding.
             QCNetRequest _req = new QCNetRequest();
             _req.httpMethods = HTTPMethods.Get;
             _req.api = LanguageNetApi.GET_LIST;
-            _req.AddData("sceneSiteId", sceneId);
+            _req.AddData("sceneSiteId", sceneSiteId);
             _req.OnRequestCompleted = delegate(QCNetRequest req, QCResultVO result, string json)
             {
                 //回调
