@@ -15,9 +15,9 @@ namespace FENVALIX.CameraController
 
 		[SerializeField] private float zoomRate = 100f;
 
-		[SerializeField] private float minFov = 30f;
+		[SerializeField] private float minFov = MIN_FOV_PERCENTAGE;
 
-		[SerializeField] private float maxFov = 70f;
+		[SerializeField] private float maxFov = MAX_FOV_PERCENTAGE;
 
 		private float m_lastZoom;
 

@@ -15,9 +15,9 @@ namespace FENVALIX.CameraController
 
 		[SerializeField] private float zoomRate = 2f;
 
-		[SerializeField] private float minSize = 3f;
+		[SerializeField] private float minSize = MIN_SIZE;
 
-		[SerializeField] private float maxSize = 10f;
+		[SerializeField] private float maxSize = MAX_SIZE;
 
 		private float m_lastSize;
 
