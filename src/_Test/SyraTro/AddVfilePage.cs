@@ -294,7 +294,7 @@ public class AddVfilePage : BasePage
     {
         // Only the space added in this session can move; with no added space, id 0, nothing is
         // movable.
-        if(newAddedSpaceId == 0)
+        if(newAddedSpaceId == INVALID_NEW_ADDED_SPACE_ID)
             return false;
 
         // Assumes a space has been selected; with none selected this dereferences null.
@@ -472,7 +472,7 @@ public class AddVfilePage : BasePage
         SpaceManager.Instance.HideAllSpaceView();
         SetSceneColliderEnable(true);
         // Clearing the added id means a later edit without Show cannot move any space.
-        newAddedSpaceId = 0;
+        newAddedSpaceId = INVALID_NEW_ADDED_SPACE_ID;
         gameObject.SetActive(false);
     }
 
@@ -496,7 +496,7 @@ public class AddVfilePage : BasePage
             
         newAddedSpaceId = (long)args;
         // A nonzero id means a space was just added, which must be saved when editing completes.
-        if (newAddedSpaceId == 0)
+        if (newAddedSpaceId == INVALID_NEW_ADDED_SPACE_ID)
             needSaveBfile = false;
         else
             needSaveBfile = true;
