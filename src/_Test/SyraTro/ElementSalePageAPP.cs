@@ -369,7 +369,7 @@ namespace _Test.SyraTro
             NetApiFactory.GetFactor<CollectSiteElementNetApi>().GetCollectItem(elementVo.id, ELEMENT_TYPE,
                 (CollectBackVO res) =>
                 {
-                    collectTog.SetIsOnWithoutNotify(res.status == 1 ? true : false);
+                    collectTog.SetIsOnWithoutNotify(res.status == COLLECT_EPORT_STATE ? true : false);
                 });
         }
 
