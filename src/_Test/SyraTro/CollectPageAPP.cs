@@ -127,7 +127,7 @@ namespace _Test.SyraTro
         {
             PageManager.Instance.LoadPage(UIMaskPage.PageName);
             FENVALIX.ExhibitionHall.NetApiFactory.GetFactor<FENVALIX.ExhibitionHall.CollectSiteElementNetApi>()
-                .GetCollectList((int) dataType, 1, (FENVALIX.ExhibitionHall.CollectListBackVO dataList) =>
+                .GetCollectList((int) dataType, NORMAL_TYPE, (FENVALIX.ExhibitionHall.CollectListBackVO dataList) =>
                     {
                         PageManager.Instance.UnLoadPage(UIMaskPage.PageName);
                         // The buffer is replaced, not merged, so a late reply from an earlier tab
