@@ -250,7 +250,7 @@ public class CommodityLinkType
             slotModels.Add(imgModel);
             Singleton<ExhibitionHallFileManager>.Instance.exhibitionHallData.slotData.slotList.FindAll((slot) => { return slot.parentId == imageModel.id; }).ConvertAll((item) => { return item as TriggerModel; }).ForEach((item) =>
             {
-                slotModels.Add(item as ASlotModelBase);
+                slotModels.Add(item);
             });
             SlotManager.Instance.LoadSlotIntoScene(slotModels);
             // The page is shown only after the server data is applied to the new controller.
