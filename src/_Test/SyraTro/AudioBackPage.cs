@@ -160,7 +160,7 @@ namespace _Test.SyraTro
         /// <param name="json"></param>
         private void OnGetListCallBack(QCNetRequest req, QCResultVO res, string json)
         {
-            if (res.code != 0)
+            if (res.code != QCNetManager.ERROR_0000)
             {
                 PageManager.Instance.LoadPage(PopWinPage.PageName, res.message);
                 return;

@@ -208,7 +208,7 @@ namespace _Test.SyraTro
             qCNetRequest.OnRequestCompleted = delegate (QCNetRequest req, QCResultVO result, string json)
             {
                 // Code 0 is treated as success; other codes show nothing.
-                if (result.code == 0)
+                if (result.code == QCNetManager.ERROR_0000)
                 {
                     PageManager.Instance.LoadPage(TipPage.PageName,"访问状态更新成功");
                 }

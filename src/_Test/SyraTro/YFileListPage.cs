@@ -101,7 +101,7 @@ namespace _Test.SyraTro
 
         private void OnGetListCallBack(QCNetRequest req, QCResultVO res, string json)
         {
-            if (res.code != 0)
+            if (res.code != QCNetManager.ERROR_0000)
             {
                 PageManager.Instance.LoadPage(PopWinPage.PageName, ("获取YFile列表：" + res.message));
                 return;
