@@ -357,14 +357,8 @@ namespace _Test.SyraTro
 
             playOrPauseBtn.transform.GetChild(0).GetComponent<Text>().text = "开始体验";
             AudioManager.Instance.StopMusic();
-            if (recordVideoPage != null)
-            {
-                recordVideoPage?.OnClickStopRecord();
-                recordVideoPage = null;
-                PageManager.Instance.LoadPage(TipPage.PageName, "录制完成");
-            }
-            GameManager.Instance.SwitchCameraStates(true);
-            GameManager.Instance.SwitchJoyCameraState(true);
+            // Ends a recording and gives camera control back, as the stop event does.
+            OnAnimStop(data);
         }
 
         private void Update()

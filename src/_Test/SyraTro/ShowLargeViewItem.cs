@@ -18,17 +18,16 @@ namespace _Test.SyraTro
         public ElementBackVO backVo;
 
         private float maxSize = 900;
-        private int loadVersion;
        
         public void Init(string imgUrl, long _id)
         {
             this.id = _id;
-            int version = ++loadVersion;
 
             // The image is filled in later, when the download returns.
             QJDownloader.LoadRawAsset<Texture2D>(imgUrl, (_texture) =>
             {
-                if (this == null || version != loadVersion)
+                // A late reply for an earlier Init of this pooled item is dropped.
+                if (id != _id)
                 {
                     return;
                 }
@@ -42,7 +41,6 @@ namespace _Test.SyraTro
         public void Unload()
         {
             backVo = null;
-            loadVersion++;
             MonoSingleton<PoolManager>.Instance.UnLoadItem(gameObject);
         }
 
