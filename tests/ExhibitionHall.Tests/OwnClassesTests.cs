@@ -46,19 +46,25 @@ namespace ExhibitionHall.Tests
             return model;
         }
 
-        [Fact]
-        public void ATourWithBlockingNarrationMovesOnOnlyWhenTheNarrationFetchedByIdHasEnded()
+        static ABasePathController Tour(CameraRig rig, XWPointModel first, XWPointModel second)
         {
-            var rig = new GameObject("CameraRig").AddComponent<CameraRig>();
-            var first = Point(880101, 1, new Vector3(1, 0, 2));
-            var second = Point(880102, 2, new Vector3(6, 0, 2));
+            // A no-stop tour with a blocking route narration (audio 601).
             var path = new XWPathModel("tour", "", 1, 1600, 1, 1, 0, 1, rig, false, "zh");
             path.SetNetId(880100);
             path.SetAudio(601, "user");
             path.isNoStop = true;
             path.AddPoint(first);
             path.AddPoint(second);
-            var ctrl = Singleton<PathManager>.Instance.CreatePath(path);
+            return Singleton<PathManager>.Instance.CreatePath(path);
+        }
+
+        [Fact]
+        public void ATourWithBlockingNarrationMovesOnOnlyWhenTheNarrationFetchedByIdHasEnded()
+        {
+            var rig = new GameObject("CameraRig").AddComponent<CameraRig>();
+            var first = Point(880101, 1, new Vector3(1, 0, 2));
+            var second = Point(880102, 2, new Vector3(6, 0, 2));
+            var ctrl = Tour(rig, first, second);
 
             // CameraRoamingUI: picking the tour puts the camera on its first point, paused; play starts it.
             Singleton<PathManager>.Instance.Play(ctrl);
@@ -88,13 +94,7 @@ namespace ExhibitionHall.Tests
             var rig = new GameObject("CameraRig").AddComponent<CameraRig>();
             var first = Point(880101, 1, new Vector3(1, 0, 2));
             var second = Point(880102, 2, new Vector3(6, 0, 2));
-            var path = new XWPathModel("tour", "", 1, 1600, 1, 1, 0, 1, rig, false, "zh");
-            path.SetNetId(880100);
-            path.SetAudio(601, "user");
-            path.isNoStop = true;
-            path.AddPoint(first);
-            path.AddPoint(second);
-            var ctrl = Singleton<PathManager>.Instance.CreatePath(path);
+            var ctrl = Tour(rig, first, second);
             Singleton<PathManager>.Instance.Play(ctrl);
             Singleton<PathManager>.Instance.UnPause();
             AudioSource narration = null;
