@@ -10,7 +10,6 @@ public class OverrideHeightValuesDemo : MonoBehaviour
 	/// <summary>
 	/// Looks up the controller again on every access.
 	/// </summary>
-	[SerializeField]
 	private ACameraController mCameraController { get { return CameraController.GetInstance(); } }
 
 	[SerializeField]

@@ -136,6 +136,17 @@ namespace ExhibitionHall.Tests
             session.Execute("click forgotPwdParent/sureBtn");
             Assert.True(session.WaitFor(() => !Shown("LoginPageAPP/forgotPwdParent"), 10), Session.Screen());
             Assert.Equal("new321", (string)store.Find("customer", "id", "1")["password"]);
+
+            // Register mode signs a new number up with its code, then goes back to logging in.
+            session.Execute("set LoginPageAPP/registerTol true");
+            session.Execute("type LoginPageAPP/userNameInput 13700137000");
+            session.Execute("set LoginPageAPP/getCodeTog false");
+            session.Execute("set LoginPageAPP/getCodeTog true");
+            Assert.True(session.WaitFor(() => store.SentCodes.ContainsKey("13700137000"), 10));
+            session.Execute("type LoginPageAPP/codeTypeInput " + store.SentCodes["13700137000"]);
+            session.Execute("set LoginPageAPP/agreeMentToggle true");
+            session.Execute("click LoginPageAPP/enterBtn");
+            Assert.True(session.WaitFor(() => store.Find("customer", "phone", "13700137000") != null && Session.Find("LoginPageAPP/loginTol").GetComponent<Toggle>().isOn, 10), Session.Screen());
         }
 
         [Fact]

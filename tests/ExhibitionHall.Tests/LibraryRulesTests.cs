@@ -80,11 +80,23 @@ namespace ExhibitionHall.Tests
                 Assert.True(EngineLoop.RunUntil(() => VersionController.localVersion.version == 1, 5));
                 Assert.False(VersionController.HasNewVersion());
                 Assert.Equal(1, (int)JObject.Parse(File.ReadAllText(record))["version"]);
+
+                // QJResourceManager over the recorded version: a main asset released by its last user loads again.
+                QJResourceManager.Init(VersionController.localAssetVersionFilePath, VersionController.remoteAssetVersionFilePath);
+                VersionController.LoadLocalVersion();
+                Assert.True(EngineLoop.RunUntil(() => QJResourceManager.IsMainAssetReady, 10));
+                var user = new GameObject("User");
+                GameObject first = null, again = null;
+                QJResourceManager.LoadMainAsset<GameObject>(user, "M2EH000011A00001.prefab", go => first = go);
+                Assert.True(EngineLoop.RunUntil(() => first != null, 5));
+                QJResourceManager.UnloadAsset(user, ref first);
+                QJResourceManager.LoadMainAsset<GameObject>(user, "M2EH000011A00001.prefab", go => again = go);
+                Assert.True(EngineLoop.RunUntil(() => again != null, 5));
             }
             finally
             {
-                VersionController.onInitializedDone = null;
-                VersionController.onBundleLoaded = null;
+                QJResourceManager.Destroy();
+                QJResourceManager.ClearMemoryCache();
             }
         }
 

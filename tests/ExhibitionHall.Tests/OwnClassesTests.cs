@@ -32,7 +32,7 @@ namespace ExhibitionHall.Tests
         {
             Singleton<PathManager>.Instance.Stop();
             Singleton<PathManager>.Instance.DeletePath(880100);
-            foreach (long id in new long[] { 880101, 880102 }) Singleton<PointManager>.Instance.DeletePoint(id);
+            foreach (long id in new long[] { 880101, 880102, 880103 }) Singleton<PointManager>.Instance.DeletePoint(id);
             QCNetManager.instance.Dispose();
             NetworkSetting.ServerAddress = null;
             server.Stop();
@@ -108,6 +108,20 @@ namespace ExhibitionHall.Tests
             Assert.True(narration.isPlaying);
             Assert.True(EngineLoop.RunUntil(() => ctrl.pathStatus == PathStatus.Stop, 20));
             Assert.Equal(second.GetCameraPosition(), rig.position);
+        }
+
+        [Fact]
+        public void AViewpointTakesTheServersCodeAndARotatePointKeepsItsRoute()
+        {
+            var point = Point(880101, 1, Vector3.zero);
+            ((XWPointController)point.controller).SetData(new XWPointBackVO { id = 880101, code = "xwd7", color = "#3CC8FF", isDisplay = 1, lng = "zh" });
+            Assert.Equal("xwd7", point.code);
+
+            var center = new RotateCenterPointModel(880102, Vector3.zero, Vector3.zero, 1600, false, 2);
+            ((RotateCenterPointController)Singleton<PointManager>.Instance.CreatePoint(center)).SetCameraRoutedId(880100);
+            var start = new RotateStartPointModel(880103, Vector3.zero, Vector3.zero, 1600, false, 1);
+            ((RotateStartPointController)Singleton<PointManager>.Instance.CreatePoint(start)).SetCameraRoutedId(880100);
+            Assert.Equal(new long[] { 880100, 880100 }, new[] { center.parentNetId, start.parentNetId });
         }
 
         [Fact]

@@ -29,8 +29,9 @@ namespace FENVALIX.Common
 
         const string CACHE_ROOT_FOLDER = "/cache";
         /// <summary>
-        /// For each main bundle hash, the hashes of assets loaded from it; the bundle is unloaded
-        /// with its objects once the last of them is cleared.
+        /// For each main bundle hash, the hashes of assets loaded from it; the bundle itself stays
+        /// loaded in VersionController.bundles, and unused assets are freed once the last of them
+        /// is cleared.
         /// </summary>
         static Dictionary<int, List<int>> mainBundleLoadedAsset = new Dictionary<int, List<int>>();
 
@@ -73,10 +74,11 @@ namespace FENVALIX.Common
                     if (mainBundleLoadedAsset != null && mainBundleLoadedAsset.ContainsKey(targetHash))
                     {
                         mainBundleLoadedAsset[targetHash].Remove(asset.GetHashCode());
-                        // Unload(true) also destroys objects still loaded from the bundle.
+                        // The bundle is VersionController's and serves later loads, so only the
+                        // assets no longer used are freed.
                         if (mainBundleLoadedAsset[targetHash].Count == 0)
                         {
-                            ((AssetBundle)assetBundleSource.Target).Unload(true);
+                            Resources.UnloadUnusedAssets();
                         }
                     }
                 }

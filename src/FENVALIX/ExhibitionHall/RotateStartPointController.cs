@@ -195,11 +195,11 @@ namespace FENVALIX.ExhibitionHall
         }
 
         /// <summary>
-        /// Reads the model through GetModel&lt;XWPointModel&gt;, which uses an as-cast.
+        /// A rotate point's model keeps the id of its route in parentNetId.
         /// </summary>
         public void SetCameraRoutedId(long value)
         {
-            GetModel<XWPointModel>().SetCameraRoutedId(value);
+            model.SetParentNetId(value);
         }
     }
 }

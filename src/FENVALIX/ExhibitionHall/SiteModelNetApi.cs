@@ -45,14 +45,15 @@ namespace FENVALIX.ExhibitionHall
         /// 获取数据列表
         /// </summary>
         /// <param name="onComplete"></param>
-        public void GetListInfo(string slotCode, int page, int limit, Action<SiteModelListBackVO> onComplete = null)
+        public void GetListInfo(string slotCode, string vfileType, int page, int limit, Action<SiteModelListBackVO> onComplete = null)
         {
-            // Pages through models for one slot code; page and limit are passed to the server
-            // unchanged.
+            // Pages through models for one slot code and owner type ("user" or "public"); page and
+            // limit are passed to the server unchanged.
             QCNetRequest request = new QCNetRequest();
             request.api = GET_LIST;
             request.httpMethods = BestHTTP.HTTPMethods.Get;
             request.AddData("slotCode", slotCode);
+            request.AddData("type", vfileType);
             request.AddData("page", page);
             request.AddData("limit", limit);
             request.OnRequestCompleted = (req, result, json) =>

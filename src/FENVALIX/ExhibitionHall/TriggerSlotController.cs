@@ -113,7 +113,6 @@ namespace FENVALIX.ExhibitionHall
             switch (parentType)
             {
                 case AttachType.wall:
-                case AttachType.ceiling:
                 case AttachType.qjImg:
                 case AttachType.mpanel:
                     // Distance is in thousandths of a unit and pulls the trigger toward the
@@ -126,8 +125,10 @@ namespace FENVALIX.ExhibitionHall
                     }
                     endPosition = position.SetZ(endZPosition);
                     break;
+                case AttachType.ceiling:
                 case AttachType.floor:
-                    // On floors the offset goes along Y instead and is not clamped.
+                    // On floors and ceilings the offset goes along Y instead, as TriggerView adds it,
+                    // and is not clamped.
                     endPosition = position.SetY(position.y - triggerModel.distance * 0.001f);
                     break;
             }

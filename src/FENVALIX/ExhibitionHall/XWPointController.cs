@@ -155,7 +155,7 @@ namespace FENVALIX.ExhibitionHall
             SetColor(data.color);
             SetNote(data.note);
             SetIsShow(data.isDisplay);
-            SetCode(data.color);
+            SetCode(data.code);
             model.lng = data.lng;
             if (!ExhibitionHallTool.IsWindowsPlatform)
             {

@@ -39,8 +39,9 @@ namespace _Test.SyraTro
             nextBtn.onClick.AddListener(OnNext);
             preBtn.onClick.AddListener(OnPre);
 
-            myAudioToggle.onValueChanged.AddListener(OnDisplayMyAudio);
-            commAudioToggle.onValueChanged.AddListener(OnDisplayCommAudio);
+            // Switching lists starts the other list at its first page.
+            myAudioToggle.onValueChanged.AddListener(value => { currentPage = 1; OnDisplayMyAudio(value); });
+            commAudioToggle.onValueChanged.AddListener(value => { currentPage = 1; OnDisplayCommAudio(value); });
         }
 
         /// <summary>

@@ -23,13 +23,13 @@ namespace _Test.SyraTro
 
         public override void Hide()
         {
-            gameObject.SetActive(true);
+            gameObject.SetActive(false);
         }
 
         public override void Show(object args, Action<object> action)
         {
             // The request is sent every time Show is called.
-            gameObject.SetActive(false);
+            gameObject.SetActive(true);
 
             RequestSiteReportInfo();
         }

@@ -160,6 +160,18 @@ namespace _Test.SyraTro
                     errorText.text = "手机号码或邮箱输入有误";
                 }
             }
+            else if (Singleton<WebGLSiteHelper>.Instance.PhoneisTrue(userName))
+            {
+                request.AddData("phone", userName);
+                request.AddData("validate", codeTypeInput.text);
+                request.AddData("registerLeadId", GameManager.Instance.currentExhibitionHall.id);
+                request.api = NetAPI.REGISTER_PHONE;
+                QCNetManager.instance.Add(request);
+            }
+            else
+            {
+                errorText.text = "手机号码输入有误";
+            }
         }
 
         private void OnClickRegisterBtn(bool isOn)

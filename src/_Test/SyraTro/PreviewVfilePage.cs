@@ -423,20 +423,19 @@ namespace _Test.SyraTro
         }
 
         /// <summary>
-        /// Drops the preview and unloads all cached bundles so the next model loads fresh; from the
-        /// start page the whole hall is also unloaded.
+        /// Drops the preview; from the start page the whole hall and all cached bundles are also
+        /// unloaded so the next model loads fresh. From the add page the hall keeps its bundles.
         /// </summary>
         private void OnReselectVfileBtnClicked()
         {
             if (curCallPage == CallPage.START_PAGE)
             {
                 Singleton<ExhibitionHallHelper>.Instance.UnLoadAll();
+                QJDownloader.UnloadAllCachedAsset();
+                AssetBundle.UnloadAllAssetBundles(true);
             }
             Destroy(this.curLoadSpaceObj);
             this.curLoadSpaceObj = null;
-            
-            QJDownloader.UnloadAllCachedAsset();
-            AssetBundle.UnloadAllAssetBundles(true);
 
             PageManager.Instance.LoadPage(VfileListPage.PageName, this.hallBackVO.id.ToString(),
                 OnReselectVfileComplete);

@@ -104,9 +104,9 @@ namespace _Test.SyraTro
             List<ImageSlotController> selectedImgSlots = SlotManager.Instance.GetSelectedSlots<ImageSlotController>();
             if (selectedImgSlots.Count > 0)
             {
-                // The toggle reflects only the first selected slot. Setting isOn here also fires
-                // onValueChanged, which calls UpdateDisplayStateInWeb and hides the menu.
-                this.DisplayInWebToggle.isOn = selectedImgSlots[0].GetDisplayStateInWeb();
+                // The toggle reflects only the first selected slot. It is set without its event, so
+                // UpdateDisplayStateInWeb does not run and hide the menu.
+                this.DisplayInWebToggle.SetIsOnWithoutNotify(selectedImgSlots[0].GetDisplayStateInWeb());
             }
         }
 

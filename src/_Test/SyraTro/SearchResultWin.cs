@@ -96,8 +96,8 @@ namespace _Test.SyraTro
             }
             else
             {
-                // Two quick picks of the same uncached id send two requests, and the second Add
-                // throws on the duplicate key.
+                // Two quick picks of the same uncached id send two requests; the later reply
+                // stores its detail again, and a reply shows only while its id is still selected.
                 NetApiFactory.GetFactor<VfileSearchNetApi>().GetVfileDetail(vfileDataId, (detailListVO) =>
                 {
                     StringBuilder stringBuilder = new StringBuilder();
@@ -106,8 +106,8 @@ namespace _Test.SyraTro
                         stringBuilder.Append(detailVO.name + " : " + detailVO.value + "\r\n");
                     }
                     string detail = stringBuilder.ToString();
-                    detailText.text = detail;
-                    detailInfoDict.Add(vfileDataId, detail);
+                    if (selectedVfileDataId == vfileDataId) detailText.text = detail;
+                    detailInfoDict[vfileDataId] = detail;
                 });
             }
         }

@@ -619,11 +619,12 @@ namespace _Test.SyraTro
                     break;
             }
 
-            // An empty action value with an unchanged icon colour saves nothing. Types that store
-            // no value ("卸载模型", "卸载场景vfile", or an unset choice) therefore need a colour change
-            // before they are saved.
+            // An empty action value with an unchanged icon colour, title and description saves
+            // nothing. Types that store no value ("卸载模型", "卸载场景vfile", or an unset choice)
+            // therefore need one of those changed before they are saved.
             if (string.IsNullOrEmpty(_typeValue) &&
-                triggerSlotCtrl.GetModel<TriggerModel>().iconColor == "#" + ColorUtility.ToHtmlStringRGBA(tmpSelectColor))
+                triggerSlotCtrl.GetModel<TriggerModel>().iconColor == "#" + ColorUtility.ToHtmlStringRGBA(tmpSelectColor) &&
+                commodityTitle.text == triggerSlotCtrl.GetModel<TriggerModel>().name && commodityDesInput.text == triggerSlotCtrl.GetModel<TriggerModel>().info)
                 return;
 
             // UpdateInfo writes into the slot controller's model, while the lines after it write

@@ -197,7 +197,7 @@ namespace _Test.SyraTro
             string slotCode = slotCodeList[vfileTypeListDropD.value];
             currentPage = 1;
             // A new slot code resets to page 1 with the same page size of 15 used by Init.
-            NetApiFactory.GetFactor<SiteModelNetApi>().GetListInfo(slotCode, currentPage, 15, (modelListBackVo) =>
+            NetApiFactory.GetFactor<SiteModelNetApi>().GetListInfo(slotCode, vfileType, currentPage, 15, (modelListBackVo) =>
             {
                 ShowVfileList(modelListBackVo);
             });
@@ -257,7 +257,7 @@ namespace _Test.SyraTro
             QCNetManager.instance.Abort();
             QJDownloader.Instance.Abort();
 
-            NetApiFactory.GetFactor<SiteModelNetApi>().GetListInfo(slotCodeList[vfileTypeListDropD.value], currentPage, 15, (modelListBackVo) =>
+            NetApiFactory.GetFactor<SiteModelNetApi>().GetListInfo(slotCodeList[vfileTypeListDropD.value], vfileType, currentPage, 15, (modelListBackVo) =>
            {
                ShowVfileList(modelListBackVo);
            });

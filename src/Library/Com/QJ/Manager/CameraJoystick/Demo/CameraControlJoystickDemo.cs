@@ -12,7 +12,7 @@ namespace Library.Com.QJ.Manager.CameraJoystick.Demo {
 		/// <summary>
 		/// Expression-bodied, so every access calls CameraController.GetInstance again.
 		/// </summary>
-		[SerializeField] private ACameraController mCameraController => CameraController.GetInstance ();
+		private ACameraController mCameraController => CameraController.GetInstance ();
 		private CameraStates mCameraStates;
 		[SerializeField] private Text textInputEnabled;
 		private bool mShowJoystickUI = true;
