@@ -89,6 +89,28 @@ namespace ExhibitionHall.Tests
             Assert.True(session.WaitFor(() => Shown("SearchPage/resultWin") && page.resultWin.itemParent.GetComponentsInChildren<SearchVfileResultItem>().Length == 0, 10), Session.Screen());
             session.Execute("click SearchPage/resultWin/confirmBtn");
             Assert.True(session.WaitFor(() => Session.Screen().Contains("未选择场景"), 5), Session.Screen());
+
+            // Picks within one frame, before their details arrive: the last picked record's detail shows, and nothing throws.
+            lock (session.Server.Store)
+                session.Server.Store.Table("vfileData").Add(JObject.Parse("{'dataId':'5004','url':'img/p1.png','vfileCategoryCode':'SF','attrs':{'cz':'纸&绢','名称':'双璧图'}}"));
+            using var logs = new LogLines();
+            foreach (int[] picks in new[] { new[] { 0, 1, 0 }, new[] { 1, 0, 1 } })
+            {
+                session.Execute("click PopWinPage/confirmBtn");
+                session.Execute("click SearchPage/resultWin/returnBtn");
+                TapHotspot(session, 261);
+                session.Execute("click SearchPage/searchWin/searchBtn");
+                Assert.True(session.WaitFor(() => (items = page.resultWin.itemParent.GetComponentsInChildren<SearchVfileResultItem>()).Length == 2, 10), Session.Screen());
+                if (picks[0] == 1) // the second record's detail is already at hand
+                {
+                    items[1].GetComponent<Toggle>().isOn = true;
+                    Assert.True(session.WaitFor(() => page.resultWin.detailText.text.Contains("双璧图"), 10), Session.Screen());
+                }
+                foreach (int pick in picks) items[pick].GetComponent<Toggle>().isOn = true;
+                session.Wait(2);
+                Assert.Contains(picks[2] == 0 ? "名称 : 合璧图" : "名称 : 双璧图", page.resultWin.detailText.text);
+            }
+            Assert.DoesNotContain(logs, line => line.Contains("Exception"));
         }
 
         [Fact]

@@ -139,6 +139,26 @@ namespace ExhibitionHall.Tests
             EngineLoop.Step();
         });
 
+        [Fact]
+        public void TheModelPickerListsTheModelsOfTheOwnerItsToggleNames() => WithoutExceptions(failures =>
+        {
+            var models = server.Store.Table("goodsModel");
+            models[0]["type"] = "user";
+            foreach (string code in new[] { "GM002", "GM003" })
+                models.Add(new Newtonsoft.Json.Linq.JObject { ["id"] = models.Count + 1, ["modelCode"] = code, ["slotCode"] = "GD000001A0", ["type"] = "public",
+                    ["assetUrl"] = "model/M2GD000001A00001", ["modelTbnailUrl"] = "img/thumb.png" });
+            new GameObject("Canvas_Mobile");
+            var page = PageManager.Instance.LoadPage<VfileListPage>(VfileListPage.PageName);
+            string[] Listed() => page.listParent.GetComponentsInChildren<VfileItem>().Select(i => i.GetComponentInChildren<UnityEngine.UI.Text>().text).OrderBy(c => c).ToArray();
+            Assert.True(EngineLoop.RunUntil(() => Listed().Length > 0 && !QCNetManager.instance.isRunning, 10), string.Join("\n", failures));
+            Assert.Equal(new[] { "GM001" }, Listed());
+            // The ownership toggle switched off lists the public models.
+            page.myVfileToggle.isOn = true;
+            Assert.True(UserInput.Click(page.myVfileToggle.gameObject));
+            Assert.True(EngineLoop.RunUntil(() => Listed().Length != 1 && !QCNetManager.instance.isRunning, 10), string.Join("\n", failures));
+            Assert.Equal(new[] { "GM002", "GM003" }, Listed());
+        });
+
         /// <summary>GameManager.Start's Windows branch and the user's part: log in, pick the seeded site in StartPage's list, edit it.</summary>
         TopBarPage OpenWindowsStart(List<string> failures)
         {
